@@ -399,7 +399,7 @@ public class GameLobbyController : MonoBehaviour
             popupError.GetComponent<PopupErrorScript>().SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
             popupError.GetComponent<PopupErrorScript>().SetOnCallback(() =>
                 {
-                    Initiate.Fade("HiloLobbyScene", Color.black, ConstantData.FADING_TIME);
+                    SceneLoader.LoadScene("HiloLobbyScene", Color.black, ConstantData.FADING_TIME);
                 });
             popupError.transform.SetParent(canvasMain.transform, false);
         }

@@ -116,6 +116,7 @@ public class LanguageHelper {
 	public static string ENTER_YOUR_TEXT = "enter_your_text";
 	public static string password_not_match = "password_not_match";
 	
+	public static string GetText(string key) { return GetText(key, key); }
 	/// <summary>
 	/// Returns the translation for the key. It returns defaultText both when the manager is not
 	/// initialized and when the key is absent, so callers always get a displayable string.

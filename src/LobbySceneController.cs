@@ -92,12 +92,12 @@ public class LobbySceneController : MonoBehaviour
 
     void Awake()
     {
-        if (PlayerPrefs.GetInt("TVP.Music", -1) == -1)
+        if (PlayerPrefs.GetInt("SELRILIA.Music", -1) == -1)
         {
-            PlayerPrefs.SetInt("TVP.Music", ConstantData.SWITCH_ON);
+            PlayerPrefs.SetInt("SELRILIA.Music", ConstantData.SWITCH_ON);
         }
 
-        if (PlayerPrefs.GetInt("TVP.Music", 1) == ConstantData.SWITCH_ON)
+        if (PlayerPrefs.GetInt("SELRILIA.Music", 1) == ConstantData.SWITCH_ON)
         {
             LobbyManager.Instance.HasSound = true;
         }
@@ -256,7 +256,7 @@ public class LobbySceneController : MonoBehaviour
         SFSObject obj = new SFSObject();
         if (LobbyManager.Instance.UserProfile == null)
         {
-            obj.PutUtfString("ClientIP", PlayerPrefs.GetString("TVP.UserIP"));
+            obj.PutUtfString("ClientIP", PlayerPrefs.GetString("SELRILIA.UserIP"));
             sfs.Send(new Sfs2X.Requests.ExtensionRequest(ConstantData.GET_PROFILE_CMD, obj));
         }
         else

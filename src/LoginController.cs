@@ -1,6 +1,4 @@
 using System.Collections;
-using Core;
-using SFS.DTO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -119,6 +117,45 @@ public class LoginController : MonoBehaviour
     }
 
 
+
+    public void OnClickPlayNow()
+    {
+        SDKManager.Instance.LoginPlayNow(this);
+    }
+
+    public void OnClickLoginFacebook()
+    {
+        SDKManager.Instance.LoginFacebook(this);
+    }
+
+    public void OnClickLoginEmail()
+    {
+        if (IsFormValid(inputEmailLoginForm, inputPasswordLoginForm))
+            SDKManager.Instance.LoginEmail(this, inputEmailLoginForm.text, inputPasswordLoginForm.text);
+    }
+
+    public void OnClickRegister()
+    {
+        if (IsFormValid(inputEmailRegisterForm, inputPasswordRegisterForm))
+            SDKManager.Instance.Register(this, inputEmailRegisterForm.text, inputPasswordRegisterForm.text);
+    }
+
+    private bool IsFormValid(InputField email, InputField password)
+    {
+        if (string.IsNullOrEmpty(email.text) || string.IsNullOrEmpty(password.text))
+            ShowErrorMsg("Please enter your email and password");
+        else if (!EmailUtils.IsEmail(email.text))
+            ShowErrorMsg("Invalid email address");
+        else
+            return true;
+        return false;
+    }
+
+    public void ShowErrorMsg(string msg)
+    {
+        errorText.text = msg;
+        isShowErrorMsg = true;
+    }
 
     public void ChangeToEmailLoginForm()
     {

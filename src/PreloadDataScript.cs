@@ -17,6 +17,7 @@ public class PreloadDataScript : MonoBehaviour
     void Start()
     {
         loadingPercent = 0;
+        SceneManager.LoadScene("LoginScene");
     }
 
     void Update()

@@ -730,6 +730,7 @@ public class ShanGameState : MonoBehaviour {
     private void onViewTableInfo(SFSObject dataObject) {
         var data = (SFSObject) dataObject.GetSFSObject("data");
         int dealerPlayerId = data.GetInt("dealerPlayerId");
+        playerIdDealer = dealerPlayerId;
         DealerIDManager.Instance.ChangeDealerID(dealerPlayerId);
         if (dealerPlayerId == sfs.MySelf.PlayerId) {
             shanButtonController.IsDealer = true;

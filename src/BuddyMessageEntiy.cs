@@ -1,0 +1,6 @@
+public class BuddyMessageEntiy
+{
+    public string message;
+    public int userId;
+    public bool isItMe;
+}

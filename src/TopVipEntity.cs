@@ -1,0 +1,7 @@
+public class TopVipEntity
+{
+    public string avatar;
+    public int avatarType;
+    public long money;
+    public string playerName;
+}

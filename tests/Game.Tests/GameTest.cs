@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Shared set-up: a fresh engine, PlayerPrefs folder and server stand-in for every test, the host's
+/// scene table, and helpers to load a scene and run frames.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    private readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        PlayerLoop.Reset();
+        Sfs2X.SmartFoxServer.Reset();
+        Facebook.Unity.FB.Reset();
+        SetStatic(typeof(LobbyManager), "m_sInstance", null);
+        SetStatic(typeof(SmartFoxConnection), "sfs", null);
+        SceneTable.Register();
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+
+    protected static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+    }
+
+    /// <summary>Loads a scene as the engine does (end of frame) and runs its first frame.</summary>
+    protected static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        PlayerLoop.RunFrame();
+        PlayerLoop.RunFrame();
+    }
+
+    protected static void Frames(int count = 1)
+    {
+        for (int i = 0; i < count; i++) PlayerLoop.RunFrame();
+    }
+
+    protected static void Run(float seconds) { PlayerLoop.Run(seconds); }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    protected static string ActiveScene { get { return SceneManager.GetActiveScene().name; } }
+
+    protected static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+}
