@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +9,33 @@ public static class SceneTable
 {
     public static void Register()
     {
-        PlayerLoop.AddScene("AwakeScene", () => { Add<PreloadDataScript>(); Add<PopupHelper>(); });
-        PlayerLoop.AddScene("LoginScene", () => Add<LoginController>());
+        PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
+        PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
+        PlayerLoop.AddScene("LobbyScene", () => Add(typeof(LobbySceneController), typeof(CurrentChipScript)));
+        PlayerLoop.AddScene("HiloLobbyScene", () => Add(typeof(GameLobbyController), typeof(CurrentChipScript)));
+        PlayerLoop.AddScene("LoadingScene", () => Add(typeof(LoadingOnChangeRoom)));
+        PlayerLoop.AddScene("deckShanKoeMee", () =>
+        {
+            Add(typeof(ShanGameState), typeof(DealerIDManager), typeof(ChatController), typeof(UserInfo),
+                typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController),
+                typeof(TableInfoController), typeof(ChangeBet), typeof(RuleGameManager));
+            Add<DeckMenu>().isWaitToQuit = true;
+        });
+        PlayerLoop.AddScene("deck9k", () => Add(typeof(Main9K), typeof(CalreToAnimation), typeof(CalreToSound), typeof(Language9K),
+            typeof(ChatController), typeof(UserInfo), typeof(InviteController)));
+        PlayerLoop.AddScene("deck9k2", () => Add(typeof(Main9K2), typeof(CalreToAnimation), typeof(CalreToSound), typeof(Language9K),
+            typeof(ChatController), typeof(UserInfo), typeof(InviteController), typeof(ChangeBet)));
+        PlayerLoop.AddScene("deckBaucua", () =>
+        {
+            Add(typeof(PlayerBauCuaController), typeof(BowlBaucuaController), typeof(BauCuaManager), typeof(AudioHiloManager),
+                typeof(ChatController), typeof(UserInfo));
+            Add<DeckMenu>().isWaitToQuit = true;
+        });
+    }
+
+    private static void Add(params Type[] components)
+    {
+        foreach (Type type in components) new GameObject(type.Name).AddComponent(type);
     }
 
     private static T Add<T>() where T : Component
