@@ -21,10 +21,17 @@ public static class SceneTable
                 typeof(TableInfoController), typeof(ChangeBet), typeof(RuleGameManager));
             Add<DeckMenu>().isWaitToQuit = true;
         });
-        PlayerLoop.AddScene("deck9k", () => Add(typeof(Main9K), typeof(CalreToAnimation), typeof(CalreToSound), typeof(Language9K),
-            typeof(ChatController), typeof(UserInfo), typeof(InviteController)));
-        PlayerLoop.AddScene("deck9k2", () => Add(typeof(Main9K2), typeof(CalreToAnimation), typeof(CalreToSound), typeof(Language9K),
-            typeof(ChatController), typeof(UserInfo), typeof(InviteController), typeof(ChangeBet)));
+        // Main9K and Main9K2 reach CalreToAnimation on their own object.
+        PlayerLoop.AddScene("deck9k", () =>
+        {
+            Add<Main9K>().gameObject.AddComponent<CalreToAnimation>();
+            Add(typeof(CalreToSound), typeof(Language9K), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
+        });
+        PlayerLoop.AddScene("deck9k2", () =>
+        {
+            Add<Main9K2>().gameObject.AddComponent<CalreToAnimation>();
+            Add(typeof(CalreToSound), typeof(Language9K), typeof(ChatController), typeof(UserInfo), typeof(InviteController), typeof(ChangeBet));
+        });
         PlayerLoop.AddScene("deckBaucua", () =>
         {
             Add(typeof(PlayerBauCuaController), typeof(BowlBaucuaController), typeof(BauCuaManager), typeof(AudioHiloManager),

@@ -72,12 +72,12 @@ public class CalreTo : MonoBehaviour
 
     public ChatController chatController;
     public CalreToSound calreToSound;
+    public CalreToAnimation calreToAnimation;
 
     public float dealTime = 0.15f;
     public float chipMoveTime = 0.3f;
     public int NumberCardDeal = 3;
 
-    protected CalreToAnimation calreToAnimation;
     protected DistributeCard distributeCard;
     protected Slider sliderMoneyRaise;
 
@@ -94,7 +94,6 @@ public class CalreTo : MonoBehaviour
 
     void Awake()
     {
-        calreToAnimation = GetComponent<CalreToAnimation>();
         distributeCard = GetComponent<DistributeCard>();
     }
 
@@ -364,7 +363,6 @@ public class CalreTo : MonoBehaviour
         }
         listPlayerIdPlaying.Sort((a, b) => dealOrder(a, d).CompareTo(dealOrder(b, d)));
 
-        calreToAnimation.stopWaiting();
         calreToAnimation.showStart(Vector3.zero);
         foreach (int playerId in listPlayerIdPlaying)
         {
