@@ -16,7 +16,11 @@ public static class SceneTable
         PlayerLoop.AddScene("LoadingScene", () => Add(typeof(LoadingOnChangeRoom)));
         PlayerLoop.AddScene("deckShanKoeMee", () =>
         {
-            Add(typeof(ShanGameState), typeof(DealerIDManager), typeof(ChatController), typeof(UserInfo),
+            // ShanGameState reaches its table parts on its own object.
+            GameObject table = Add<ShanGameState>().gameObject;
+            foreach (Type part in new[] { typeof(ShanPlayerManager), typeof(ShanDistributeCard), typeof(ShanButtonController), typeof(ShanFunction), typeof(ShanChipManager) })
+                table.AddComponent(part);
+            Add(typeof(DealerIDManager), typeof(ChatController), typeof(UserInfo),
                 typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController),
                 typeof(TableInfoController), typeof(ChangeBet), typeof(RuleGameManager));
             Add<DeckMenu>().isWaitToQuit = true;
