@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The engine's scene files, as a table: each scene's root components and the few inspector values a
@@ -12,7 +13,17 @@ public static class SceneTable
         PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
         PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
         PlayerLoop.AddScene("LobbyScene", () => Add(typeof(LobbySceneController), typeof(CurrentChipScript)));
-        PlayerLoop.AddScene("HiloLobbyScene", () => Add(typeof(GameLobbyController), typeof(CurrentChipScript)));
+        PlayerLoop.AddScene("HiloLobbyScene", () =>
+        {
+            // The money label listens before the lobby's Start tells the money; the band slider steps
+            // through the four RoomLevels; the free-chip panel holds its script.
+            Add(typeof(CurrentChipScript));
+            GameLobbyController lobby = Add<GameLobbyController>();
+            lobby.sliderRoomLevel = Add<Slider>();
+            lobby.sliderRoomLevel.maxValue = 3;
+            lobby.sliderRoomLevel.wholeNumbers = true;
+            lobby.panelFreeChip = Add<FreeChipMain>().gameObject;
+        });
         PlayerLoop.AddScene("LoadingScene", () => Add(typeof(LoadingOnChangeRoom)));
         PlayerLoop.AddScene("deckShanKoeMee", () =>
         {

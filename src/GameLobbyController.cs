@@ -767,18 +767,18 @@ public class GameLobbyController : MonoBehaviour
     private RoomLevel GetKeyByMoneyReq(int moneyReq)
     {
         // Each band is tested in order, and Enumerable.Range takes a start and a count, not an
-        // end. So Junior is 1..100, Senior is 101..5100 and Millionaire is 5101..105000. Anything
+        // end. So Junior is 1..100, Senior is 101..5000 and Millionaire is 5001..100000. Anything
         // else, including zero or a negative bet, falls to Billionaire. For example, a bet of 5050
-        // is Senior and a bet of 6000 is Millionaire.
+        // is Millionaire and a bet of 100001 is Billionaire.
         if (Enumerable.Contains(Enumerable.Range(1, MaxMoneyJunior), moneyReq))
         {
             return RoomLevel.Junior;
         }
-        else if (Enumerable.Contains(Enumerable.Range(100 + 1, MaxMoneySenior), moneyReq))
+        else if (Enumerable.Contains(Enumerable.Range(MaxMoneyJunior + 1, MaxMoneySenior - MaxMoneyJunior), moneyReq))
         {
             return RoomLevel.Senior;
         }
-        else if (Enumerable.Contains(Enumerable.Range(5000 + 1, MaxMoneyMillionaire), moneyReq))
+        else if (Enumerable.Contains(Enumerable.Range(MaxMoneySenior + 1, MaxMoneyMillionaire - MaxMoneySenior), moneyReq))
         {
             return RoomLevel.Millionaire;
         }
