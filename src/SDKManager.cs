@@ -178,8 +178,9 @@ public class SDKManager : MonoBehaviour
         LobbyManager.Instance.GameAutoJrConfig = FromJson<GameAutoJRConfigEntity>(data, "gameAutoJrConfig");
 
         client.EnableLagMonitor(true);
+        // The lobby loads once the buddy list is in: its Start removes every listener of the client.
         ServerConnection.Instance.SendInitBuddyListRequest();
-        SceneManager.LoadScene(LobbyManager.SCENE_LOBBY);
+        client.AddEventListener(SFSBuddyEvent.BUDDY_LIST_INIT, evt => SceneManager.LoadScene(LobbyManager.SCENE_LOBBY));
     }
 
     private static T FromJson<T>(ISFSObject data, string key)
