@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The engine's scene files, as a table: each scene's root components and the few inspector values a
@@ -25,12 +26,20 @@ public static class SceneTable
         PlayerLoop.AddScene("deck9k", () =>
         {
             Add<Main9K>().gameObject.AddComponent<CalreToAnimation>();
-            Add(typeof(CalreToSound), typeof(Language9K), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
+            Add(typeof(CalreToSound), typeof(Language9K), typeof(LanguageController), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
         });
         PlayerLoop.AddScene("deck9k2", () =>
         {
-            Add<Main9K2>().gameObject.AddComponent<CalreToAnimation>();
-            Add(typeof(CalreToSound), typeof(Language9K), typeof(ChatController), typeof(UserInfo), typeof(InviteController), typeof(ChangeBet));
+            Main9K2 main = Add<Main9K2>();
+            main.gameObject.AddComponent<CalreToAnimation>();
+            Add(typeof(CalreToSound), typeof(Language9K), typeof(LanguageController), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
+            // ChangeBet sits in the change-bet panel that Main9K2 slides in from below (ChangeBet moves its parent), over six bet buttons.
+            main.panelChangeBet = new GameObject("PanelChangeBet");
+            main.panelChangeBet.transform.position = new Vector3(0f, -10f, 0f);
+            GameObject changeBet = Child(main.panelChangeBet, "ChangeBet");
+            GameObject buttons = Child(changeBet, "PanelListButton");
+            for (int i = 0; i < 6; i++) Child(Child(buttons, "Button" + i).AddComponent<Button>().gameObject, "TextChip").AddComponent<Text>();
+            changeBet.AddComponent<ChangeBet>();
         });
         PlayerLoop.AddScene("deckBaucua", () =>
         {
@@ -43,6 +52,13 @@ public static class SceneTable
     private static void Add(params Type[] components)
     {
         foreach (Type type in components) new GameObject(type.Name).AddComponent(type);
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     private static T Add<T>() where T : Component

@@ -100,8 +100,8 @@ namespace Sfs2X
         /// <summary>Takes a user out of a room (a client's own user too); notify sends USER_EXIT_ROOM to the clients in it.</summary>
         public static void RemoveUser(Room room, User user, bool notify = false) { Exit((SFSRoom)room, user, notify, true); }
 
-        /// <summary>Joins the client into a room as the server's extension does: ROOM_JOIN. playerId 0 takes the first free seat of a game room.</summary>
-        public static void JoinRoom(Room room, int playerId = 0, Room leave = null) { Join(Client, (SFSRoom)room, leave, false, playerId); }
+        /// <summary>Joins the client into a room as the server's extension does: ROOM_JOIN. playerId 0 takes the first free seat of a game room; a spectator gets PlayerId -1.</summary>
+        public static void JoinRoom(Room room, int playerId = 0, Room leave = null, bool asSpectator = false) { Join(Client, (SFSRoom)room, leave, asSpectator, playerId); }
 
         /// <summary>An extension's answer: EXTENSION_RESPONSE with cmd, params, sourceRoom (id or -1) and room.</summary>
         public static void SendExtension(string cmd, ISFSObject parameters, Room room = null)
