@@ -27,9 +27,12 @@ public static class SceneTable
             typeof(ChatController), typeof(UserInfo), typeof(InviteController), typeof(ChangeBet)));
         PlayerLoop.AddScene("deckBaucua", () =>
         {
-            Add(typeof(PlayerBauCuaController), typeof(BowlBaucuaController), typeof(BauCuaManager), typeof(AudioHiloManager),
-                typeof(ChatController), typeof(UserInfo));
-            Add<DeckMenu>().isWaitToQuit = true;
+            Add(typeof(BauCuaManager), typeof(AudioHiloManager), typeof(ChatController), typeof(UserInfo));
+            Add<BowlBaucuaController>().gameObject.AddComponent<Animator>();
+            DeckMenu menu = Add<DeckMenu>();
+            menu.isWaitToQuit = true;
+            menu.onQuitClick = new UnityEngine.Events.UnityEvent();
+            menu.onQuitClick.AddListener(Add<PlayerBauCuaController>().OnClickExitRoom);
         });
     }
 

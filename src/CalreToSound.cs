@@ -17,6 +17,11 @@ public class CalreToSound : MonoBehaviour
 
     private bool isAudioOn = true;
 
+    void Start()
+    {
+        onChangeOnOffSound();
+    }
+
     public void onChangeOnOffSound()
     {
         // Sound is on only when the stored music setting equals SWITCH_ON. Any other value turns

@@ -29,7 +29,7 @@ namespace Sfs2X.Entities.Data
     {
         public static T As<T>(object v)
         {
-            if (v == null) return default(T);
+            if (v == null) return (T)v; // a missing value type throws, as the real client's unboxing does
             if (v is T t) return t;
             return (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture);
         }
