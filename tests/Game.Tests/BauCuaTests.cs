@@ -10,7 +10,7 @@ using Xunit;
 
 public class BauCuaTests : GameTest
 {
-    private SFSRoom room;
+    private static SFSRoom room { get { return SmartFoxServer.GetRoom(10); } }
 
     private static UserVariable[] Vars(string name, double money)
     {
@@ -21,7 +21,7 @@ public class BauCuaTests : GameTest
     private static SFSUser Other(int i) { return SmartFoxServer.CreateUser("P" + i, i, Vars("P" + i, 100 * i)); }
 
     /// <summary>Signs in as a guest, then the server joins the client into a Bau Cua room holding `others` players.</summary>
-    private PlayerBauCuaController OpenTable(int others)
+    internal static PlayerBauCuaController OpenTable(int others)
     {
         SmartFoxServer.LoginVariables.AddRange(Vars("Me", 5000));
         Load("LoginScene");
@@ -32,7 +32,7 @@ public class BauCuaTests : GameTest
         profile.PutSFSObject("data", new SFSObject());
         SmartFoxServer.SendExtension(ConstantData.GET_PROFILE_CMD, profile);
         Frames(2);
-        room = SmartFoxServer.CreateRoom(10, "baucua1", LobbyManager.GAME_BAUCUA, true, 20);
+        SmartFoxServer.CreateRoom(10, "baucua1", LobbyManager.GAME_BAUCUA, true, 20);
         for (int i = 1; i <= others; i++) SmartFoxServer.AddUser(room, Other(i));
         SmartFoxServer.JoinRoom(room);
         for (int i = 0; i < 300 && ActiveScene != "deckBaucua"; i++) Frames();
