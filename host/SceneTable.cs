@@ -57,9 +57,12 @@ public static class SceneTable
         });
         PlayerLoop.AddScene("deckBaucua", () =>
         {
-            Add(typeof(PlayerBauCuaController), typeof(BowlBaucuaController), typeof(BauCuaManager), typeof(AudioHiloManager),
-                typeof(ChatController), typeof(UserInfo));
-            Add<DeckMenu>().isWaitToQuit = true;
+            Add(typeof(BauCuaManager), typeof(AudioHiloManager), typeof(ChatController), typeof(UserInfo));
+            Add<BowlBaucuaController>().gameObject.AddComponent<Animator>();
+            DeckMenu menu = Add<DeckMenu>();
+            menu.isWaitToQuit = true;
+            menu.onQuitClick = new UnityEngine.Events.UnityEvent();
+            menu.onQuitClick.AddListener(Add<PlayerBauCuaController>().OnClickExitRoom);
         });
     }
 
