@@ -8,6 +8,7 @@ public class BuildViewVersion : MonoBehaviour {
 	}
 	  void Start () {
 		string AppsVersion = Application.version;
+		tx_view_build.text = AppsVersion;
 	}
 
 	// Update is called once per frame

@@ -71,7 +71,7 @@ public class LogServerManager : MonoBehaviour {
 		// For example, "com.app" + "1.0" + "1700000000" + privateKey is MD5-hashed and sent as
 		// sig.
 		string sig = package_name + game_version + updatetime + privateKey;
-		string url = "http://api.logserver.example/loa?game_version=" + game_version
+		string url = LoginConfig.LOG_SERVER_URL + "/loa?game_version=" + game_version
 			+ "&os=" + os
 			+ "&device_id=" + device_id
 			+ "&os_id=" + os_id
@@ -114,7 +114,7 @@ public class LogServerManager : MonoBehaviour {
 
 		// Uses the same signature fields as the open-app log; userId is not part of the hash.
 		string sig = package_name + game_version + updatetime + privateKey;
-		string url = "http://api.logserver.example/llg?game_version=" + game_version
+		string url = LoginConfig.LOG_SERVER_URL + "/llg?game_version=" + game_version
 			+ "&os=" + os
 			+ "&device_id=" + device_id
 			+ "&os_id=" + os_id

@@ -50,9 +50,9 @@ namespace UnityEngine
 
         public static void Quit() { QuitRequested = true; }
 
+        /// <summary>Not supported on this platform: false, and the delegate is not invoked (as the engine does).</summary>
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
         {
-            delegateMethod("", false, "not supported");
             return false;
         }
 

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Sfs2X;
+using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Helpers of the device-glue and remaining-file tests.</summary>
+internal static class Glue
+{
+    /// <summary>Boots AwakeScene, signs in as a guest with the server's user config, and lets the lobby ask for the profile.</summary>
+    public static void SignIn(string userConfigJson = "{}", int userId = 123)
+    {
+        SFSObject login = new SFSObject();
+        login.PutUtfString("userConfig", userConfigJson);
+        SmartFoxServer.LoginData = login;
+        SmartFoxServer.LoginVariables.AddRange(new UserVariable[] {
+            new SFSUserVariable("fullName", "Me"), new SFSUserVariable("money", 5000d), new SFSUserVariable("avatar", ""),
+            new SFSUserVariable("avatarType", 0), new SFSUserVariable("vip", 2) });
+        PlayerLoop.Start("AwakeScene");
+        for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
+        UnityEngine.Object.FindObjectOfType<LoginController>().OnClickPlayNow();
+        for (int i = 0; i < 5; i++) PlayerLoop.RunFrame();
+        SFSObject data = new SFSObject();
+        data.PutInt(UserDef.USER_ID_VARIABLE, userId);
+        data.PutLong(UserDef.USER_MONEY_VARIABLE, 5000);
+        data.PutInt(UserDef.USER_VIP_VARIABLE, 2);
+        SFSObject reply = new SFSObject();
+        reply.PutInt(ConstantData.EXT_ERROR_CODE, 0);
+        reply.PutSFSObject("data", data);
+        SmartFoxServer.SendExtension(ConstantData.GET_PROFILE_CMD, reply);
+        for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
+    }
+
+    /// <summary>
+    /// The component on a new object, as a prefab instance carries it: the instance gets its references
+    /// filled, configure runs on it, then it wakes.
+    /// </summary>
+    public static T Spawn<T>(Action<T> configure = null, params Type[] more) where T : Component
+    {
+        GameObject prefab = new GameObject(typeof(T).Name);
+        prefab.SetActive(false);
+        prefab.AddComponent<T>();
+        foreach (Type t in more) prefab.AddComponent(t);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
+        UnityEngine.Object.Destroy(prefab);
+        go.name = typeof(T).Name;
+        T comp = go.GetComponent<T>();
+        if (configure != null) configure(comp);
+        go.SetActive(true);
+        return comp;
+    }
+
+    public static string PopupMessage()
+    {
+        PopupErrorScript popup = UnityEngine.Object.FindObjectsOfType<PopupErrorScript>().LastOrDefault();
+        return popup == null ? null : popup.textMessage.text;
+    }
+}
+
+/// <summary>A local HTTP server on 127.0.0.1: answers every GET with the status and body given, records the paths and queries asked for.</summary>
+internal sealed class LocalServer : IDisposable
+{
+    private readonly HttpListener listener = new HttpListener();
+    public readonly List<Uri> Requests = new List<Uri>();
+    public readonly string Url;
+
+    public LocalServer(int status = 200, byte[] body = null)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Url = "http://127.0.0.1:" + port;
+        listener.Prefixes.Add(Url + "/");
+        listener.Start();
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await listener.GetContextAsync(); } catch { return; }
+                lock (Requests) Requests.Add(ctx.Request.Url);
+                ctx.Response.StatusCode = status;
+                byte[] bytes = body ?? new byte[0];
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+    }
+
+    /// <summary>Runs frames until done (at most 5 s of real time), then 0.2 s more for the answer to arrive.</summary>
+    public static void RunUntil(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!done() && DateTime.Now < end) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+        for (int i = 0; i < 20; i++) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(10); }
+    }
+
+    public void Dispose() { listener.Close(); }
+}
+
+public class DeviceGlueTests : GameTest
+{
+    private const string Activity = "com.example.cardgame.UnityPlayerActivity";
+
+    public DeviceGlueTests()
+    {
+        AndroidJavaObject.Calls.Clear();
+        OneSignal.Reset();
+        AppsFlyer.Reset();
+    }
+
+    private static (string cls, string method, object[] args) LastCall(string method)
+    {
+        return AndroidJavaObject.Calls.Last(c => c.method == method);
+    }
+
+    [Fact]
+    public void ShareScreenshot_GoesToBridgeWithHashtag_SharedAnswerGetsChipsAndShowsReceived()
+    {
+        Glue.SignIn("{\"enable_shareScreenshot\":true,\"fbShareHashTag\":\"#mytable\"}");
+        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
+        ShareFBScript share = Glue.Spawn<ShareFBScript>();
+        native.ShareImageFacebookEvent.AddListener(share.ShareImageCallBack);
+        Frames(2);
+        Assert.True(share.btnShareObj.activeSelf);
+
+        share.OnShareFBClick();
+        var call = LastCall("shareImageFacebook");
+        Assert.Equal(Activity, call.cls);
+        Assert.EndsWith("crownskm.png", (string)call.args[0]);
+        Assert.Equal("#mytable", call.args[1]);
+
+        native.ShareImageFacebookCallBack("1");
+        Assert.NotNull(SmartFoxServer.LastExtension("receiveChipByShareFB"));
+        SFSObject data = new SFSObject();
+        data.PutLong("money", 500);
+        SFSObject reply = new SFSObject();
+        reply.PutSFSObject("data", data);
+        SmartFoxServer.SendExtension("receiveChipByShareFB", reply);
+        Frames(2);
+        Assert.Contains("500", Glue.PopupMessage());
+    }
+
+    [Theory]
+    [InlineData("{\"enable_shareScreenshot\":false}", "0", false)]
+    [InlineData("{}", "-1", false)]
+    public void ShareScreenshot_ButtonHiddenByConfig_AndOnlyShareSuccessAsksForChips(string config, string answer, bool shown)
+    {
+        Glue.SignIn(config);
+        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
+        ShareFBScript share = Glue.Spawn<ShareFBScript>();
+        native.ShareImageFacebookEvent.AddListener(share.ShareImageCallBack);
+        Frames(2);
+        Assert.Equal(shown, share.btnShareObj.activeSelf);
+        native.ShareImageFacebookCallBack(answer);
+        Assert.Null(SmartFoxServer.LastExtension("receiveChipByShareFB"));
+    }
+
+    [Fact]
+    public void Messenger_CheckShowsChatButton_OpensAdminChat_SharesGiftCodeLink_FailedShareShowsPopup()
+    {
+        Glue.SignIn("{\"adminFbId\":\"777\",\"fbShareCodeLink\":\"https://fb.example/code\",\"fbShareCodeHashtag\":\"#gift_\",\"userIdPre\":\"9\"}");
+        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
+        AddFacebookMessage messenger = Glue.Spawn<AddFacebookMessage>();
+        native.CheckInstallFacebookMessageEvent.AddListener(messenger.OnCheckFacebookMessageInstallCallback);
+        native.ShareFacebookCodeEvent.AddListener(messenger.ShowShareFBCodePopup);
+        Frames(2);
+        Assert.Contains(AndroidJavaObject.Calls, c => c.method == "checkFacebookMessageInstall");
+
+        native.CheckInstallFacebookMessageCallBack("0");
+        Assert.False(messenger.panel.activeSelf);
+        native.CheckInstallFacebookMessageCallBack("1");
+        Assert.True(messenger.panel.activeSelf);
+
+        native.OpenFacebookMessage();
+        Assert.Equal(new object[] { "777" }, LastCall("openFacebookMessage").args);
+
+        native.ShareFBLinkContent();
+        Assert.Equal(new object[] { "https://fb.example/code", "#gift_9123" }, LastCall("shareFbLinkContent").args);
+
+        native.ShareFacebookCodeCallback("-1");
+        Frames(1);
+        Assert.Equal(LanguageHelper.GetText(LanguageHelper.SHARE_CODE_FB_FAILED, "Canot share this code to Facebook"), Glue.PopupMessage());
+    }
+
+    [Fact]
+    public void OpenAppLog_GetsLogAddressWithFieldsAndSig()
+    {
+        using (LocalServer server = new LocalServer())
+        {
+            string saved = LoginConfig.LOG_SERVER_URL;
+            LoginConfig.LOG_SERVER_URL = server.Url;
+            try
+            {
+                Glue.Spawn<LogServerManager>();
+                LocalServer.RunUntil(() => server.Requests.Count > 0);
+            }
+            finally { LoginConfig.LOG_SERVER_URL = saved; }
+            Uri uri = server.Requests.Single();
+            Assert.Equal("/loa", uri.AbsolutePath);
+            var q = System.Web.HttpUtility.ParseQueryString(uri.Query);
+            Assert.Equal(Application.version, q["game_version"]);
+            Assert.Equal(Application.identifier, q["package_name"]);
+            Assert.Equal("android", q["device_os"]);
+            Assert.Equal(SystemInfo.deviceName, q["device"]);
+            Assert.Equal(EncodeUtils.MD5Hash(Application.identifier + Application.version + q["updatetime"] + "YOUR_PRIVATE_KEY"), q["sig"]);
+        }
+    }
+
+    [Fact]
+    public void PushAndAttribution_StartUp_AndPushTagsComeFromProfile()
+    {
+        using (LocalServer server = new LocalServer())
+        {
+            string saved = LoginConfig.LOG_SERVER_URL;
+            LoginConfig.LOG_SERVER_URL = server.Url;
+            try
+            {
+                Glue.SignIn();
+                Glue.Spawn<LogServerManager>();
+                OneSignalController push = Glue.Spawn<OneSignalController>();
+                Glue.Spawn<AppsflyerController>();
+                Frames(3);
+
+                Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
+                Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
+                Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
+                Assert.True(AppsFlyer.IsInitialized);
+                Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+                Assert.Equal(Application.identifier, AppsFlyer.AppId);
+                Assert.Equal("installation", AppsFlyer.Events.Single().Key);
+                Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
+
+                push.sendTagOneSignal(LobbyManager.Instance.UserProfile);
+                Assert.Equal("123", OneSignal.LastTags["userid"]);
+                Assert.Equal("5000", OneSignal.LastTags["chip"]);
+                Assert.Equal("2", OneSignal.LastTags["vip"]);
+                Assert.Equal(Application.version, OneSignal.LastTags["version"]);
+                LocalServer.RunUntil(() => server.Requests.Count > 0);
+            }
+            finally { LoginConfig.LOG_SERVER_URL = saved; }
+        }
+    }
+
+    [Theory]
+    [InlineData(200, true)]
+    [InlineData(404, false)]
+    public void LanguageBundle_DownloadsFromBundleAddressWithClientVersion(int status, bool loaded)
+    {
+        using (LocalServer server = new LocalServer(status, new byte[] { 1, 2, 3 }))
+        {
+            string saved = BundleUtils.URL_ASSET_BUNDLE;
+            BundleUtils.URL_ASSET_BUNDLE = server.Url + "/bundles/v" + status + "/";
+            ConfigClientManager.ClientConfig.versionAssets = 3;
+            try
+            {
+                LoadAssetBundle bundles = Glue.Spawn<LoadAssetBundle>();
+                bundles.onDownLoadAssetLang("my");
+                LocalServer.RunUntil(() => server.Requests.Count > 0);
+                Assert.Equal("/bundles/v" + status + "/lang_my", server.Requests.Single().AbsolutePath);
+                Assert.Equal(server.Url + "/bundles/v" + status + "/lang_my", bundles.UrlAssetBundleSelect);
+                Assert.Equal(loaded, bundles.IsDownloadAssetBundleLang);
+                Assert.Equal(loaded, bundles.AssetBundleLang != null);
+            }
+            finally { BundleUtils.URL_ASSET_BUNDLE = saved; }
+        }
+    }
+
+    [Fact]
+    public void VersionLabel_ShowsApplicationVersion()
+    {
+        BuildViewVersion label = Glue.Spawn<BuildViewVersion>();
+        Frames(1);
+        Assert.Equal(Application.version, label.tx_view_build.text);
+    }
+}
