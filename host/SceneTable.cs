@@ -11,7 +11,12 @@ public static class SceneTable
     {
         PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
         PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
-        PlayerLoop.AddScene("LobbyScene", () => Add(typeof(LobbySceneController), typeof(CurrentChipScript)));
+        PlayerLoop.AddScene("LobbyScene", () =>
+        {
+            Add<LobbySceneController>().gameObject.AddComponent<GameItemController>();
+            Add<BannerPannelScript>().gameObject.AddComponent<BannerAnimController>();
+            Add(typeof(CurrentChipScript));
+        });
         PlayerLoop.AddScene("HiloLobbyScene", () => Add(typeof(GameLobbyController), typeof(CurrentChipScript)));
         PlayerLoop.AddScene("LoadingScene", () => Add(typeof(LoadingOnChangeRoom)));
         PlayerLoop.AddScene("deckShanKoeMee", () =>

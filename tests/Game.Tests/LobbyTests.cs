@@ -1,0 +1,99 @@
+using System.Linq;
+using Sfs2X;
+using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LobbyTests : GameTest
+{
+    private readonly SFSObject login = new SFSObject();
+    private LobbySceneController lobby;
+
+    /// <summary>Signs in as the login screen's "play now" does (login data from the server) and runs until the lobby has started.</summary>
+    private void SignIn(params (string, object)[] vars)
+    {
+        SmartFoxServer.LoginData = login;
+        var all = new (string, object)[] { ("fullName", "Player One"), ("vip", 2), ("money", 5000.0), ("userId", 7),
+            ("isFreeUpdateName", false), ("isMau", true), ("countryCode", "MM") };
+        foreach (var (k, v) in all.Where(a => !vars.Any(b => b.Item1 == a.Item1)).Concat(vars)) SmartFoxServer.LoginVariables.Add(new SFSUserVariable(k, v));
+        Load("LoginScene");
+        Find<LoginController>().OnClickPlayNow();
+        for (int i = 0; i < 20 && ActiveScene != "LobbyScene"; i++) Frames();
+        Frames(2);
+        lobby = Find<LobbySceneController>();
+    }
+
+    private static void Reply(string cmd, int err = 0, SFSObject data = null, string msg = null)
+    {
+        SFSObject p = new SFSObject();
+        p.PutInt("err_code", err);
+        if (msg != null) p.PutUtfString("err_msg", msg);
+        if (data != null) p.PutSFSObject("data", data);
+        SmartFoxServer.SendExtension(cmd, p);
+        Frames(2);
+    }
+
+    private static SFSObject Obj(params (string, object)[] values)
+    {
+        SFSObject o = new SFSObject();
+        foreach (var (k, v) in values)
+        {
+            if (v is int i) o.PutInt(k, i);
+            else if (v is long l) o.PutLong(k, l);
+            else if (v is bool b) o.PutBool(k, b);
+            else if (v is SFSArray a) o.PutSFSArray(k, a);
+            else o.PutUtfString(k, (string)v);
+        }
+        return o;
+    }
+
+    private static SFSArray Arr(params object[] items)
+    {
+        SFSArray a = new SFSArray();
+        foreach (object item in items)
+            if (item is SFSObject o) a.AddSFSObject(o); else a.AddUtfString((string)item);
+        return a;
+    }
+
+    /// <summary>A badge of the bottom bar shown (with or without the shop).</summary>
+    private Transform Badge(string path) { return (lobby.bottomBar.activeSelf ? lobby.bottomBar : lobby.bottomBarNoShop).transform.Find(path); }
+
+    private const string InboxBadge = "ButtonParentInbox/ButtonInbox/NotificationInbox", FreeChipBadge = "ButtonFreeChip/NotificationFreeChip";
+
+    [Fact]
+    public void OpenLobby_SendsRequestsAndShowsProfileGamesTopVipAndInbox()
+    {
+        SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
+        PlayerPrefs.SetString("SELRILIA.UserIP", "10.0.0.9");
+        login.PutUtfString("gameHighlightConfig", "{\"game_9k\":true}");
+        SignIn(("totalAvailableInboxs", 3));
+        Assert.Equal("10.0.0.9", SmartFoxServer.LastExtension("getProfiler").GetUtfString("ClientIP"));
+        foreach (string cmd in new[] { "getListGame", "topVip", "getSafeFromFriend", "getPublicChatHistory" })
+            Assert.NotNull(SmartFoxServer.LastExtension(cmd));
+        Assert.Equal("chat_default", SmartFoxServer.Client.LastJoinedRoom.Name);
+
+        Reply("getProfiler", data: Obj(("userId", 7), ("fullName", "A very long player name"), ("avatarType", 3), ("avatar", ""), ("vip", 2), ("money", 5000L)));
+        Assert.Equal("A very long ...", lobby.textPlayerName.text);
+        AvatarScript avatar = lobby.panelAvatar.GetComponent<AvatarScript>();
+        Assert.Same(avatar.avatarsSprite[3], avatar.imageAvatar.sprite);
+        Assert.True(lobby.imageVipIcon.gameObject.activeSelf);
+        Assert.Same(lobby.vipIconSprites[1], lobby.imageVipIcon.sprite);
+        Assert.Equal(5000.ToString("n0"), Find<CurrentChipScript>().textCurrentChip.text);
+        Assert.Equal("3", Badge(InboxBadge + "/TextNumber").GetComponent<Text>().text);
+
+        lobby.gameItemPrefab.GetComponent<GameItemScript>().highlight.SetActive(false); // as the tile prefab holds it
+        Reply("getListGame", data: Obj(("games", Arr("9k", "baucua"))));
+        Assert.Equal(2, lobby.listGameContentPanel.childCount);
+        Assert.True(lobby.listGameContentPanel.GetChild(0).GetComponent<GameItemScript>().highlight.activeSelf);
+        Assert.False(lobby.listGameContentPanel.GetChild(1).GetComponent<GameItemScript>().highlight.activeSelf);
+
+        Reply("topVip", data: Obj(("lVip", Arr(Obj(("avatarType", 1), ("avatar", ""), ("fullName", "Rich"), ("money", 2500000L))))));
+        TopVipItemScript row = lobby.topVipContentPanel.GetChild(0).GetComponent<TopVipItemScript>();
+        Assert.Equal("<size=+10>1</size>st", row.textTop.text);
+        Assert.Equal("Rich", row.textName.text);
+        Assert.Equal(TextUtils.FormatMoneyWithAbbreviateNumber(2500000), row.textMoney.text);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+}
