@@ -13,7 +13,10 @@ public static class SceneTable
         PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
         PlayerLoop.AddScene("LobbyScene", () =>
         {
-            Add<LobbySceneController>().gameObject.AddComponent<GameItemController>();
+            LobbySceneController lobby = Add<LobbySceneController>();
+            lobby.gameObject.AddComponent<GameItemController>();
+            lobby.panelFreeChip = Add<FreeChipMain>().gameObject; // its Start takes the connection before open()
+            lobby.panelFreeChip.AddComponent<CalreToAnimation>();
             Add<BannerPannelScript>().gameObject.AddComponent<BannerAnimController>();
             Add(typeof(CurrentChipScript));
         });

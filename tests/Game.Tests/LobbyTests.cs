@@ -11,8 +11,13 @@ public class LobbyTests : GameTest
     private readonly SFSObject login = new SFSObject();
     private LobbySceneController lobby;
 
-    /// <summary>Signs in as the login screen's "play now" does (login data from the server) and runs until the lobby has started.</summary>
-    private void SignIn(params (string, object)[] vars)
+    /// <summary>
+    /// Signs in as the login screen's "play now" does (login data and user variables from the server), runs until
+    /// the lobby has started and, unless told not to, answers its getProfiler.
+    /// </summary>
+    private void SignIn(params (string, object)[] vars) { SignIn(true, vars); }
+
+    private void SignIn(bool profile, params (string, object)[] vars)
     {
         SmartFoxServer.LoginData = login;
         var all = new (string, object)[] { ("fullName", "Player One"), ("vip", 2), ("money", 5000.0), ("userId", 7),
@@ -23,6 +28,7 @@ public class LobbyTests : GameTest
         for (int i = 0; i < 20 && ActiveScene != "LobbyScene"; i++) Frames();
         Frames(2);
         lobby = Find<LobbySceneController>();
+        if (profile) Reply("getProfiler", data: Obj(("userId", 7), ("fullName", "Player One"), ("vip", 2)));
     }
 
     private static void Reply(string cmd, int err = 0, SFSObject data = null, string msg = null)
@@ -68,7 +74,7 @@ public class LobbyTests : GameTest
         SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
         PlayerPrefs.SetString("SELRILIA.UserIP", "10.0.0.9");
         login.PutUtfString("gameHighlightConfig", "{\"game_9k\":true}");
-        SignIn(("totalAvailableInboxs", 3));
+        SignIn(false, ("totalAvailableInboxs", 3));
         Assert.Equal("10.0.0.9", SmartFoxServer.LastExtension("getProfiler").GetUtfString("ClientIP"));
         foreach (string cmd in new[] { "getListGame", "topVip", "getSafeFromFriend", "getPublicChatHistory" })
             Assert.NotNull(SmartFoxServer.LastExtension(cmd));
@@ -96,4 +102,110 @@ public class LobbyTests : GameTest
         Assert.Equal(TextUtils.FormatMoneyWithAbbreviateNumber(2500000), row.textMoney.text);
         Assert.Empty(PlayerLoop.Exceptions);
     }
+
+    /// <summary>The last popup put on the lobby's canvas.</summary>
+    private T Popup<T>() where T : Component
+    {
+        Transform canvas = lobby.canvasMain.transform;
+        return canvas.GetChild(canvas.childCount - 1).GetComponent<T>();
+    }
+
+    private void EnterGame(string game)
+    {
+        Reply("getListGame", data: Obj(("games", Arr(game))));
+        lobby.listGameContentPanel.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(game, SmartFoxServer.LastExtension("subcribeGroup").GetUtfString("groupId"));
+        Reply("subcribeGroup", data: Obj(("groupId", game)));
+    }
+
+    [Fact]
+    public void EnterGame_TileSubscribesAndTheReplyLoadsTheGameLobby()
+    {
+        SignIn();
+        EnterGame("9k");
+        Assert.Equal("HiloLobbyScene", ActiveScene);
+        Assert.Null(SmartFoxServer.LastExtension("autoJR"));
+    }
+
+    [Theory]
+    [InlineData("{\"game_9k\":true}", "{}")]
+    [InlineData("{}", "{\"user_vip_autojr\":2}")]
+    public void EnterGame_AutoJoinGameOrLowVipSendsAutoJrAndTheRoomJoinLoadsTheGame(string autoJr, string userConfig)
+    {
+        login.PutUtfString("gameAutoJrConfig", autoJr);
+        login.PutUtfString("userConfig", userConfig);
+        SignIn();
+        EnterGame("9k");
+        Assert.Equal("LobbyScene", ActiveScene);
+        Assert.NotNull(SmartFoxServer.LastExtension("autoJR"));
+        SmartFoxServer.JoinRoom(SmartFoxServer.CreateRoom(10, "9k_1", "9k", true, 4));
+        Frames(3);
+        Assert.Equal("deck9k", ActiveScene);
+    }
+
+    [Fact]
+    public void EnterGame_ErrorShowsTheErrorPopup()
+    {
+        SignIn();
+        Reply("getListGame", data: Obj(("games", Arr("9k"))));
+        lobby.listGameContentPanel.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.True(lobby.panelLoading.activeSelf);
+        Reply("subcribeGroup", 5, msg: "Game closed");
+        Assert.False(lobby.panelLoading.activeSelf);
+        Assert.Equal("Game closed", Popup<PopupErrorScript>().textMessage.text);
+        Assert.Equal("LobbyScene", ActiveScene);
+    }
+
+    [Theory]
+    [InlineData(2, true)]
+    [InlineData(5, false)]
+    public void AutoJr_NotEnoughMoneyOffersFreeChipsOrShopByVip(int autoLevel, bool choices)
+    {
+        login.PutUtfString("gameAutoJrConfig", "{\"game_9k\":true}");
+        login.PutUtfString("userConfig", "{\"auto_level\":" + autoLevel + "}");
+        SignIn();
+        EnterGame("9k");
+        Reply("autoJR", 20, Obj(("groupId", "9k")));
+        Assert.Equal("9k", SmartFoxServer.LastExtension("unSubcribeGroup").GetUtfString("groupId"));
+        if (choices)
+        {
+            PopupCommonScript popup = Popup<PopupCommonScript>();
+            Assert.Equal("Free chip", popup.textNegative.text);
+            Assert.Equal("Buy chip", popup.textPositive.text);
+            popup.buttonNegative.onClick.Invoke();
+        }
+        else
+        {
+            PopupErrorScript popup = Popup<PopupErrorScript>();
+            Assert.Equal("Get more chips to continue", popup.textMessage.text);
+            popup.buttonOk.onClick.Invoke();
+        }
+        Assert.NotNull(SmartFoxServer.LastExtension("getIntermissionInfo"));
+        Assert.Equal("LobbyScene", ActiveScene);
+    }
+
+    [Fact]
+    public void ResumeLastRoom_SendsAutoJlrAndTheRoomJoinLoadsTheGame()
+    {
+        ServerConnection.Instance.IsLastJoinedRoom = true;
+        SignIn();
+        Assert.NotNull(SmartFoxServer.LastExtension("autoJLR"));
+        Assert.True(lobby.panelLoading.activeSelf);
+        SmartFoxServer.JoinRoom(SmartFoxServer.CreateRoom(10, "shan_1", "shankoemee", true, 6));
+        Frames(3);
+        Assert.Equal("deckShanKoeMee", ActiveScene);
+    }
+
+    [Fact]
+    public void ResumeLastRoom_ErrorHidesLoadingAndJoinsTheChat()
+    {
+        SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
+        ServerConnection.Instance.IsLastJoinedRoom = true;
+        SignIn();
+        Assert.Null(SmartFoxServer.Client.LastJoinedRoom);
+        Reply("autoJLR", 3);
+        Assert.False(lobby.panelLoading.activeSelf);
+        Assert.Equal("chat_default", SmartFoxServer.Client.LastJoinedRoom.Name);
+    }
+
 }
