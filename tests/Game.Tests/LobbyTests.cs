@@ -208,4 +208,124 @@ public class LobbyTests : GameTest
         Assert.Equal("chat_default", SmartFoxServer.Client.LastJoinedRoom.Name);
     }
 
+
+    private static Transform Last(Transform parent) { return parent.GetChild(parent.childCount - 1); }
+
+    private PanelProfileScript Profile() { return lobby.panelProfile.GetComponent<PanelProfileScript>(); }
+
+    [Fact]
+    public void Profile_PickingAndSettingAnAvatarSendsChangeAvatarAndTheReplyUpdatesTheLobby()
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        Assert.Equal(lobby.avatarsSprite.Count, profile.transformAvatar.childCount);
+        profile.transformAvatar.GetChild(4).GetComponent<AvatarItemScript>().OnSelect(null);
+        Assert.Same(lobby.avatarsSprite[4], profile.panelAvatar.GetComponent<AvatarScript>().imageAvatar.sprite);
+        profile.OnButtonSetClicked();
+        Assert.Equal(4, SmartFoxServer.LastExtension("changeAvartar").GetInt("avatarType"));
+        Reply("changeAvartar", data: Obj(("avatarType", 4), ("avatar", "")));
+        AvatarScript avatar = lobby.panelAvatar.GetComponent<AvatarScript>();
+        Assert.Same(avatar.avatarsSprite[4], avatar.imageAvatar.sprite);
+    }
+
+    [Fact]
+    public void Profile_NewNameSendsChangeNameAndTheReplyUpdatesNameAndNotice()
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        profile.inputFieldChangeName.text = "New Name";
+        profile.OnButtonSetChangeNameClicked();
+        Assert.Equal("New Name", SmartFoxServer.LastExtension("changeName").GetUtfString("name"));
+        Assert.False(profile.popupChangeName.activeSelf);
+        Reply("changeName", data: Obj(("name", "New Name")));
+        Assert.Equal("New Name", lobby.textPlayerName.text);
+        Assert.Equal("New Name", profile.textTMProName.text);
+        Assert.Equal(TextDefined.TEXT_LABEL_NOTE_CHANGE_NAME_GOLD, profile.textNoticeChangeName.text);
+    }
+
+    [Fact]
+    public void Profile_EmptyNameShowsTheEnterNameNotice()
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        profile.OnButtonSetChangeNameClicked();
+        Assert.Null(SmartFoxServer.LastExtension("changeName"));
+        Assert.Equal("Please enter new name", Last(profile.basePanelTransition.panelBaseTransition.transform).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
+    [Theory]
+    [InlineData(false, "a@b.co", "pw1", "pw2", "New password and re-type password does not match")]
+    [InlineData(false, "not-an-email", "pw1", "pw1", null)]
+    [InlineData(true, "", "old", "new", "New password and re-type password does not match")]
+    [InlineData(true, "old", "", "", null)]
+    public void Profile_RegisterAndChangePasswordFormsSendNothingWhenInvalid(bool changePwd, string first, string pw, string retype, string notice)
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        Transform panel = profile.basePanelTransition.panelBaseTransition.transform;
+        int popups = panel.childCount;
+        (changePwd ? profile.changePwdCurrent : profile.registerEmail).text = first;
+        (changePwd ? profile.changePwdNew : profile.registerPassword).text = pw;
+        (changePwd ? profile.changePwdRetypeNew : profile.registerRetypePassword).text = retype;
+        if (changePwd) profile.OnButtonChangePwdClicked(); else profile.OnButtonRegisterClicked();
+        Assert.Null(SmartFoxServer.LastExtension(changePwd ? "changeLinkAccountIngamePassword" : "linkAccountIngame"));
+        if (notice == null) Assert.Equal(popups, panel.childCount);
+        else Assert.Equal(notice, Last(panel).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
+    [Theory]
+    [InlineData(false, "linkAccountIngame")]
+    [InlineData(true, "changeLinkAccountIngamePassword")]
+    public void Profile_RegisterAndChangePasswordSendTheFormAndShowTheReply(bool changePwd, string cmd)
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        bool succeeded = false;
+        (changePwd ? profile.changePwdSuccess : profile.registerSuccess).AddListener(() => succeeded = true);
+        if (changePwd)
+        {
+            profile.changePwdCurrent.text = "old";
+            profile.changePwdNew.text = profile.changePwdRetypeNew.text = "new";
+            profile.OnButtonChangePwdClicked();
+        }
+        else
+        {
+            profile.registerEmail.text = "me@mail.test";
+            profile.registerPassword.text = profile.registerRetypePassword.text = "secret";
+            profile.OnButtonRegisterClicked();
+        }
+        Assert.NotNull(SmartFoxServer.LastExtension(cmd));
+        Reply(cmd, msg: "Done");
+        Assert.Equal("Done", Last(profile.transform).GetComponent<PopupErrorScript>().textMessage.text);
+        Assert.True(succeeded);
+    }
+
+    [Theory]
+    [InlineData(true, InputField.ContentType.Standard)]
+    [InlineData(false, InputField.ContentType.Password)]
+    public void Profile_ShowPasswordTogglesSwitchTheFields(bool show, InputField.ContentType type)
+    {
+        SignIn();
+        PanelProfileScript profile = Profile();
+        profile.OnToggleRegisterShowPwdChange(show);
+        profile.OnToggleChangePwdShow(show);
+        foreach (InputField f in new[] { profile.registerPassword, profile.registerRetypePassword, profile.changePwdCurrent, profile.changePwdNew, profile.changePwdRetypeNew })
+            Assert.Equal(type, f.contentType);
+    }
+
+    [Fact]
+    public void ForcedRename_ShowsWhenTheNameIsFreeAndSendsTheName()
+    {
+        login.PutUtfString("userConfig", "{\"user_vip_change_name\":2}");
+        SignIn(("isFreeUpdateName", true));
+        Load("LobbyScene"); // back in the lobby with the profile known
+        Frames();
+        lobby = Find<LobbySceneController>();
+        PanelChangeNameScript rename = lobby.panelChangeName.GetComponent<PanelChangeNameScript>();
+        Assert.True(lobby.panelChangeName.activeSelf);
+        rename.inputFieldChangeName.text = "Fresh";
+        rename.buttonOk.onClick.Invoke();
+        Assert.Equal("Fresh", SmartFoxServer.LastExtension("changeName").GetUtfString("name"));
+        Assert.False(lobby.panelChangeName.activeSelf);
+    }
 }
