@@ -171,6 +171,7 @@ public class LobbySceneController : MonoBehaviour
         GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_BUDDY_NEW_REQUEST, OnGUINotify);
         GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_NOTIFY_NO_INTERNET_CONNECTION, OnGUINoInternetConnection);
         GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_USER_VARIABLE_UPDATE_ISMAU, OnGUINotify);
+        GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_USER_VARIABLE_UPDATE_VIP, OnGUINotify);
 
     }
 
@@ -182,6 +183,7 @@ public class LobbySceneController : MonoBehaviour
         GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_BUDDY_NEW_REQUEST, OnGUINotify);
         GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_NOTIFY_NO_INTERNET_CONNECTION, OnGUINoInternetConnection);
         GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_USER_VARIABLE_UPDATE_ISMAU, OnGUINotify);
+        GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_USER_VARIABLE_UPDATE_VIP, OnGUINotify);
     }
 
     void OnGUINoInternetConnection(string guiEventType, System.Object value)
@@ -1474,7 +1476,7 @@ public class LobbySceneController : MonoBehaviour
     {
         GameObject obj = Instantiate(chipFallPrefab);
 
-        gameObject.transform.position = vector;
+        obj.transform.position = vector;
         StartCoroutine(DestroyAnimation(obj, 1.5f));
     }
 
@@ -1491,7 +1493,7 @@ public class LobbySceneController : MonoBehaviour
 
     public void goToGroup()
     {
-        Application.OpenURL(LanguageHelper.GetText(LanguageHelper.FANPAGE, LobbyManager.Instance.UserConfig.gr_url));
+        Application.OpenURL(LanguageHelper.GetText(LanguageHelper.GROUP, LobbyManager.Instance.UserConfig.gr_url));
     }
 
     public void SetBottomBar()
@@ -1533,7 +1535,7 @@ public class LobbySceneController : MonoBehaviour
         string RequestBannerUrl = LobbyManager.Instance.UserConfig.popUpInGame;
         RequestBannerUrl = RequestBannerUrl.Replace("%uid%", LobbyManager.Instance.UserProfile.userId.ToString());
         RequestBannerUrl = RequestBannerUrl.Replace("%app%", Application.identifier);
-        RequestBannerUrl = RequestBannerUrl.Replace("%version", Application.version);
+        RequestBannerUrl = RequestBannerUrl.Replace("%version%", Application.version);
         RequestBannerUrl = RequestBannerUrl.Replace("%chip%", ServerConnection.Instance.GetMoney().ToString());
 
         if (!RequestBannerUrl.Equals(string.Empty))
@@ -1670,7 +1672,7 @@ public class LobbySceneController : MonoBehaviour
         {
             url = url.Replace("%uid%", LobbyManager.Instance.UserProfile.userId.ToString());
             url = url.Replace("%app%", Application.identifier);
-            url = url.Replace("%version", Application.version);
+            url = url.Replace("%version%", Application.version);
 
             Application.OpenURL(url);
         }

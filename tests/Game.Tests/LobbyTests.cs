@@ -328,4 +328,169 @@ public class LobbyTests : GameTest
         Assert.Equal("Fresh", SmartFoxServer.LastExtension("changeName").GetUtfString("name"));
         Assert.False(lobby.panelChangeName.activeSelf);
     }
+
+    private static SFSObject Mail(int safeId, long money, string from) { return Obj(("safeId", safeId), ("money", money), ("fromUser", from), ("note", "Hello"), ("time", "10:00")); }
+
+    [Fact]
+    public void Inbox_ListsMailsOpensOneAndReceivingItsChipsShowsThePopupAndChipFall()
+    {
+        SignIn();
+        MailScript inbox = lobby.paneInbox.GetComponent<MailScript>();
+        Reply("getSafeFromFriend", data: Obj(("listSafe", Arr(Mail(9, 500, "Ann"))), ("listReadedInbox", Arr(Mail(3, 0, "Bob"), Mail(4, 0, "Cy")))));
+        Assert.Equal(1, inbox.transformUnread.childCount);
+        Assert.Equal(2, inbox.transformRead.childCount);
+        inbox.transformUnread.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("Ann", inbox.textUnreadDetailFromUser.text);
+        Assert.Equal(TextUtils.FormatChips(500), inbox.textUnreadDetailChip.text);
+        inbox.OnButtonReceiveClicked();
+        Assert.Equal(9, SmartFoxServer.LastExtension("receiveSafe").GetInt("safeId"));
+
+        lobby.transform.position = new Vector3(3, 0, 0);
+        lobby.chipFallPrefab.transform.position = new Vector3(9, 9, 0);
+        Reply("receiveSafe", data: Obj(("moneySafe", 500L)));
+        Assert.Equal(new Vector3(3, 0, 0), lobby.transform.position); // the chip effect moves, not the lobby
+        Assert.Equal(Vector3.zero, GameObject.Find("chipFallPrefab(Clone)").transform.position);
+        Assert.Equal("You have received " + TextUtils.FormatMoney(500) + " chips", Popup<PopupErrorScript>().textMessage.text);
+        Assert.Equal(2, SmartFoxServer.Extensions("getSafeFromFriend").Count);
+    }
+
+    [Theory]
+    [InlineData(true, 500, true)]
+    [InlineData(true, 0, false)]
+    [InlineData(false, 500, false)]
+    public void Inbox_OpensByItselfWhenConfiguredAndAMailHoldsChips(bool autoInbox, long money, bool opens)
+    {
+        login.PutUtfString("userConfig", autoInbox ? "{\"is_auto_inbox\":true}" : "{}");
+        SignIn();
+        BasePanelTransition panel = lobby.paneInbox.GetComponent<BasePanelTransition>();
+        panel.panelBaseTransition.SetActive(false);
+        Reply("getSafeFromFriend", data: Obj(("listSafe", Arr(Mail(9, money, "Ann")))));
+        Assert.Equal(opens, panel.panelBaseTransition.activeSelf);
+    }
+
+    [Fact]
+    public void Badges_FollowTheUserVariablesOnTheirEventsAndEveryTenSeconds()
+    {
+        SignIn(("totalAvailableInboxs", 1), ("totalAvailableRewards", 2));
+        Assert.Equal("1", Badge(InboxBadge + "/TextNumber").GetComponent<Text>().text);
+        Assert.Equal("2", Badge(FreeChipBadge + "/TextNumber").GetComponent<Text>().text);
+        SmartFoxServer.SetUserVariables(SmartFoxServer.Client.MySelf, new SFSUserVariable("totalAvailableInboxs", 4));
+        Frames(2);
+        Assert.Equal("4", Badge(InboxBadge + "/TextNumber").GetComponent<Text>().text);
+        ((Sfs2X.Entities.SFSUser)SmartFoxServer.Client.MySelf).SetVariables(new[] { new SFSUserVariable("totalAvailableRewards", 0) });
+        Run(10);
+        Assert.False(Badge(FreeChipBadge).gameObject.activeSelf);
+    }
+
+    private FreeChipMain FreeChips() { return lobby.panelFreeChip.GetComponent<FreeChipMain>(); }
+
+    [Theory]
+    [InlineData(3725, false)]
+    [InlineData(0, true)]
+    public void FreeChips_OpenAsksAndTheReplyShowsChipsAndCountdownOrClaimButton(int countdown, bool canClaim)
+    {
+        SignIn();
+        FreeChipMain free = FreeChips();
+        free.open();
+        Assert.NotNull(SmartFoxServer.LastExtension("getIntermissionInfo"));
+        Assert.NotNull(SmartFoxServer.LastExtension("getRecvChipDailyInfo"));
+        Reply("getIntermissionInfo", data: Obj(("money", 1000), ("active", true), ("countdown", countdown)));
+        Assert.True(free.panelFreeChip.activeSelf);
+        Assert.Equal(TextUtils.FormatMoney(1000) + " chips", free.textTotalChips.text);
+        Assert.Equal(canClaim, free.buttonGetFreeChip.gameObject.activeSelf);
+        Assert.Equal(!canClaim, free.textCountDown.gameObject.activeSelf);
+        if (!canClaim) Assert.Equal("01:02:04", free.textCountDown.text);
+    }
+
+    [Fact]
+    public void FreeChips_ClaimSendsAndTheReplyShowsThePopupAndChipFall()
+    {
+        SignIn();
+        FreeChipMain free = FreeChips();
+        free.receive();
+        Assert.NotNull(SmartFoxServer.LastExtension("recvChipByIntermission"));
+        Reply("recvChipByIntermission", data: Obj(("money", 1000)));
+        Assert.Equal("You have received " + TextUtils.FormatMoney(1000) + " chips",
+            GameObject.Find("popupNotice(Clone)").GetComponent<PopupErrorScript>().textMessage.text);
+        Assert.NotNull(GameObject.Find("ChipFallPrefab(Clone)").transform);
+        Assert.False(free.panelFreeChip.activeSelf);
+    }
+
+    [Fact]
+    public void FreeChips_GiftCodeSendsReceiveGiftCodeAndTheReplyTellsOfTheInbox()
+    {
+        SignIn();
+        FreeChipMain free = FreeChips();
+        free.textGiftCode.text = " CODE1 ";
+        free.receiveGiftCode();
+        Assert.Equal("CODE1", SmartFoxServer.LastExtension("receiveGiftCode").GetUtfString("code"));
+        Reply("receiveGiftCode");
+        Assert.Equal("Money has sent to your inbox", GameObject.Find("popupNotice(Clone)").GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
+    [Fact]
+    public void FreeChips_ErrorCodeShowsTheErrorPopup()
+    {
+        SignIn();
+        FreeChipMain free = FreeChips();
+        Reply("getIntermissionInfo", 7, msg: "Try later");
+        Assert.Equal("Try later", Last(free.transform).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
+    [Fact]
+    public void DailyGift_InfoEnablesTheClaimAndTheClaimReplyShowsTheChips()
+    {
+        SignIn();
+        Reply("getRecvChipDailyInfo", data: Obj(("isRecvToday", false)));
+        DailyLoginMain daily = lobby.panelDailyGift.GetComponent<DailyLoginMain>();
+        Assert.True(daily.buttonReceive.interactable);
+        daily.buttonReceive.onClick.Invoke();
+        Assert.NotNull(SmartFoxServer.LastExtension("recvChipDaily"));
+        Reply("recvChipDaily", data: Obj(("money", 300)));
+        Assert.False(daily.buttonReceive.interactable);
+        Assert.False(lobby.panelDailyGift.activeSelf);
+        Assert.Equal("You have received 300 chips", Last(lobby.panelDailyGift.transform.parent).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
+    [Fact]
+    public void GlobalChat_OpensAndCloses()
+    {
+        SignIn();
+        Vector3 closed = lobby.panelGlobalChat.transform.position;
+        lobby.OpenCloseGlobalChat();
+        Run(1.5f);
+        Assert.True(lobby.globalChatBlank.activeSelf);
+        Assert.Equal(0, lobby.panelGlobalChat.GetComponent<RectTransform>().anchoredPosition.x);
+        lobby.OpenCloseGlobalChat();
+        Run(1.5f);
+        Assert.False(lobby.globalChatBlank.activeSelf);
+        Assert.Equal(closed, lobby.panelGlobalChat.transform.position);
+    }
+
+    private MessageItemScript Bubble(int i) { return lobby.globalChatMessageContent.GetChild(i).GetComponent<MessageItemScript>(); }
+
+    [Fact]
+    public void GlobalChat_SendingComesBackAsOwnBubbleAndOthersAndHistoryAppear()
+    {
+        Sfs2X.Entities.SFSRoom chat = SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
+        SignIn();
+        Assert.Equal('b', lobby.globalChatText.onValidateInput(new string('a', 99), 99, 'b'));
+        Assert.Equal('\0', lobby.globalChatText.onValidateInput(new string('a', 100), 100, 'b'));
+        lobby.globalChatText.onEndEdit.Invoke("hello");
+        Frames(2);
+        string name = "<color=#" + ColorUtility.ToHtmlStringRGBA(lobby.nameColor) + ">Player One</color>:\r\n";
+        Assert.Equal(name + "hello", Bubble(0).textMessage.text);
+        Assert.Equal(new Vector2(1, 0), Bubble(0).gameObjMessage.GetComponent<RectTransform>().pivot);
+
+        Sfs2X.Entities.User other = SmartFoxServer.CreateUser("other", 0, new SFSUserVariable("fullName", "Zed"));
+        SmartFoxServer.AddUser(chat, other);
+        SmartFoxServer.Raise(Sfs2X.Core.SFSEvent.PUBLIC_MESSAGE, "sender", other, "message", "hi", "room", chat);
+        Frames(2);
+        Assert.EndsWith(">Zed</color>:\r\nhi", Bubble(1).textMessage.text);
+        Assert.Equal(new Vector2(0, 0), Bubble(1).gameObjMessage.GetComponent<RectTransform>().pivot);
+
+        Reply("getPublicChatHistory", data: Obj(("chat_history", Arr(Obj(("userId", 8), ("message", "old"), ("fullName", "Yan"))))));
+        Assert.EndsWith(">Yan</color>:\r\nold", Bubble(2).textMessage.text);
+        Assert.Equal(new Vector2(0, 0), Bubble(2).gameObjMessage.GetComponent<RectTransform>().pivot);
+    }
 }
