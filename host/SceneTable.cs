@@ -17,6 +17,9 @@ public static class SceneTable
             lobby.gameObject.AddComponent<GameItemController>();
             lobby.panelFreeChip = Add<FreeChipMain>().gameObject; // its Start takes the connection before open()
             lobby.panelFreeChip.AddComponent<CalreToAnimation>();
+            GameObject dailyReward = new GameObject("PanelDailyReward"); // the lobby greys its button once claimed
+            dailyReward.transform.SetParent(lobby.panelFreeChip.transform, false);
+            new GameObject("ButtonGetDailyLogin").AddComponent<UnityEngine.UI.Image>().transform.SetParent(dailyReward.transform, false);
             Add<BannerPannelScript>().gameObject.AddComponent<BannerAnimController>();
             Add(typeof(CurrentChipScript));
         });

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities.Variables;
@@ -28,6 +32,7 @@ public class LobbyTests : GameTest
         for (int i = 0; i < 20 && ActiveScene != "LobbyScene"; i++) Frames();
         Frames(2);
         lobby = Find<LobbySceneController>();
+        Assert.Empty(PlayerLoop.Exceptions.Select(e => e.ToString()));
         if (profile) Reply("getProfiler", data: Obj(("userId", 7), ("fullName", "Player One"), ("vip", 2)));
     }
 
@@ -39,6 +44,7 @@ public class LobbyTests : GameTest
         if (data != null) p.PutSFSObject("data", data);
         SmartFoxServer.SendExtension(cmd, p);
         Frames(2);
+        Assert.Empty(PlayerLoop.Exceptions.Select(e => e.ToString()));
     }
 
     private static SFSObject Obj(params (string, object)[] values)
@@ -449,6 +455,7 @@ public class LobbyTests : GameTest
         Reply("recvChipDaily", data: Obj(("money", 300)));
         Assert.False(daily.buttonReceive.interactable);
         Assert.False(lobby.panelDailyGift.activeSelf);
+        Assert.Equal(Color.gray, lobby.panelFreeChip.transform.Find("PanelDailyReward/ButtonGetDailyLogin").GetComponent<Image>().color);
         Assert.Equal("You have received 300 chips", Last(lobby.panelDailyGift.transform.parent).GetComponent<PopupErrorScript>().textMessage.text);
     }
 
@@ -492,5 +499,143 @@ public class LobbyTests : GameTest
         Reply("getPublicChatHistory", data: Obj(("chat_history", Arr(Obj(("userId", 8), ("message", "old"), ("fullName", "Yan"))))));
         Assert.EndsWith(">Yan</color>:\r\nold", Bubble(2).textMessage.text);
         Assert.Equal(new Vector2(0, 0), Bubble(2).gameObjMessage.GetComponent<RectTransform>().pivot);
+    }
+
+    [Theory]
+    [InlineData(false, true, "MM", false)]
+    [InlineData(true, true, "MM", true)]
+    [InlineData(true, true, "VN", false)]
+    [InlineData(true, false, "MM", false)]
+    public void ShopAndSocialBar_FollowIsMauAndCountry(bool shopChannel, bool isMau, string country, bool shop)
+    {
+        if (shopChannel) LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
+        SignIn(("isMau", isMau), ("countryCode", country));
+        Load("LobbyScene"); // back in the lobby with the profile known
+        lobby = Find<LobbySceneController>();
+        Assert.Equal(shop, lobby.bottomBar.activeSelf);
+        Assert.Equal(!shop, lobby.bottomBarNoShop.activeSelf);
+        foreach (GameObject social in new[] { lobby.btn_Fanpage, lobby.btn_Group, lobby.btn_Messenger }) Assert.Equal(shop, social.activeSelf);
+    }
+
+    [Fact]
+    public void FanpageAndGroup_OpenTheirOwnLinks()
+    {
+        login.PutUtfString("userConfig", "{\"fp_url\":\"https://fan.test\",\"gr_url\":\"https://group.test\"}");
+        SignIn();
+        lobby.goToFanpage();
+        Assert.Equal("https://fan.test", Application.OpenedUrls.Last());
+        lobby.goToGroup();
+        Assert.Equal("https://group.test", Application.OpenedUrls.Last());
+        TextLanguageManager.IsInitialized = true;
+        TextLanguageManager.MapText["fanpage"] = "https://fan.lang.test";
+        TextLanguageManager.MapText["group"] = "https://group.lang.test";
+        try
+        {
+            lobby.goToGroup();
+            Assert.Equal("https://group.lang.test", Application.OpenedUrls.Last());
+        }
+        finally
+        {
+            TextLanguageManager.IsInitialized = false;
+            TextLanguageManager.MapText.Clear();
+        }
+    }
+
+    [Theory]
+    [InlineData("safe")]
+    [InlineData("buddy")]
+    [InlineData("shop")]
+    public void SceneButtons_KeepTheLobbyAsPreviousScene(string button)
+    {
+        LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
+        SignIn();
+        if (button == "safe") lobby.OnButtonSafeClicked();
+        else if (button == "buddy") lobby.OnButtonFriendClicked();
+        else lobby.OpenBomMau();
+        Assert.Equal("LobbyScene", LobbyManager.Instance.GetPreviousScene());
+    }
+
+    [Fact]
+    public void ServerPush_NotifyIngameShowsTheNotice()
+    {
+        SignIn();
+        Reply("notifyIngame", data: Obj(("content", "Maintenance at 10")));
+        Assert.Equal("Maintenance at 10", Last(lobby.canvasMain.transform).GetComponent<IngameNotifyController>().textContent.text);
+    }
+
+    [Fact]
+    public void ServerPush_BonusNewAccShowsTheChipsPopup()
+    {
+        SignIn();
+        Reply("bonusNewAcc", data: Obj(("moneyBonus", 2000L)));
+        Assert.Equal("You have received " + TextUtils.FormatMoney(2000) + " chips", Popup<PopupErrorScript>().textMessage.text);
+    }
+
+    [Fact]
+    public void ServerPush_VipUpdateRefreshesTheVipIcon()
+    {
+        SignIn();
+        SmartFoxServer.SetUserVariables(SmartFoxServer.Client.MySelf, new SFSUserVariable("vip", 3));
+        Frames(2);
+        Assert.Same(lobby.vipIconSprites[2], lobby.imageVipIcon.sprite);
+    }
+
+    [Fact]
+    public void ServerPush_NoInternetPopupGoesBackToLogin()
+    {
+        SignIn();
+        GUIManager.Instance.NotifyGUIEvent(GUIEvent.GUI_NOTIFY_NO_INTERNET_CONNECTION, null);
+        PopupErrorScript popup = Popup<PopupErrorScript>();
+        Assert.Equal("There is no Internet connection", popup.textMessage.text);
+        Frames();
+        popup.buttonOk.onClick.Invoke();
+        Frames(2);
+        Assert.Equal("LoginScene", ActiveScene);
+    }
+
+    // A 4x2 PNG header: all the image the banner needs.
+    private static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 4, 0, 0, 0, 2, 8, 6, 0, 0, 0, 0, 0, 0, 0 };
+
+    [Theory]
+    [InlineData("link")]
+    [InlineData("payment")]
+    [InlineData("close")]
+    public void Banner_IsFetchedSavedShownAndActsOnClick(string action)
+    {
+        int port = new System.Random().Next(20000, 60000);
+        string root = "http://127.0.0.1:" + port + "/";
+        string bannerQuery = null;
+        using HttpListener http = new HttpListener();
+        http.Prefixes.Add(root);
+        http.Start();
+        http.BeginGetContext(Serve, null);
+        void Serve(IAsyncResult ar)
+        {
+            HttpListenerContext ctx;
+            try { ctx = http.EndGetContext(ar); http.BeginGetContext(Serve, null); } catch (Exception) { return; }
+            byte[] body = ctx.Request.Url.AbsolutePath == "/bn" ? Encoding.UTF8.GetBytes("[{\"isShow\":0,\"imgUrl\":\"" + root + "no.png\",\"action\":\"link\"},"
+                + "{\"isShow\":1,\"imgUrl\":\"" + root + "img.png\",\"action\":\"" + action + "\",\"uLink\":\"https://promo.test/?u=%uid%\",\"w\":4,\"h\":2}]") : Png;
+            if (body != Png) bannerQuery = ctx.Request.Url.Query;
+            ctx.Response.OutputStream.Write(body, 0, body.Length);
+            ctx.Response.Close();
+        }
+        LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
+        login.PutUtfString("userConfig", "{\"popUpInGame\":\"" + root + "bn?uid=%uid%&app=%app%&v=%version%&chip=%chip%\"}");
+        SignIn();
+        PlayerPrefs.SetInt("TVP.NeedRequestBn", 1);
+        Load("LobbyScene"); // back in the lobby with the profile known
+        lobby = Find<LobbySceneController>();
+        BannerPannelScript banner = BannerPannelScript.Instance;
+        for (int i = 0; i < 200 && !banner.isShowing; i++) { Frames(); System.Threading.Thread.Sleep(10); }
+
+        Assert.Equal("?uid=7&app=" + Application.identifier + "&v=" + Application.version + "&chip=5000", bannerQuery);
+        Assert.True(banner.isShowing);
+        Assert.Equal(Png, File.ReadAllBytes(LobbyManager.Instance.ListBannerConfig[1].PathLocal()));
+        Assert.Equal(4, banner.bnImgBtn.GetComponent<Image>().sprite.texture.width);
+        Assert.Equal(0, PlayerPrefs.GetInt("TVP.NeedRequestBn"));
+        if (action == "close") banner.OnClickCloseBtn(); else banner.OnClickBnBtn();
+        Assert.False(banner.isShowing);
+        if (action == "link") Assert.Equal("https://promo.test/?u=7", Application.OpenedUrls.Last());
+        if (action == "payment") Assert.Equal("LobbyScene", LobbyManager.Instance.GetPreviousScene());
     }
 }
