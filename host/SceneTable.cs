@@ -12,7 +12,18 @@ public static class SceneTable
     {
         PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
         PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
-        PlayerLoop.AddScene("LobbyScene", () => Add(typeof(LobbySceneController), typeof(CurrentChipScript)));
+        PlayerLoop.AddScene("LobbyScene", () =>
+        {
+            LobbySceneController lobby = Add<LobbySceneController>();
+            lobby.gameObject.AddComponent<GameItemController>();
+            lobby.panelFreeChip = Add<FreeChipMain>().gameObject; // its Start takes the connection before open()
+            lobby.panelFreeChip.AddComponent<CalreToAnimation>();
+            GameObject dailyReward = new GameObject("PanelDailyReward"); // the lobby greys its button once claimed
+            dailyReward.transform.SetParent(lobby.panelFreeChip.transform, false);
+            new GameObject("ButtonGetDailyLogin").AddComponent<Image>().transform.SetParent(dailyReward.transform, false);
+            Add<BannerPannelScript>().gameObject.AddComponent<BannerAnimController>();
+            Add(typeof(CurrentChipScript));
+        });
         PlayerLoop.AddScene("HiloLobbyScene", () =>
         {
             // The money label listens before the lobby's Start tells the money; the band slider steps
