@@ -29,11 +29,13 @@ public class ScenesTests : GameTest
         Assert.Equal(SceneManager.sceneCountInBuildSettings, SceneGroups.Count);
         var failures = new List<string>();
         int roomId = 100;
+        var bets = new Sfs2X.Entities.Data.SFSArray();
+        bets.AddInt(100);
         foreach (var scene in SceneGroups)
         {
             if (scene.Value != null)
                 SmartFoxServer.JoinRoom(SmartFoxServer.CreateRoom(++roomId, "t" + roomId, scene.Value, true, 5,
-                    new SFSRoomVariable("moneyReq", 100), new SFSRoomVariable("money", 100)));
+                    new SFSRoomVariable("moneyReq", 100), new SFSRoomVariable("money", 100), new SFSRoomVariable("listBetMoney", bets)));
             int before = PlayerLoop.Exceptions.Count;
             Load(scene.Key);
             Frames(30);
