@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// The engine's scene files, as a table: each scene's root components and the few inspector values a
@@ -18,12 +21,41 @@ public static class SceneTable
         {
             // ShanGameState reaches its table parts on its own object.
             GameObject table = Add<ShanGameState>().gameObject;
-            foreach (Type part in new[] { typeof(ShanPlayerManager), typeof(ShanDistributeCard), typeof(ShanButtonController), typeof(ShanFunction), typeof(ShanChipManager) })
+            foreach (Type part in new[] { typeof(ShanDistributeCard), typeof(ShanButtonController), typeof(ShanFunction), typeof(ShanChipManager) })
                 table.AddComponent(part);
+            // The seat layout: my seat 0 at the bottom, the others round the table (their own list starts at seat 1);
+            // each seat's bank, card and chip places nearer the middle, the bank pile above the middle.
+            ShanPlayerManager seats = table.AddComponent<ShanPlayerManager>();
+            seats.player = GameObject.Find("player");
+            seats.player.transform.position = Places(5, 4f, 0)[0].position;
+            seats.tranformMainChip = new GameObject("main_chip").transform;
+            seats.tranformMainChip.position = new Vector3(0f, 1f, 0f);
+            seats.listTransformSeat5 = Places(5, 4f, 1); seats.listTransformSeat7 = Places(7, 4f, 1); seats.listTransformSeat = Places(9, 4f, 1);
+            seats.listTranformBank5 = Places(5, 3f, 0); seats.listTranformBank7 = Places(7, 3f, 0); seats.listTranformBank = Places(9, 3f, 0);
+            seats.listTranformCard5 = Places(5, 2.5f, 0); seats.listTranformCard7 = Places(7, 2.5f, 0); seats.listTranformCard = Places(9, 2.5f, 0);
+            seats.listTranformChip5 = Places(5, 2f, 0); seats.listTranformChip7 = Places(7, 2f, 0); seats.listTranformChip = Places(9, 2f, 0);
             Add(typeof(DealerIDManager), typeof(ChatController), typeof(UserInfo),
-                typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController),
-                typeof(TableInfoController), typeof(ChangeBet), typeof(RuleGameManager));
-            Add<DeckMenu>().isWaitToQuit = true;
+                typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController));
+            // The header's table bet label is the one ChangeBet finds by name.
+            Add<TableInfoController>().txTableAmount = GameObject.Find("tx_table_amount").GetComponent<Text>();
+            // The rules page is a web view on the rules object.
+            Add<RuleGameManager>().gameObject.AddComponent<WebViewObject>();
+            // ChangeBet sits in the change-bet panel it slides in (it moves its parent), over six bet buttons.
+            GameObject panelChangeBet = new GameObject("PanelChangeBet");
+            panelChangeBet.transform.position = new Vector3(0f, -10f, 0f);
+            GameObject changeBet = Child(panelChangeBet, "ChangeBet");
+            GameObject buttons = Child(changeBet, "PanelListButton");
+            for (int i = 0; i < 6; i++) Child(Child(buttons, "Button" + i).AddComponent<Button>().gameObject, "TextChip").AddComponent<Text>();
+            // The menu hides above the table; its entries: quit and change room go to the seats' handlers, change bet to the panel.
+            DeckMenu menu = Add<DeckMenu>();
+            menu.isWaitToQuit = true;
+            menu.hidePosition = new Vector3(0f, 10f, 0f);
+            menu.onQuitClick = new UnityEvent();
+            menu.onQuitClick.AddListener(seats.OnClickExitRoom);
+            menu.onChangeRoomClick = new UnityEvent();
+            menu.onChangeRoomClick.AddListener(seats.OnChangeRoomClick);
+            menu.onChangeBetClick = new UnityEvent();
+            menu.onChangeBetClick.AddListener(changeBet.AddComponent<ChangeBet>().OnChangeBet);
         });
         // Main9K and Main9K2 reach CalreToAnimation on their own object.
         PlayerLoop.AddScene("deck9k", () =>
@@ -47,6 +79,26 @@ public static class SceneTable
     private static void Add(params Type[] components)
     {
         foreach (Type type in components) new GameObject(type.Name).AddComponent(type);
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>Places on a ring of that radius for a table of that many seats, seat 0 at the bottom, from the seat given on.</summary>
+    private static List<Transform> Places(int seats, float radius, int from)
+    {
+        List<Transform> places = new List<Transform>();
+        for (int i = from; i < seats; i++)
+        {
+            float angle = -MathF.PI / 2 + 2 * MathF.PI * i / seats;
+            places.Add(new GameObject("place" + i).transform);
+            places[places.Count - 1].position = new Vector3(radius * MathF.Cos(angle), radius * MathF.Sin(angle), 0f);
+        }
+        return places;
     }
 
     private static T Add<T>() where T : Component

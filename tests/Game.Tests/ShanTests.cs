@@ -1,0 +1,191 @@
+using System.Linq;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities;
+using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The Shan Koe Mee table (deckShanKoeMee): seats, table info, a round, dealer change, kick, table menu, server pushes.</summary>
+
+public class ShanTests : GameTest
+{
+    private SFSRoom room;
+    private User Me { get { return SmartFoxServer.Client.MySelf; } }
+    private User U(int playerId) { return room.PlayerList.First(u => u.PlayerId == playerId); }
+
+    private static ISFSObject Info(bool playing, bool dealer, long ingame)
+    {
+        ISFSObject info = new SFSObject();
+        info.PutBool("isPlaying", playing);
+        info.PutBool("isDealer", dealer);
+        info.PutLong("moneyIngame", ingame);
+        return info;
+    }
+
+    private static UserVariable[] Vars(string name, int userId, bool playing, bool dealer, int vip = 1)
+    {
+        return new UserVariable[] {
+            new SFSUserVariable(ConstantData.USER_VARIABLE_FULLNAME, name), new SFSUserVariable(ConstantData.USER_VARIABLE_USERID, userId),
+            new SFSUserVariable(ConstantData.USER_VARIABLE_MONEY, 9000.0), new SFSUserVariable(ConstantData.USER_VARIABLE_AVATAR, ""),
+            new SFSUserVariable(ConstantData.USER_VARIABLE_AVATARTYPE, 0), new SFSUserVariable(ConstantData.USER_VARIABLE_VIP, vip),
+            new SFSUserVariable(ConstantData.USER_VARIABLE_PLAYER_INFO, Info(playing, dealer, 5000)) };
+    }
+
+    /// <summary>Signs in (me: userId 100, player 1), joins room 42 with players 2.. (player 2 the dealer unless I am; userId 100 + player id) and loads the table.</summary>
+    protected void OpenTable(int maxUsers = 5, int others = 2, bool meDealer = false, bool mePlaying = true, string userConfig = "{}", int vip = 1)
+    {
+        ISFSObject data = new SFSObject();
+        data.PutUtfString("userConfig", userConfig);
+        SmartFoxServer.LoginData = data;
+        SmartFoxServer.LoginVariables.AddRange(Vars("Me", 100, mePlaying, meDealer, vip));
+        ISFSArray quickBet = new SFSArray();
+        foreach (long b in new long[] { 100, 200, 500 }) quickBet.AddLong(b);
+        SmartFoxServer.LoginVariables.Add(new SFSUserVariable("quickBet", quickBet));
+        Load("LoginScene");
+        Find<LoginController>().OnClickPlayNow();
+        for (int i = 0; i < 20 && ActiveScene != "LobbyScene"; i++) Frames();
+        Assert.Equal("LobbyScene", ActiveScene);
+        ISFSArray bets = new SFSArray();
+        foreach (int b in new[] { 10, 20, 50, 100, 200, 500, 1000, 2000 }) bets.AddInt(b);
+        room = SmartFoxServer.CreateRoom(42, "shan42", "shankoemee", true, maxUsers, new SFSRoomVariable("moneyReq", 1500),
+            new SFSRoomVariable("listBetMoney", bets), new SFSRoomVariable("bankAccount", 8000L), new SFSRoomVariable("moneyDeck", 3000L),
+            new SFSRoomVariable("countDownDealer", 2), new SFSRoomVariable("owner", 100));
+        for (int p = 2; p < 2 + others; p++)
+            SmartFoxServer.AddUser(room, SmartFoxServer.CreateUser("u" + p, p, Vars("Player" + p, 100 + p, true, !meDealer && p == 2)));
+        SmartFoxServer.JoinRoom(room, 1);
+        for (int i = 0; i < 20 && ActiveScene != "deckShanKoeMee"; i++) Frames();
+        Frames(2);
+    }
+
+    private static void Send(string cmd, ISFSObject data, int errorCode = 0)
+    {
+        ISFSObject reply = new SFSObject();
+        reply.PutInt(ConstantData.EXT_ERROR_CODE, errorCode);
+        reply.PutSFSObject("data", data ?? new SFSObject());
+        SmartFoxServer.SendExtension(cmd, reply);
+        Frames(2);
+    }
+
+    private static ISFSObject Data(params object[] kv)
+    {
+        ISFSObject d = new SFSObject();
+        for (int i = 0; i < kv.Length; i += 2)
+        {
+            string k = (string)kv[i];
+            switch (kv[i + 1])
+            {
+                case int v: d.PutInt(k, v); break;
+                case long v: d.PutLong(k, v); break;
+                case bool v: d.PutBool(k, v); break;
+                case string v: d.PutUtfString(k, v); break;
+                case ISFSArray v: d.PutSFSArray(k, v); break;
+            }
+        }
+        return d;
+    }
+
+    private static ISFSArray Cards(params int[] values)
+    {
+        ISFSArray a = new SFSArray();
+        foreach (int v in values) a.AddSFSObject(Data("value", v));
+        return a;
+    }
+
+    private static ISFSArray Ints(params int[] values)
+    {
+        ISFSArray a = new SFSArray();
+        foreach (int v in values) a.AddInt(v);
+        return a;
+    }
+
+    private static void TableInfo(int dealer, params int[] playingUserIds)
+    {
+        Send(ShanUtils.CMD_DECK_TABLEINFO, Data("dealerPlayerId", dealer, "gameState", 0, "bankAccount", 8000L, "arrPlayerUserId", Ints(playingUserIds)));
+    }
+
+    private static void State(int state, int downTime = 10)
+    {
+        Send(ShanUtils.CMD_DECK_CHANGESTATE, Data(ShanUtils.PARAM_GAMESTATE, state, ShanUtils.PARAM_DOWNTIME, downTime));
+    }
+
+    private static void Deal(params int[] cardsAndTotal)
+    {
+        Send(ShanUtils.CMD_DECK_DEALING, Data("cards", Cards(cardsAndTotal[0], cardsAndTotal[1]), "total", cardsAndTotal[2]));
+        Run(2);
+    }
+
+    private static ShanPlayerManager Seats { get { return Find<ShanPlayerManager>(); } }
+    private static ShanButtonController Buttons { get { return Find<ShanButtonController>(); } }
+    private static ShanGameState Game { get { return Find<ShanGameState>(); } }
+    private GameObject Seat(int playerId) { return playerId == 1 ? Seats.player : Seats.getGameObjectUserOtherById(U(playerId).Id); }
+    private static Text Label(GameObject seat, string panel, string text) { return seat.transform.GetChild(0).Find(panel).Find(text).GetComponent<Text>(); }
+    private static GameObject Named(string name) { return GameObject.Find(name); }
+    private static bool Exists(string name) { return Object.FindObjectsOfType<Transform>().Any(t => t.name == name); }
+    private static Transform Stack(int playerId) { return Object.FindObjectsOfType<PokdengStackCardNewController>().Single(s => s.name == "stack_card_" + playerId).transform; }
+    private static string Hand(int playerId)
+    {
+        return string.Join(",", Enumerable.Range(0, Stack(playerId).childCount).Select(i => Stack(playerId).GetChild(i).GetComponent<CardModel>())
+            .Select(c => c.isFaceUp ? c.cardIndex.ToString() : "#"));
+    }
+    private static string Point(int playerId) { return Object.FindObjectsOfType<PokdengPointCardController>().Single(p => p.name == "point_card_" + playerId).txViewPoint.text; }
+    private static string[] Texts(string name) { return Object.FindObjectsOfType<Text>().Where(t => t.name == name).Select(t => t.text).ToArray(); }
+    private static string Notice() { return Object.FindObjectsOfType<PanelNotice>().Last().txNotice.text; }
+    private static string Sent(string cmd) { ISFSObject p = SmartFoxServer.LastExtension(cmd); return p == null ? null : p.ToJson(); }
+
+    [Fact]
+    public void Open_AsksTableInfo_SeatsPlayersWithHeader_JoinAndLeave()
+    {
+        OpenTable();
+        Assert.Empty(PlayerLoop.Exceptions);
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_GETTABLEINFO));
+        Assert.True(Seats.panelSeat5.activeSelf);
+        Assert.Equal("Me", Label(Seats.player, "panel_player_info", "tx_player_name").text);
+        GameObject p3 = Seat(3);
+        Assert.Equal(Seats.listTransformSeat5[1].position.y - HiloUtils.Delta_Y_Avatar, p3.transform.position.y, 3);
+        Assert.Equal("Player3", Label(p3, "panel_player_info", "tx_player_name").text);
+        Assert.Equal("$ 5,000", Label(p3, "panel_player_money", "tx_player_money").text);
+        Assert.Equal("V1", p3.transform.GetChild(0).Find("panel_player_info").Find("img_vip").Find("tx_vip").GetComponent<Text>().text);
+        TableInfoController header = Find<TableInfoController>();
+        Assert.Equal("Room No.: 42", header.txTableId.text);
+        Assert.Equal("Table Bet: 1.5K", header.txTableAmount.text);
+
+        SFSUser u4 = SmartFoxServer.CreateUser("u4", 4, Vars("Player4", 104, false, false));
+        SmartFoxServer.AddUser(room, u4, true);
+        Frames(2);
+        Assert.Equal("Player4", Label(Seats.getGameObjectUserOtherById(u4.Id), "panel_player_info", "tx_player_name").text);
+        int u3 = U(3).Id;
+        SmartFoxServer.RemoveUser(room, U(3), true);
+        Frames(2);
+        Assert.Null(Seats.getGameObjectUserOtherById(u3));
+
+        SmartFoxServer.RemoveUser(room, Me, true);
+        Frames(2);
+        Assert.Equal("HiloLobbyScene", ActiveScene);
+    }
+
+    [Theory]
+    [InlineData(5, 4)]
+    [InlineData(7, 6)]
+    [InlineData(9, 8)]
+    public void Open_SeatPanelByRoomSize_LastSeatPlacedOnIt(int maxUsers, int others)
+    {
+        OpenTable(maxUsers, others);
+        Assert.Equal(maxUsers == 5, Seats.panelSeat5.activeSelf);
+        Assert.Equal(maxUsers == 7, Seats.panelSeat7.activeSelf);
+        Assert.Equal(maxUsers == 9, Seats.panelSeat9.activeSelf);
+        var list = maxUsers == 5 ? Seats.listTransformSeat5 : maxUsers == 7 ? Seats.listTransformSeat7 : Seats.listTransformSeat;
+        Assert.Equal(list[others - 1].position.x, Seat(others + 1).transform.position.x, 3);
+    }
+
+    [Fact]
+    public void LostConnection_LoadsLoginScene()
+    {
+        OpenTable();
+        SmartFoxServer.LoseConnection();
+        Frames(3);
+        Assert.Equal("LoginScene", ActiveScene);
+    }
+}
