@@ -188,4 +188,110 @@ public class ShanTests : GameTest
         Frames(3);
         Assert.Equal("LoginScene", ActiveScene);
     }
+
+    [Fact]
+    public void TableInfo_DimsNonPlayers_DealerBankAtDealer_BankLabel_Waiting()
+    {
+        OpenTable(mePlaying: false);
+        SmartFoxServer.SetUserVariables(U(3), new SFSUserVariable(ConstantData.USER_VARIABLE_PLAYER_INFO, Info(false, false, 5000)));
+        TableInfo(2, 102);
+        Assert.Equal(Seats.player.GetComponent<PlayerController>().dimValue, Seats.player.GetComponent<PlayerController>().img_avatar.color.a);
+        Assert.Equal(1f, Seat(2).GetComponent<PlayerController>().img_avatar.color.a);
+        Assert.True(Seat(3).GetComponent<PlayerController>().img_avatar.color.a < 1f);
+        Assert.Equal(2, DealerIDManager.Instance.dealerID);
+        Assert.Equal(Seats.getPosBankByPlayerId(2), Game.dealerBank.transform.position);
+        Assert.NotEqual(Vector3.zero, Game.dealerBank.transform.position);
+        Assert.Equal("Bank: 8K", Buttons.txMoneyBank.text);
+        Assert.True(ShanAnimationController.Instance.aniWaiting.activeSelf);
+    }
+
+    /// <summary>A round as the server runs it, me a player (1), player 2 the dealer, player 3 playing.</summary>
+    [Fact]
+    public void Round_StartBetDealDrawShowdown_Clear()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        State(ShanUtils.STATE_MSG_STARTGAME, 5);
+        Assert.True(CountDownDealer.Instance.panelCountDown.activeSelf);
+        Assert.Equal("2", CountDownDealer.Instance.txCountDown.text);
+        Assert.Equal("Bank: 8K", Buttons.txMoneyBank.text);
+        Assert.Equal(2, SmartFoxServer.Extensions(ShanUtils.SEND_DECK_GETTABLEINFO).Count);
+
+        State(ShanUtils.STATE_MSG_DEALER_BET, 5);
+        Run(2.5f);
+        Assert.True(Find<ShanChipManager>().chipBank.activeSelf);
+        Assert.Equal("8K", Find<ShanChipManager>().txChipBank.text);
+
+        State(ShanUtils.STATE_MSG_PLAYER_BET, 10);
+        Assert.True(Buttons.btBetMin.gameObject.activeSelf);
+        Assert.Equal(new[] { "100", "200", "500", "Max 3K" }, new[] { Buttons.txBetMin.text, Buttons.txBetMedium.text, Buttons.txBetBig.text, Buttons.txBetMax.text });
+        Buttons.btBetMedium.onClick.Invoke();
+        Assert.Equal(200L, SmartFoxServer.LastExtension(ShanUtils.SEND_DECK_PLAYER_BET).GetLong("amount"));
+        Assert.False(Buttons.btBetMedium.gameObject.activeSelf);
+
+        SmartFoxServer.SetUserVariables(U(3), new SFSUserVariable(ConstantData.USER_VARIABLE_PLAYER_INFO, Info(true, false, 4900)));
+        ISFSArray arrBet = new SFSArray();
+        arrBet.AddSFSObject(Data("playerId", 1, "amount", 200L));
+        arrBet.AddSFSObject(Data("playerId", 3, "amount", 100L));
+        Send(ShanUtils.CMD_DECK_ALL_PLAYER_BET, Data("arrBet", arrBet));
+        Run(1);
+        Assert.Equal("100", Named("chip_bet_3").GetComponent<Text>().text);
+        Assert.Equal(Seats.getPosChipByPlayerId(3), Named("chip_bet_3").transform.position);
+        Assert.Equal("200", Named("chip_bet_1").GetComponent<Text>().text);
+        Assert.Equal("$ 4,900", Label(Seat(3), "panel_player_money", "tx_player_money").text);
+
+        // Two cards a seat, in seat order after the dealer (seat 1): players 3, 1, then the dealer 2.
+        Send(ShanUtils.CMD_DECK_DEALING, Data("cards", Cards(5, 10), "total", 4));
+        Assert.True(Exists("stack_card_3"));
+        Assert.False(Exists("stack_card_1"));
+        Run(2);
+        Assert.Equal("5,10", Hand(1));
+        Assert.Equal("#,#", Hand(3));
+        Assert.Equal("#,#", Hand(2));
+        Assert.Equal("4 Point", Point(1));
+        Assert.True(Buttons.btGetMoreCard.gameObject.activeSelf);
+
+        State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 8);
+        Buttons.btGetMoreCard.onClick.Invoke();
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_GETMORECARD));
+        Assert.False(Buttons.btGetMoreCard.gameObject.activeSelf);
+        SmartFoxServer.SetUserVariables(Me, new SFSUserVariable("totalCardsValue", 7), new SFSUserVariable("cards", Ints(5, 10, 2)));
+        Send(ShanUtils.CMD_DECK_NEXTCARD, Data("listPlayerDrawMoreCard", Ints(1, 3)));
+        Assert.Equal("5,10,2", Hand(1));
+        Assert.Equal("7 Point", Point(1));
+        Assert.Equal("#,#,#", Hand(3));
+
+        State(ShanUtils.STATE_MSG_DEALER_CHOSE_PLAYER_SHOWDOWN, 8);
+        Assert.False(Buttons.btGetMoreCard.gameObject.activeSelf);
+
+        ISFSArray end = new SFSArray();
+        end.AddSFSObject(Data("playerId", 2, "total", 5, "playerCards", Cards(1, 4), "money", 0L, "bankMoney", 0L, "isPlayerWin", false, "multipleWinTimes", 0, "isDealer", true));
+        end.AddSFSObject(Data("playerId", 1, "total", 7, "playerCards", Cards(5, 10, 2), "money", 400L, "bankMoney", 7700L, "isPlayerWin", true, "multipleWinTimes", 2, "isDealer", false));
+        end.AddSFSObject(Data("playerId", 3, "total", 3, "playerCards", Cards(3, 20, 30), "money", 100L, "bankMoney", 8100L, "isPlayerWin", false, "multipleWinTimes", 1, "isDealer", false));
+        Send(ShanUtils.CMD_DECK_SHOW_ALL, Data("endGameArrInfo", end, "dealerWithdrawMoney", 7700L));
+        Run(1.5f);
+        Assert.Equal("1,4", Hand(2));
+        Assert.Equal("5 Point", Point(2));
+        Run(1);
+        Assert.Equal("3,20,30", Hand(3));
+        Assert.Equal("3 Point", Point(3));
+        Assert.Equal(new[] { "x1", "x2" }, Texts("x_count_chip").OrderBy(t => t).ToArray());
+        // Losers first: player 3's stake goes to the bank, then I get my stake and winnings back.
+        Assert.Equal(new[] { "-100" }, Texts("money_result"));
+        Assert.Equal("Bank: 8.1K", Buttons.txMoneyBank.text);
+        Assert.False(Exists("chip_bet_3"));
+        Assert.True(Exists("chip_bet_1"));
+        Run(1);
+        Assert.False(Exists("chip_bet_1"));
+        Assert.Equal(new[] { "+400", "-100" }, Texts("money_result").OrderBy(t => t, System.StringComparer.Ordinal).ToArray());
+        Assert.Equal("Bank: 7.7K", Buttons.txMoneyBank.text);
+        Run(2.5f);
+        Assert.Equal("Bank: 0", Buttons.txMoneyBank.text);
+
+        State(ShanUtils.STATE_MSG_STOPGAME, 3);
+        Send(ShanUtils.CMD_DECK_CLEAR_GAME, null);
+        Frames(2);
+        Assert.False(Exists("stack_card_1"));
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
 }
