@@ -294,4 +294,146 @@ public class ShanTests : GameTest
         Assert.False(Exists("stack_card_1"));
         Assert.Empty(PlayerLoop.Exceptions);
     }
+
+    [Theory]
+    [InlineData(4, true)]
+    [InlineData(8, false)]
+    [InlineData(9, false)]
+    public void Deal_DrawButtonUnlessEightOrNine(int total, bool drawShown)
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Deal(3, 4, total);
+        Assert.Equal(drawShown, Buttons.btGetMoreCard.gameObject.activeSelf);
+        Assert.Equal(total + " Point", Point(1));
+    }
+
+    [Theory]
+    [InlineData(true, "shanGetMoreCard")]
+    [InlineData(false, "shanPlayerCancelCard")]
+    public void DrawPhase_ChoiceMadeBeforeIsSentWhenItComes(bool draw, string sent)
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Deal(3, 4, 7);
+        (draw ? Buttons.btGetMoreCard : Buttons.btCancel).onClick.Invoke();
+        Assert.Null(Sent(sent));
+        Assert.True((draw ? Buttons.lightGetMoreCard : Buttons.lightCancel).activeSelf);
+        State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 8);
+        Assert.NotNull(Sent(sent));
+        Assert.False(Buttons.btGetMoreCard.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ShowShan_OpensAnotherPlayersHandWithPoint()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Deal(3, 4, 7);
+        Send(ShanUtils.CMD_DECK_SHOW_SHAN, Data("playerId", 3, "total", 9, "cards", Cards(40, 5)));
+        Assert.Equal("40,5", Hand(3));
+        Run(1.2f);
+        Assert.Equal("9 Point", Point(3));
+    }
+
+    [Theory]
+    [InlineData(new int[0], false)]
+    [InlineData(new[] { 2 }, true)]
+    [InlineData(new[] { 2, 3 }, false)]
+    public void DealerPhase_Show3HiddenWhenAllHoldTwoOrAllThree(int[] drawers, bool show3)
+    {
+        OpenTable(meDealer: true);
+        TableInfo(1, 101, 102, 103);
+        Deal(3, 4, 7);
+        Assert.True(Buttons.btShow3Card.gameObject.activeSelf);
+        if (drawers.Length > 0) Send(ShanUtils.CMD_DECK_NEXTCARD, Data("listPlayerDrawMoreCard", Ints(drawers)));
+        State(ShanUtils.STATE_MSG_DEALER_CHOSE_PLAYER_SHOWDOWN, 8);
+        Assert.Equal(show3, Buttons.btShow3Card.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DealerPhase_DealerDraws_ShowsThreeCardPlayersPreselected_ShowsAll()
+    {
+        OpenTable(meDealer: true);
+        TableInfo(1, 101, 102, 103);
+        Deal(3, 4, 7);
+        State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 8);
+        Buttons.btShow3Card.onClick.Invoke();
+        Buttons.btGetMoreCard.onClick.Invoke();
+        Assert.Empty(SmartFoxServer.Extensions(ShanUtils.SEND_DECK_SHOWUSER_3CARD).Concat(SmartFoxServer.Extensions(ShanUtils.SEND_DECK_GETMORECARD)));
+        State(ShanUtils.STATE_MSG_DEALER_CHOSE_PLAYER_SHOWDOWN, 8);
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_GETMORECARD));
+        Buttons.btShow3Card.onClick.Invoke();
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_SHOWUSER_3CARD));
+        Buttons.btShowAll.onClick.Invoke();
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_SHOWHAND_ALL));
+    }
+
+    /// <summary>The mend of GAPS E: the dealer known only from the table info has its hand shown at the 3-card showdown.</summary>
+    [Fact]
+    public void ThreeCardShowdown_MyHandPointResult_DealersHandFromTableInfo()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Deal(3, 4, 7);
+        Send(ShanUtils.CMD_DECK_SHOW_USER_3CARD, Data("playerId", 1, "total", 2, "playerCards", Cards(3, 4, 5), "isPlayerWin", false,
+            "dealerCards", Cards(20, 21), "totalDealer", 6));
+        Run(1);
+        Assert.Equal("3,4,5", Hand(1));
+        Assert.Equal("2 Point", Point(1));
+        Assert.True(ShanAnimationController.Instance.aniMeLose.activeSelf);
+        Assert.Equal("20,21", Hand(2));
+        Assert.Equal("6 Point", Point(2));
+    }
+
+    [Fact]
+    public void PlayerBet_ButtonsHideWhenTheCountdownEnds()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        State(ShanUtils.STATE_MSG_PLAYER_BET, 3);
+        Assert.True(Buttons.btBetMax.gameObject.activeSelf);
+        Run(3);
+        Assert.False(Buttons.btBetMax.gameObject.activeSelf);
+        Assert.Null(Sent(ShanUtils.SEND_DECK_PLAYER_BET));
+    }
+
+    [Fact]
+    public void BreakGame_BankBackToDealer_LabelZero_CountdownHidden()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        State(ShanUtils.STATE_MSG_STARTGAME, 5);
+        Send(ShanUtils.CMD_DECK_BREAK_GAME, Data("dealerId", 2, "dealerWithdrawMoney", 8000L));
+        Run(1.5f);
+        Assert.Equal("Bank: 0", Buttons.txMoneyBank.text);
+        Assert.False(CountDownDealer.Instance.panelCountDown.activeSelf);
+        Assert.False(Find<ShanChipManager>().chipBank.activeSelf);
+    }
+
+    [Fact]
+    public void DealerCountdown_RunsAtTheDealersSeat_AndStops()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Slider slider = Seat(2).transform.GetChild(0).Find("slider_stroke").GetComponent<Slider>();
+        Send(ShanUtils.CMD_DECK_COUNTDOWN_DEALER, Data(ShanUtils.PARAM_DOWNTIME, 10));
+        Run(1);
+        Assert.InRange(slider.value, 8.5f, 9.5f);
+        Send(ShanUtils.CMD_DECK_STOP_COUNTDOWN_DEALER, null);
+        Run(1);
+        Assert.Equal(0f, slider.value);
+    }
+
+    [Fact]
+    public void ChangeDealer_MovesTheDealerMarkerAndBank()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Send(ShanUtils.CMD_DECK_CHANGE_DEALER, Data("dealerId", 3));
+        Run(1);
+        Assert.Equal(Seats.getPosBankByPlayerId(3), Game.dealerBank.transform.position);
+        Assert.NotEqual(Seats.getPosBankByPlayerId(2), Game.dealerBank.transform.position);
+        Assert.Equal(3, DealerIDManager.Instance.dealerID);
+    }
 }
