@@ -436,4 +436,148 @@ public class ShanTests : GameTest
         Assert.NotEqual(Seats.getPosBankByPlayerId(2), Game.dealerBank.transform.position);
         Assert.Equal(3, DealerIDManager.Instance.dealerID);
     }
+
+    private const string KickConfig = "{\"vipToKick\":1,\"enable_kbtn\":true}";
+
+    [Fact]
+    public void Kick_TapSeatOpensInfo_KickSends_KickedOnesStayOff_BeingKickedNotice()
+    {
+        OpenTable(others: 3, userConfig: KickConfig);
+        TableInfo(2, 101, 102, 103, 104);
+        Seat(3).GetComponent<PlayerController>().ViewUserInfo();
+        Assert.True(UserInfo.Instance.panelUserInfo.activeSelf);
+        Assert.Equal("Player3", UserInfo.Instance.txName.text);
+        Assert.Equal(U(3).Id, UserInfo.Instance.IdSFSUserSelect);
+        Button kick = Seats.kickBtn;
+        Assert.True(kick.gameObject.activeSelf);
+        Assert.True(kick.interactable);
+        kick.onClick.Invoke();
+        Assert.Equal(103, SmartFoxServer.LastExtension(ConstantData.EXT_KICK_USER).GetInt("userId"));
+        Assert.False(kick.interactable);
+        Seat(3).GetComponent<PlayerController>().ViewUserInfo();
+        Assert.False(kick.interactable);
+
+        Send(ConstantData.EXT_BEING_KICKED, null);
+        Assert.Equal("You are kicked by room's owner", Notice());
+    }
+
+    [Theory]
+    [InlineData(1, 100, 4, true, 4, true)]
+    [InlineData(0, 100, 4, true, 4, false)]   // VIP below vipToKick
+    [InlineData(1, 7, 4, true, 4, false)]     // not the room owner
+    [InlineData(1, 100, 2, true, 4, false)]   // only two playing
+    [InlineData(1, 100, 3, true, 3, false)]   // the one tapped does not play
+    [InlineData(1, 100, 4, true, 2, false)]   // the dealer
+    [InlineData(1, 100, 4, false, 4, true)]   // enable_kbtn off: hidden
+    public void Kick_ButtonRules(int vip, int owner, int playing, bool enable, int tapped, bool usable)
+    {
+        OpenTable(others: 3, vip: vip, userConfig: enable ? KickConfig : "{\"vipToKick\":1}");
+        SmartFoxServer.SetRoomVariables(room, new SFSRoomVariable("owner", owner));
+        TableInfo(2, new[] { 104, 101, 102, 103 }.Take(playing).ToArray());
+        Seat(tapped).GetComponent<PlayerController>().ViewUserInfo();
+        Assert.Equal(usable, Seats.kickBtn.interactable);
+        Assert.Equal(enable, Seats.kickBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Menu_SettingsSlidesInAndOut()
+    {
+        OpenTable();
+        DeckMenu menu = DeckMenu.Instance;
+        Assert.Equal(menu.hidePosition, menu.panel.transform.position);
+        Seats.onClickSettingDeck();
+        Run(1.5f);
+        Assert.Equal(menu.pos.position, menu.panel.transform.position);
+        Seats.onClickSettingDeck();
+        Run(1.5f);
+        Assert.Equal(menu.hidePosition, menu.panel.transform.position);
+    }
+
+    [Fact]
+    public void Menu_QuitReservesLeaving_SecondTapCancels()
+    {
+        OpenTable();
+        DeckMenu menu = DeckMenu.Instance;
+        menu.OnQuitClick();
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_REUQEST_EXIT_ROOM));
+        Assert.Equal("Undo quit", menu.textButtonQuit.text);
+        Assert.Equal("You have reserved exit room", Notice());
+        menu.OnQuitClick();
+        Assert.NotNull(Sent(ShanUtils.SEND_DECK_REUQEST_CANCEL_EXIT_ROOM));
+        Assert.Equal("Lobby", menu.textButtonQuit.text);
+        Assert.Equal("You have canceled exit room", Notice());
+    }
+
+    [Fact]
+    public void Menu_ChangeRoom_SendsRequest_ReplyLoadsLoadingScene()
+    {
+        OpenTable();
+        DeckMenu.Instance.OnChangeRoomClick();
+        Assert.NotNull(Sent(ConstantData.USER_CHANGE_ROOM));
+        Assert.Equal(1500, PlayerPrefs.GetInt("changeRoomMoneyReq"));
+        Send(ConstantData.USER_CHANGE_ROOM, null);
+        Assert.Equal("LoadingScene", ActiveScene);
+    }
+
+    [Fact]
+    public void Menu_ChangeBet_NotDealerIsTold()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        DeckMenu.Instance.OnChangeBetClick();
+        Run(1);
+        Assert.Equal("You are not a dealer", Notice());
+        Assert.Equal(new Vector3(0f, -10f, 0f), Named("PanelChangeBet").transform.position);
+    }
+
+    [Theory]
+    [InlineData(0, "You changed bet successful.", "Table Bet: 1K")]
+    [InlineData(3, "Failed to change table bet", "Table Bet: 1.5K")]
+    public void Menu_ChangeBet_DealerPicksOfLastSix_ReplyShowsBetAndNotice(int errorCode, string notice, string header)
+    {
+        OpenTable(meDealer: true);
+        TableInfo(1, 101, 102, 103);
+        DeckMenu.Instance.OnChangeBetClick();
+        Run(1.2f);
+        Assert.Equal(Vector3.zero, Named("PanelChangeBet").transform.position);
+        Transform list = Named("PanelListButton").transform;
+        Assert.Equal(new[] { "50", "100", "200", "500", "1K", "2K" }, Enumerable.Range(0, 6).Select(i => list.GetChild(i).Find("TextChip").GetComponent<Text>().text).ToArray());
+        list.GetChild(4).GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(1000L, SmartFoxServer.LastExtension(ConstantData.CHANGE_TABLE_BET).GetLong("money"));
+        if (errorCode == 0) SmartFoxServer.SetRoomVariables(room, new SFSRoomVariable("moneyReq", 1000));
+        Send(ConstantData.CHANGE_TABLE_BET, null, errorCode);
+        Run(1.2f);
+        Assert.Equal(header, Find<TableInfoController>().txTableAmount.text);
+        Assert.Equal(notice, Notice());
+        Assert.Equal(new Vector3(0f, -10f, 0f), Named("PanelChangeBet").transform.position);
+    }
+
+    [Fact]
+    public void Rules_OpensTheRulePageInTheWebView_AndCloses()
+    {
+        OpenTable();
+        RuleGameManager rules = Find<RuleGameManager>();
+        WebViewObject web = rules.GetComponent<WebViewObject>();
+        Assert.Equal(rules.defaultUrlRule, web.Url);
+        Assert.False(web.Visibility);
+        rules.OnShowRuleGame();
+        Assert.True(web.Visibility);
+        Run(0.6f);
+        rules.onCloseWedView();
+        Assert.False(web.Visibility);
+    }
+
+    [Fact]
+    public void ServerPushes_NoticeShown_UserSuggestionToInvitePanel()
+    {
+        OpenTable();
+        Send(ConstantData.EXT_AUTO_NOTIFY_INGAME, Data("content", "Server restarts soon"));
+        Assert.Equal("Server restarts soon", Find<IngameNotifyController>().textContent.text);
+        ISFSArray users = new SFSArray();
+        users.AddSFSObject(Data("fullName", "Ann"));
+        Send(HiloUtils.CMD_DECK_USER_SUGGEST, Data("users", users));
+        Assert.True(InviteController.Instance.panelInvite.activeSelf);
+        Assert.Equal("Ann", InviteController.Instance.listTxUserSuggest[0].text);
+        Assert.False(InviteController.Instance.listTxUserSuggest[1].gameObject.activeSelf);
+    }
 }
