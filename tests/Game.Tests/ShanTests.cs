@@ -111,9 +111,10 @@ public class ShanTests : GameTest
         Send(ShanUtils.CMD_DECK_CHANGESTATE, Data(ShanUtils.PARAM_GAMESTATE, state, ShanUtils.PARAM_DOWNTIME, downTime));
     }
 
-    private static void Deal(params int[] cardsAndTotal)
+    /// <summary>My two cards and their point; the deal runs to its end.</summary>
+    private static void Deal(int card1, int card2, int total)
     {
-        Send(ShanUtils.CMD_DECK_DEALING, Data("cards", Cards(cardsAndTotal[0], cardsAndTotal[1]), "total", cardsAndTotal[2]));
+        Send(ShanUtils.CMD_DECK_DEALING, Data("cards", Cards(card1, card2), "total", total));
         Run(2);
     }
 
@@ -384,6 +385,36 @@ public class ShanTests : GameTest
         Assert.True(ShanAnimationController.Instance.aniMeLose.activeSelf);
         Assert.Equal("20,21", Hand(2));
         Assert.Equal("6 Point", Point(2));
+    }
+
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(3, true)]
+    [InlineData(4, false)]
+    [InlineData(0, false)]
+    public void Start_DealerChangeBadgeOnlyForOneToThreeRoundsLeft(int roundsLeft, bool shown)
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        SmartFoxServer.SetRoomVariables(room, new SFSRoomVariable("countDownDealer", roundsLeft));
+        State(ShanUtils.STATE_MSG_STARTGAME, 5);
+        Assert.Equal(shown, CountDownDealer.Instance.panelCountDown.activeSelf);
+    }
+
+    [Fact]
+    public void PlayerBet_RaiseOpensTheSlider_SecondTapSendsItsAmount()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        State(ShanUtils.STATE_MSG_PLAYER_BET, 10);
+        Buttons.btBetRaise.onClick.Invoke();
+        Assert.Null(Sent(ShanUtils.SEND_DECK_PLAYER_BET));
+        Assert.True(Buttons.sliderRaise.gameObject.activeSelf);
+        Buttons.sliderRaise.value = 5000;
+        Assert.Equal("3K", Buttons.txRaiseMoney.text);
+        Buttons.btBetRaise.onClick.Invoke();
+        Assert.Equal(3000L, SmartFoxServer.LastExtension(ShanUtils.SEND_DECK_PLAYER_BET).GetLong("amount"));
+        Assert.False(Buttons.btBetRaise.gameObject.activeSelf);
     }
 
     [Fact]
