@@ -55,13 +55,16 @@ public static class SceneTable
             seats.listTranformBank5 = Places(5, 3f, 0); seats.listTranformBank7 = Places(7, 3f, 0); seats.listTranformBank = Places(9, 3f, 0);
             seats.listTranformCard5 = Places(5, 2.5f, 0); seats.listTranformCard7 = Places(7, 2.5f, 0); seats.listTranformCard = Places(9, 2.5f, 0);
             seats.listTranformChip5 = Places(5, 2f, 0); seats.listTranformChip7 = Places(7, 2f, 0); seats.listTranformChip = Places(9, 2f, 0);
-            Add(typeof(DealerIDManager), typeof(ChatController), typeof(UserInfo),
+            ChatBox(seats.player);
+            Add(typeof(DealerIDManager), typeof(UserInfo),
                 typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController));
             // The header's table bet label is the one ChangeBet finds by name.
             Add<TableInfoController>().txTableAmount = GameObject.Find("tx_table_amount").GetComponent<Text>();
             // The rules page is a web view on the rules object.
-            Add<RuleGameManager>().gameObject.AddComponent<WebViewObject>();
-            // The menu hides above the table; its entries: quit and change room go to the seats' handlers, change bet to the panel.
+            RuleGameManager rules = Add<RuleGameManager>();
+            rules.gameObject.AddComponent<WebViewObject>();
+            // The menu hides above the table; its entries: quit and change room go to the seats' handlers, change bet to the panel,
+            // rules to the rules page.
             DeckMenu menu = Add<DeckMenu>();
             menu.isWaitToQuit = true;
             menu.hidePosition = new Vector3(0f, 10f, 0f);
@@ -71,30 +74,45 @@ public static class SceneTable
             menu.onChangeRoomClick.AddListener(seats.OnChangeRoomClick);
             menu.onChangeBetClick = new UnityEvent();
             menu.onChangeBetClick.AddListener(ChangeBetPanel(new GameObject("PanelChangeBet")).OnChangeBet);
+            menu.onRuleClick = new UnityEvent();
+            menu.onRuleClick.AddListener(rules.OnShowRuleGame);
         });
         // Main9K and Main9K2 reach CalreToAnimation on their own object.
         PlayerLoop.AddScene("deck9k", () =>
         {
-            Add<Main9K>().gameObject.AddComponent<CalreToAnimation>();
-            Add(typeof(CalreToSound), typeof(Language9K), typeof(LanguageController), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
+            Main9K main = Add<Main9K>();
+            main.gameObject.AddComponent<CalreToAnimation>();
+            Add(typeof(UserInfo), typeof(InviteController));
+            NineKParts(main.GetComponent<CalreTo>(), main.ButtonCall = Find<Button>("ButtonCall"), main.buttonRaise = Find<Button>("buttonRaise"));
         });
         PlayerLoop.AddScene("deck9k2", () =>
         {
             Main9K2 main = Add<Main9K2>();
             main.gameObject.AddComponent<CalreToAnimation>();
-            Add(typeof(CalreToSound), typeof(Language9K), typeof(LanguageController), typeof(ChatController), typeof(UserInfo), typeof(InviteController));
+            Add(typeof(UserInfo), typeof(InviteController));
+            NineKParts(main.GetComponent<CalreTo>(), main.ButtonCall = Find<Button>("ButtonCall"), main.buttonRaise = Find<Button>("buttonRaise"));
             // Main9K2 slides the change-bet panel in and out.
             main.panelChangeBet = new GameObject("PanelChangeBet");
             ChangeBetPanel(main.panelChangeBet);
         });
         PlayerLoop.AddScene("deckBaucua", () =>
         {
-            Add(typeof(BauCuaManager), typeof(AudioHiloManager), typeof(ChatController), typeof(UserInfo));
+            Add(typeof(BauCuaManager), typeof(UserInfo));
+            SoundSwitch(Add<AudioHiloManager>().onChangeOnOffSound);
             Add<BowlBaucuaController>().gameObject.AddComponent<Animator>();
+            // The seat layout: my seat at the bottom of a ring of nine, seats 1-8 round it; the group of the
+            // players beyond eight at the bottom left.
+            PlayerBauCuaController seats = Add<PlayerBauCuaController>();
+            seats.player = GameObject.Find("player");
+            seats.player.transform.position = new Vector3(0f, -4f, 0f);
+            seats.listTransformSeat = Places(9, 4f, 1);
+            seats.transPosUserGroup = new GameObject("user_group").transform;
+            seats.transPosUserGroup.position = new Vector3(-6f, -4f, 0f);
+            ChatBox(seats.player);
             DeckMenu menu = Add<DeckMenu>();
             menu.isWaitToQuit = true;
             menu.onQuitClick = new UnityEvent();
-            menu.onQuitClick.AddListener(Add<PlayerBauCuaController>().OnClickExitRoom);
+            menu.onQuitClick.AddListener(seats.OnClickExitRoom);
         });
     }
 
@@ -136,5 +154,65 @@ public static class SceneTable
     private static T Add<T>() where T : Component
     {
         return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The chat box: ChatController speaks for my seat; the box waits at its hidden place left of the table and
+    /// slides fast enough to reach its shown place within the script's one-second slide. Under it: the tabs, the
+    /// phrase and emoji lists, the text input and the labels. Its emoji prefabs (assets, kept on an inactive
+    /// shelf), one for each of the emoji tab's 64 faces, remove themselves after a while.
+    /// </summary>
+    private static void ChatBox(GameObject me)
+    {
+        ChatController chat = Add<ChatController>();
+        chat.player = me;
+        chat.speedMove = 20f;
+        chat.transform.position = new Vector3(-30f, -5f, 0f);
+        foreach (Type part in new[] { typeof(TabController), typeof(ContentChat), typeof(ContentEmoji), typeof(ContentEmojiOtherPlayer), typeof(InputController), typeof(ChatLanguage) })
+            Child(chat.gameObject, part.Name).AddComponent(part);
+        GameObject shelf = new GameObject("EmojiPrefabs");
+        shelf.SetActive(false);
+        chat.listEmojiPrefab = new List<GameObject>();
+        for (int i = 0; i < 64; i++) chat.listEmojiPrefab.Add(Child(shelf, "emoji" + i).AddComponent<EmojiControllPrefab>().gameObject);
+    }
+
+    /// <summary>
+    /// What both 9K tables hold beside their table script: my seat and the chat box, the sound switch for
+    /// CalreToSound, and the labels of Language9K and LanguageController on the table's own buttons and auto toggles.
+    /// </summary>
+    private static void NineKParts(CalreTo view, Button call, Button raise)
+    {
+        view.Player = GameObject.Find("Player");
+        ChatBox(view.Player);
+        SoundSwitch(Add<CalreToSound>().onChangeOnOffSound);
+        view.ButtonFold = Find<Button>("ButtonFold");
+        view.ButtonTip = Find<Button>("ButtonTip");
+        view.ToggleAutoFold = Find<Toggle>("ToggleAutoFold");
+        view.ToggleAutoCall = Find<Toggle>("ToggleAutoCall");
+        view.ToggleAutoAllIn = Find<Toggle>("ToggleAutoAllIn");
+        Language9K language = Add<Language9K>();
+        LanguageController labels = Add<LanguageController>();
+        language.btnFold = labels.btnFold = view.ButtonFold;
+        language.btnCall = labels.btnCall = call;
+        language.btnRaise = labels.btnRaise = raise;
+        language.btnTipLisa = labels.btnTipLisa = view.ButtonTip;
+        labels.textAutoFold = view.ToggleAutoFold.GetComponentInChildren<Text>();
+        labels.textAutoCall = view.ToggleAutoCall.GetComponentInChildren<Text>();
+        labels.textAutoAllIn = view.ToggleAutoAllIn.GetComponentInChildren<Text>();
+    }
+
+    /// <summary>The sound switch, sliding over in half a second, tells the table's audio manager.</summary>
+    private static void SoundSwitch(UnityAction onChangeOnOffSound)
+    {
+        ToggleSoundController sound = Add<ToggleSoundController>();
+        sound.speed = 1f;
+        sound.onSoundClick = new UnityEvent();
+        sound.onSoundClick.AddListener(onChangeOnOffSound);
+    }
+
+    /// <summary>The scene's object of that name with its T (a placeholder stands for the rest of it).</summary>
+    private static T Find<T>(string name)
+    {
+        return GameObject.Find(name).GetComponent<T>();
     }
 }

@@ -62,6 +62,7 @@ public class BauCuaTests : GameTest
         List<User> others = room.PlayerList.Where(u => u != me).ToList();
         Assert.Equal(Enumerable.Range(1, 9), others.Select(u => Seat(table, u.Id).IndexSeat));
         Assert.Equal("1", table.tx_totalUserHide.text);
+        Assert.Equal(9, others.Take(8).Select(u => table.getUserById(u.Id).transform.position).Append(table.getPosGroupUser()).Distinct().Count());
         Assert.Equal(new Vector3(-30, -8, 0), table.getUserById(others[8].Id).transform.position);
 
         SmartFoxServer.RemoveUser(room, others[2], true);
@@ -167,17 +168,10 @@ public class BauCuaTests : GameTest
     }
 
     [Fact]
-    public void ChatTabs_SwitchBetweenEmojiAndChat()
+    public void Chat_MyPhraseShowsOverMySeat()
     {
-        OpenTable(0);
-        TabController tabs = GameObject.Find("ChatTabs").GetComponent<TabController>();
-        tabs.onClickChangeTab(1);
-        Assert.True(tabs.scrollView_Chat.activeSelf && tabs.inGameChat.activeSelf);
-        Assert.False(tabs.scrollView_Emoji.activeSelf);
-        Assert.Equal(tabs.spriteBTEnable, tabs.bt_chat.GetComponent<Image>().sprite);
-        tabs.onClickChangeTab(0);
-        Assert.True(tabs.scrollView_Emoji.activeSelf);
-        Assert.False(tabs.scrollView_Chat.activeSelf || tabs.inGameChat.activeSelf);
-        Assert.Equal(tabs.spriteBTDisable, tabs.bt_chat.GetComponent<Image>().sprite);
+        PlayerBauCuaController table = OpenTable(0);
+        ChatController.Instance.GetComponentInChildren<ContentChat>().GetComponentInChildren<Button>().onClick.Invoke();
+        Assert.Equal(ChatConstantData.listContentChat[0], table.player.GetComponent<PlayerController>().img_chat_msg.GetComponentInChildren<Text>().text);
     }
 }

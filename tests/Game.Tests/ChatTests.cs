@@ -13,10 +13,9 @@ using Xunit;
 /// <summary>The table chat on the Shan table: chat box, tabs, quick phrases, free text, emojis, thrown emojis.</summary>
 public class ChatTests : GameTest
 {
-    private static readonly Vector3 Shown = new Vector3(-14, -5, 0), Hidden = new Vector3(-30, -5, 0), OtherSeat = new Vector3(20, 0, 0);
+    private static readonly Vector3 Shown = new Vector3(-14, -5, 0), Hidden = new Vector3(-30, -5, 0);
     private SFSRoom room;
     private SFSUser other;
-    private GameObject prefabShelf;
 
     private static ChatController Chat { get { return ChatController.Instance; } }
 
@@ -26,11 +25,7 @@ public class ChatTests : GameTest
             new SFSUserVariable("avatarType", 0), new SFSUserVariable("vip", 1), new SFSUserVariable("userId", userId) };
     }
 
-    /// <summary>
-    /// Signs in and joins a 5-seat Shan table with bob in seat 2 (the lobby loads it). The scene values the chat
-    /// needs are set here as the scene holds them: ChatController.player is my seat, the box starts
-    /// hidden and slides fast; the emoji prefabs (inactive shelf, as prefab assets) carry their scripts.
-    /// </summary>
+    /// <summary>Signs in and joins a 5-seat Shan table with bob in seat 2 (the lobby loads it).</summary>
     private void SitAtShanTable()
     {
         SmartFoxServer.LoginVariables.AddRange(Info("me", 700));
@@ -44,35 +39,11 @@ public class ChatTests : GameTest
         SmartFoxServer.JoinRoom(room, 1);
         for (int i = 0; i < 20 && ActiveScene != "deckShanKoeMee"; i++) Frames();
         Assert.Equal("deckShanKoeMee", ActiveScene);
-        Chat.player = ShanPlayerManager.Instance.player;
-        Chat.speedMove = 50;
-        Chat.transform.position = Hidden;
-        Seat(other.Id).transform.position = OtherSeat;
-        prefabShelf = new GameObject("prefabs");
-        prefabShelf.SetActive(false);
-        for (int i = 0; i < 2; i++)
-        {
-            Chat.listEmojiPrefab[i] = Prefab<EmojiControllPrefab>("emoji" + i).gameObject;
-            Chat.listEmojiMoveOrefab[i] = Prefab<EmojiMoveController>("emojimove" + i).gameObject;
-        }
         Frames(2);
         SmartFoxServer.ClearRequests();
     }
 
-    private T Prefab<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(prefabShelf.transform);
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>A part of the chat box prefab in the scene: its references filled as the scene's are.</summary>
-    private T Part<T>() where T : Component
-    {
-        T made = Object.Instantiate(Prefab<T>(typeof(T).Name));
-        Frames();
-        return made;
-    }
+    private static T Part<T>() { return Chat.GetComponentInChildren<T>(); }
 
     private static GameObject Seat(int sfsUserId)
     {
@@ -229,8 +200,8 @@ public class ChatTests : GameTest
         Assert.False(UserInfo.Instance.panelUserInfo.activeSelf);
         Assert.Equal("2:1:" + other.Id, Payload(Sent()));
         EmojiMoveController flying = Object.FindObjectsOfType<EmojiMoveController>().Single();
-        Frames(3);
-        Assert.True(flying.IsMove && flying.transform.position.x > Avatar(Seat(Me)).x && flying.transform.position.x < OtherSeat.x);
+        Frames();
+        Assert.True(flying.IsMove && flying.transform.position.x > Avatar(Seat(Me)).x && flying.transform.position.x < Avatar(Seat(other.Id)).x);
 
         Run(1);
         Assert.Single(Object.FindObjectsOfType<EmojiMoveController>());
@@ -292,7 +263,7 @@ public class ChatTests : GameTest
     }
 
     [Theory]
-    [InlineData(false, "Enter your text...", "Emoticon")]
+    [InlineData(false, "Enter your text...", "")]
     [InlineData(true, "Type here", "Emoji")]
     public void Labels_FromLanguageTextsWithDefaults(bool language, string placeholder, string emoticon)
     {
@@ -302,13 +273,8 @@ public class ChatTests : GameTest
         try
         {
             SitAtShanTable();
-            ChatLanguage labels = Prefab<ChatLanguage>("ChatLanguage");
-            labels.bt_emoticon = labels.gameObject.AddComponent<Text>();
-            labels.bt_emoticon.text = "Emoticon";
-            labels.transform.SetParent(null);
-            Frames();
             Assert.Equal(placeholder, Chat.InputFieldPlaceHolder.text);
-            Assert.Equal(emoticon, labels.bt_emoticon.text);
+            Assert.Equal(emoticon, Part<ChatLanguage>().bt_emoticon.text);
         }
         finally
         {

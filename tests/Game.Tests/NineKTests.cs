@@ -389,6 +389,29 @@ public class NineKTests : GameTest
     }
 
     [Theory]
+    [InlineData("9k")]
+    [InlineData("9k2")]
+    public void Chat_MyPhraseShowsOverMySeat(string game)
+    {
+        Open(9, 1, game);
+        ChatController.Instance.GetComponentInChildren<ContentChat>().GetComponentInChildren<Button>().onClick.Invoke();
+        Assert.Equal(ChatConstantData.listContentChat[0], view.Player.GetComponent<PlayerController>().img_chat_msg.GetComponentInChildren<Text>().text);
+    }
+
+    [Theory]
+    [InlineData("9k")]
+    [InlineData("9k2")]
+    public void SoundSwitch_StopsTheMusic(string game)
+    {
+        PlayerPrefs.SetInt("SELRILIA.Music", ConstantData.SWITCH_ON);
+        Open(9, 1, game);
+        Assert.True(Find<CalreToSound>().AudioSourceBg.isPlaying);
+        Find<ToggleSoundController>().Switching();
+        Run(1);
+        Assert.False(Find<CalreToSound>().AudioSourceBg.isPlaying);
+    }
+
+    [Theory]
     [InlineData(false, "Fold", "Call", "Raise", "Daily Reward")]
     [InlineData(true, "Bo", "Theo", "To", "Qua")]
     public void Labels_FromLanguageTexts_WithDefaults(bool loaded, string fold, string call, string raise, string daily)
@@ -398,12 +421,9 @@ public class NineKTests : GameTest
         try
         {
             Open(9, 1, "9k", Other("Ann", 2));
-            Language9K language = Find<Language9K>();
-            LanguageController controller = Find<LanguageController>();
-            Assert.Equal(new[] { fold, call, raise }, new[] { Label(language.btnFold), Label(language.btnCall), Label(language.btnRaise) });
-            Assert.Equal(daily, language.textDailyReward.text);
-            Assert.Equal(new[] { fold, call }, new[] { controller.textAutoFold.text, controller.textAutoCall.text });
-            Assert.Equal("Tip", Label(language.btnTipLisa));
+            Assert.Equal(new[] { fold, call, raise, "Tip" }, new[] { Label(view.ButtonFold), Label(main.ButtonCall), Label(main.buttonRaise), Label(view.ButtonTip) });
+            Assert.Equal(daily, Find<Language9K>().textDailyReward.text);
+            Assert.Equal(new[] { fold, call }, new[] { view.ToggleAutoFold.GetComponentInChildren<Text>().text, view.ToggleAutoCall.GetComponentInChildren<Text>().text });
         }
         finally
         {

@@ -584,14 +584,14 @@ public class ShanTests : GameTest
     }
 
     [Fact]
-    public void Rules_OpensTheRulePageInTheWebView_AndCloses()
+    public void Rules_MenuOpensTheRulePageInTheWebView_AndCloses()
     {
         OpenTable();
         RuleGameManager rules = Find<RuleGameManager>();
         WebViewObject web = rules.GetComponent<WebViewObject>();
         Assert.Equal(rules.defaultUrlRule, web.Url);
         Assert.False(web.Visibility);
-        rules.OnShowRuleGame();
+        DeckMenu.Instance.OnRuleClick();
         Assert.True(web.Visibility);
         Run(0.6f);
         rules.onCloseWedView();

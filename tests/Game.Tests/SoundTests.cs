@@ -10,10 +10,7 @@ public class SoundTests : GameTest
     {
         BauCuaTests.OpenTable(0);
         AudioHiloManager audio = Find<AudioHiloManager>();
-        ToggleSoundController sound = GameObject.Find("ToggleSound").GetComponent<ToggleSoundController>();
-        sound.speed = 1f;
-        sound.onSoundClick.AddListener(audio.onChangeOnOffSound);
-        Frames();
+        ToggleSoundController sound = Find<ToggleSoundController>();
         Assert.True(sound.isOn);
 
         sound.Switching();

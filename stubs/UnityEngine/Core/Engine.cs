@@ -105,7 +105,7 @@ namespace UnityEngine
                 if (!b.destroyed && b.go.activeInHierarchy) Wake(b);
         }
 
-        private static bool loadingScene;
+        internal static bool loadingScene;
         private static readonly HashSet<Component> toFill = new HashSet<Component>();
 
         private static void Wake(MonoBehaviour b)

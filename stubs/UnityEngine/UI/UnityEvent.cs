@@ -1,7 +1,8 @@
 // Stand-in for the engine's UnityEngine.Events (UnityEvent, UnityEvent<T...>, UnityAction):
-// runtime listeners only; no persistent (scene-wired) calls exist here.
+// a listener that the scene table adds while it builds a scene stands for a persistent (scene-wired) call.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -15,16 +16,20 @@ namespace UnityEngine.Events
     {
         // Runtime listeners are not serialized: a copied event starts with none.
         [NonSerialized] private List<Delegate> m_Calls;
+        // Listeners added while a scene is built are the scene's persistent calls: they run first and
+        // RemoveListener/RemoveAllListeners leave them.
+        [NonSerialized] private List<Delegate> m_PersistentCalls;
 
         private List<Delegate> Calls => m_Calls ?? (m_Calls = new List<Delegate>());
+        private List<Delegate> PersistentCalls => m_PersistentCalls ?? (m_PersistentCalls = new List<Delegate>());
 
-        protected void AddCall(Delegate call) { if (call != null) Calls.Add(call); }
+        protected void AddCall(Delegate call) { if (call != null) (Engine.loadingScene ? PersistentCalls : Calls).Add(call); }
         protected void RemoveCall(Delegate call) { Calls.RemoveAll(d => d.Equals(call)); }
         // Invoke runs over a copy, so listeners may add or remove listeners while it runs.
-        protected Delegate[] GetCalls() => Calls.ToArray();
+        protected Delegate[] GetCalls() => PersistentCalls.Concat(Calls).ToArray();
 
         public void RemoveAllListeners() { Calls.Clear(); }
-        public int GetPersistentEventCount() => 0;
+        public int GetPersistentEventCount() => PersistentCalls.Count;
     }
 
     [Serializable]
