@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -12,31 +13,57 @@ public static class SceneTable
 {
     public static void Register()
     {
-        PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
-        PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
+        PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper), typeof(LogServerManager), typeof(OneSignalController), typeof(AppsflyerController), typeof(LoadAssetBundle)));
+        PlayerLoop.AddScene("LoginScene", () =>
+        {
+            Add<LoginController>().panelLoading = LoadingPanel();
+            Add(typeof(BuildViewVersion));
+        });
         PlayerLoop.AddScene("LobbyScene", () =>
         {
             LobbySceneController lobby = Add<LobbySceneController>();
             lobby.gameObject.AddComponent<GameItemController>();
-            lobby.panelFreeChip = Add<FreeChipMain>().gameObject; // its Start takes the connection before open()
-            lobby.panelFreeChip.AddComponent<CalreToAnimation>();
-            GameObject dailyReward = new GameObject("PanelDailyReward"); // the lobby greys its button once claimed
-            dailyReward.transform.SetParent(lobby.panelFreeChip.transform, false);
-            new GameObject("ButtonGetDailyLogin").AddComponent<Image>().transform.SetParent(dailyReward.transform, false);
-            Add<BannerPannelScript>().gameObject.AddComponent<BannerAnimController>();
+            lobby.panelLoading = LoadingPanel();
+            lobby.panelFreeChip = FreeChipPanel(); // its Start takes the connection before open()
+            // A tap on the banner's image (tagged "banner") closes it through the panel's click detector.
+            BannerPannelScript banner = Add<BannerPannelScript>();
+            banner.gameObject.AddComponent<BannerAnimController>();
+            banner.gameObject.AddComponent<ClickDetectorScript>();
+            banner.bnImgBtn = Child(banner.gameObject, "bnImgBtn");
+            banner.bnImgBtn.AddComponent<Image>();
+            banner.bnImgBtn.tag = "banner";
             Add(typeof(CurrentChipScript));
+            // The Android bridge, found by its name, before AddFacebookMessage (its Start names the activity that one calls);
+            // ShareFBScript after the lobby, whose Start drops every listener of the client. The share and Messenger
+            // buttons call the bridge; its answers go to the share and Messenger scripts.
+            NativeHandleManager native = Add<NativeHandleManager>();
+            ShareFBScript share = Add<ShareFBScript>();
+            share.btnShareObj = new GameObject("btnShareObj");
+            share.btnShareObj.AddComponent<Button>().onClick.AddListener(share.OnShareFBClick);
+            AddFacebookMessage messenger = Add<AddFacebookMessage>();
+            Serialized(messenger, "nativeHandleManager", native.gameObject);
+            lobby.btn_Messenger = new GameObject("btn_Messenger");
+            lobby.btn_Messenger.AddComponent<Button>().onClick.AddListener(native.OpenFacebookMessage);
+            native.ShareImageFacebookEvent = new UnityEventInt();
+            native.ShareImageFacebookEvent.AddListener(share.ShareImageCallBack);
+            native.CheckInstallFacebookMessageEvent = new UnityEventInt();
+            native.CheckInstallFacebookMessageEvent.AddListener(messenger.OnCheckFacebookMessageInstallCallback);
+            native.ShareFacebookCodeEvent = new UnityEventInt();
+            native.ShareFacebookCodeEvent.AddListener(messenger.ShowShareFBCodePopup);
         });
         PlayerLoop.AddScene("HiloLobbyScene", () =>
         {
             // The money label listens before the lobby's Start tells the money; the band slider steps
-            // through the four RoomLevels; the free-chip panel holds its script.
+            // through the four RoomLevels.
             Add(typeof(CurrentChipScript));
             GameLobbyController lobby = Add<GameLobbyController>();
             lobby.sliderRoomLevel = Add<Slider>();
             lobby.sliderRoomLevel.maxValue = 3;
             lobby.sliderRoomLevel.wholeNumbers = true;
-            lobby.panelFreeChip = Add<FreeChipMain>().gameObject;
+            lobby.panelFreeChip = FreeChipPanel();
         });
+        // GameManager seats the other players on its places round the table (mine, seat 0 at the bottom, is the "User" object).
+        PlayerLoop.AddScene("deckHilo", () => Add<GameManager>().listPosPlayer = Places(9, 4f, 1));
         PlayerLoop.AddScene("LoadingScene", () => Add(typeof(LoadingOnChangeRoom)));
         PlayerLoop.AddScene("deckShanKoeMee", () =>
         {
@@ -100,7 +127,47 @@ public static class SceneTable
 
     private static void Add(params Type[] components)
     {
+        MainCamera();
         foreach (Type type in components) new GameObject(type.Name).AddComponent(type);
+    }
+
+    /// <summary>The scene's main camera, letterboxed to 16:9 by its aspect script: a scene's first part brings it.</summary>
+    private static void MainCamera()
+    {
+        if (UnityEngine.Object.FindObjectOfType<ControllingCameraAspectScript>() == null)
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().gameObject.AddComponent<ControllingCameraAspectScript>();
+    }
+
+    /// <summary>The loading overlay, hidden until a sign-in or a join shows it.</summary>
+    private static GameObject LoadingPanel()
+    {
+        GameObject panel = Add<LoadingController>().gameObject;
+        panel.SetActive(false);
+        return panel;
+    }
+
+    /// <summary>
+    /// The free-chip panel: FreeChipMain on the panel it opens and closes, with the chip fall it plays, the daily button
+    /// that its daily-info reply colours and the lobby greys once claimed, and the countdown whose end brings back the
+    /// claim button.
+    /// </summary>
+    private static GameObject FreeChipPanel()
+    {
+        FreeChipMain freeChip = Add<FreeChipMain>();
+        GameObject panel = freeChip.panelFreeChip = freeChip.gameObject;
+        panel.AddComponent<CalreToAnimation>();
+        Child(Child(panel, "PanelDailyReward"), "ButtonGetDailyLogin").AddComponent<Image>();
+        freeChip.textCountDown = Child(panel, "textCountDown").AddComponent<Text>();
+        ClockCountDown clock = freeChip.textCountDown.gameObject.AddComponent<ClockCountDown>();
+        clock.FinishCountDown = new UnityEvent();
+        clock.FinishCountDown.AddListener(freeChip.showGetFreeChip);
+        return panel;
+    }
+
+    /// <summary>A private [SerializeField] field's value, as the scene file holds it.</summary>
+    private static void Serialized(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>ChangeBet in the panel it slides (it moves its parent), placed below the table, over six bet buttons.</summary>
@@ -135,6 +202,7 @@ public static class SceneTable
 
     private static T Add<T>() where T : Component
     {
+        MainCamera();
         return new GameObject(typeof(T).Name).AddComponent<T>();
     }
 }

@@ -126,13 +126,11 @@ public class DeviceGlueTests : GameTest
     public void ShareScreenshot_GoesToBridgeWithHashtag_SharedAnswerGetsChipsAndShowsReceived()
     {
         Glue.SignIn("{\"enable_shareScreenshot\":true,\"fbShareHashTag\":\"#mytable\"}");
-        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
-        ShareFBScript share = Glue.Spawn<ShareFBScript>();
-        native.ShareImageFacebookEvent.AddListener(share.ShareImageCallBack);
-        Frames(2);
+        NativeHandleManager native = Find<NativeHandleManager>();
+        ShareFBScript share = Find<ShareFBScript>();
         Assert.True(share.btnShareObj.activeSelf);
 
-        share.OnShareFBClick();
+        share.btnShareObj.GetComponent<Button>().onClick.Invoke();
         var call = LastCall("shareImageFacebook");
         Assert.Equal(Activity, call.cls);
         Assert.EndsWith("crownskm.png", (string)call.args[0]);
@@ -155,12 +153,8 @@ public class DeviceGlueTests : GameTest
     public void ShareScreenshot_ButtonHiddenByConfig_AndOnlyShareSuccessAsksForChips(string config, string answer, bool shown)
     {
         Glue.SignIn(config);
-        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
-        ShareFBScript share = Glue.Spawn<ShareFBScript>();
-        native.ShareImageFacebookEvent.AddListener(share.ShareImageCallBack);
-        Frames(2);
-        Assert.Equal(shown, share.btnShareObj.activeSelf);
-        native.ShareImageFacebookCallBack(answer);
+        Assert.Equal(shown, Find<ShareFBScript>().btnShareObj.activeSelf);
+        Find<NativeHandleManager>().ShareImageFacebookCallBack(answer);
         Assert.Null(SmartFoxServer.LastExtension("receiveChipByShareFB"));
     }
 
@@ -168,19 +162,16 @@ public class DeviceGlueTests : GameTest
     public void Messenger_CheckShowsChatButton_OpensAdminChat_SharesGiftCodeLink_FailedShareShowsPopup()
     {
         Glue.SignIn("{\"adminFbId\":\"777\",\"fbShareCodeLink\":\"https://fb.example/code\",\"fbShareCodeHashtag\":\"#gift_\",\"userIdPre\":\"9\"}");
-        NativeHandleManager native = Glue.Spawn<NativeHandleManager>();
-        AddFacebookMessage messenger = Glue.Spawn<AddFacebookMessage>();
-        native.CheckInstallFacebookMessageEvent.AddListener(messenger.OnCheckFacebookMessageInstallCallback);
-        native.ShareFacebookCodeEvent.AddListener(messenger.ShowShareFBCodePopup);
-        Frames(2);
-        Assert.Contains(AndroidJavaObject.Calls, c => c.method == "checkFacebookMessageInstall");
+        NativeHandleManager native = Find<NativeHandleManager>();
+        AddFacebookMessage messenger = Find<AddFacebookMessage>();
+        Assert.Equal(Activity, LastCall("checkFacebookMessageInstall").cls);
 
         native.CheckInstallFacebookMessageCallBack("0");
         Assert.False(messenger.panel.activeSelf);
         native.CheckInstallFacebookMessageCallBack("1");
         Assert.True(messenger.panel.activeSelf);
 
-        native.OpenFacebookMessage();
+        Find<LobbySceneController>().btn_Messenger.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(new object[] { "777" }, LastCall("openFacebookMessage").args);
 
         native.ShareFBLinkContent();
@@ -196,14 +187,9 @@ public class DeviceGlueTests : GameTest
     {
         using (LocalServer server = new LocalServer())
         {
-            string saved = LoginConfig.LOG_SERVER_URL;
             LoginConfig.LOG_SERVER_URL = server.Url;
-            try
-            {
-                Glue.Spawn<LogServerManager>();
-                LocalServer.RunUntil(() => server.Requests.Count > 0);
-            }
-            finally { LoginConfig.LOG_SERVER_URL = saved; }
+            PlayerLoop.Start("AwakeScene");
+            LocalServer.RunUntil(() => server.Requests.Count > 0);
             Uri uri = server.Requests.Single();
             Assert.Equal("/loa", uri.AbsolutePath);
             var q = System.Web.HttpUtility.ParseQueryString(uri.Query);
@@ -218,36 +204,21 @@ public class DeviceGlueTests : GameTest
     [Fact]
     public void PushAndAttribution_StartUp_AndPushTagsComeFromProfile()
     {
-        using (LocalServer server = new LocalServer())
-        {
-            string saved = LoginConfig.LOG_SERVER_URL;
-            LoginConfig.LOG_SERVER_URL = server.Url;
-            try
-            {
-                Glue.SignIn();
-                Glue.Spawn<LogServerManager>();
-                OneSignalController push = Glue.Spawn<OneSignalController>();
-                Glue.Spawn<AppsflyerController>();
-                Frames(3);
+        Glue.SignIn();
+        Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
+        Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
+        Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
+        Assert.True(AppsFlyer.IsInitialized);
+        Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+        Assert.Equal(Application.identifier, AppsFlyer.AppId);
+        Assert.Equal("installation", AppsFlyer.Events.Single().Key);
+        Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
 
-                Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
-                Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
-                Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
-                Assert.True(AppsFlyer.IsInitialized);
-                Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
-                Assert.Equal(Application.identifier, AppsFlyer.AppId);
-                Assert.Equal("installation", AppsFlyer.Events.Single().Key);
-                Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
-
-                push.sendTagOneSignal(LobbyManager.Instance.UserProfile);
-                Assert.Equal("123", OneSignal.LastTags["userid"]);
-                Assert.Equal("5000", OneSignal.LastTags["chip"]);
-                Assert.Equal("2", OneSignal.LastTags["vip"]);
-                Assert.Equal(Application.version, OneSignal.LastTags["version"]);
-                LocalServer.RunUntil(() => server.Requests.Count > 0);
-            }
-            finally { LoginConfig.LOG_SERVER_URL = saved; }
-        }
+        OneSignalController.Intance.sendTagOneSignal(LobbyManager.Instance.UserProfile);
+        Assert.Equal("123", OneSignal.LastTags["userid"]);
+        Assert.Equal("5000", OneSignal.LastTags["chip"]);
+        Assert.Equal("2", OneSignal.LastTags["vip"]);
+        Assert.Equal(Application.version, OneSignal.LastTags["version"]);
     }
 
     [Theory]
@@ -262,7 +233,8 @@ public class DeviceGlueTests : GameTest
             ConfigClientManager.ClientConfig.versionAssets = 3;
             try
             {
-                LoadAssetBundle bundles = Glue.Spawn<LoadAssetBundle>();
+                PlayerLoop.Start("AwakeScene");
+                LoadAssetBundle bundles = LoadAssetBundle.Instance;
                 bundles.onDownLoadAssetLang("my");
                 LocalServer.RunUntil(() => server.Requests.Count > 0);
                 Assert.Equal("/bundles/v" + status + "/lang_my", server.Requests.Single().AbsolutePath);
@@ -277,8 +249,8 @@ public class DeviceGlueTests : GameTest
     [Fact]
     public void VersionLabel_ShowsApplicationVersion()
     {
-        BuildViewVersion label = Glue.Spawn<BuildViewVersion>();
-        Frames(1);
-        Assert.Equal(Application.version, label.tx_view_build.text);
+        PlayerLoop.Start("AwakeScene");
+        Frames(3);
+        Assert.Equal(Application.version, Find<BuildViewVersion>().tx_view_build.text);
     }
 }

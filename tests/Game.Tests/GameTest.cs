@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
         PlayerLoop.Reset();
         Sfs2X.SmartFoxServer.Reset();
         Facebook.Unity.FB.Reset();
+        LoginConfig.LOG_SERVER_URL = "http://127.0.0.1:1"; // AwakeScene's open-app log: nothing listens there
         SetStatic(typeof(LobbyManager), "m_sInstance", null);
         SetStatic(typeof(SmartFoxConnection), "sfs", null);
         SceneTable.Register();

@@ -154,6 +154,7 @@ public class LobbyTests : GameTest
     {
         SignIn();
         Reply("getListGame", data: Obj(("games", Arr("9k"))));
+        Assert.False(lobby.panelLoading.activeSelf);
         lobby.listGameContentPanel.GetChild(0).GetComponent<Button>().onClick.Invoke();
         Assert.True(lobby.panelLoading.activeSelf);
         Reply("subcribeGroup", 5, msg: "Game closed");
@@ -406,6 +407,18 @@ public class LobbyTests : GameTest
         Assert.Equal(canClaim, free.buttonGetFreeChip.gameObject.activeSelf);
         Assert.Equal(!canClaim, free.textCountDown.gameObject.activeSelf);
         if (!canClaim) Assert.Equal("01:02:04", free.textCountDown.text);
+    }
+
+    [Fact]
+    public void FreeChips_CountdownEndBringsBackTheClaimButton_DailyInfoColoursTheLobbysDailyButton()
+    {
+        SignIn();
+        Reply("getIntermissionInfo", data: Obj(("money", 1000), ("active", true), ("countdown", 2)));
+        Assert.False(FreeChips().buttonGetFreeChip.gameObject.activeSelf);
+        Run(2.1f);
+        Assert.True(FreeChips().buttonGetFreeChip.gameObject.activeSelf);
+        Reply("getRecvChipDailyInfo", data: Obj(("isRecvToday", false)));
+        Assert.Equal(Color.gray, lobby.panelFreeChip.transform.Find("PanelDailyReward/ButtonGetDailyLogin").GetComponent<Image>().color);
     }
 
     [Fact]

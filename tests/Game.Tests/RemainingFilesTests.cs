@@ -17,31 +17,27 @@ public class RemainingFilesTests : GameTest
     }
 
     [Fact]
-    public void GameManager_ShowsRoomAndSeatsPlayersAfterMe_AndSendsReady()
+    public void HiloTable_JoinLoadsDeckHilo_GameManagerShowsRoomAndSeatsPlayersAfterMe_AndSendsReady()
     {
         Glue.SignIn();
-        SFSRoom room = SmartFoxServer.CreateRoom(42, "t42", "default", true, 4,
+        SFSRoom room = SmartFoxServer.CreateRoom(42, "t42", LobbyManager.GAME_HILO, true, 4,
             new SFSRoomVariable(ConstantData.ROOM_VARIABLE_MONEY, 100), new SFSRoomVariable(ConstantData.ROOM_VARIABLE_GAMESTATE, ConstantData.GAMESTATE_WAIT_USER));
         SFSUser first = Player("first", 1), last = Player("last", 3);
         SmartFoxServer.AddUser(room, first);
         SmartFoxServer.JoinRoom(room, 2);
         SmartFoxServer.AddUser(room, last);
-        Frames(2);
-
-        GameManager table = Glue.Spawn<GameManager>(g =>
-        {
-            g.listPosPlayer[0].position = new Vector3(10, 0, 0);
-            g.listPosPlayer[1].position = new Vector3(20, 0, 0);
-        });
-        Frames(2);
+        Frames(3);
+        Assert.Equal("deckHilo", ActiveScene);
+        GameManager table = Find<GameManager>();
 
         Assert.Equal("Cược : 100", GameObject.Find("tx_room_type").GetComponent<Text>().text);
         Assert.Equal("Bàn : 42", GameObject.Find("tx_room_id").GetComponent<Text>().text);
         Assert.Equal("Xin đợi người khác vào chơi!", GameObject.Find("tx_noti").GetComponent<Text>().text);
         Assert.True(GameObject.Find("User").GetComponent<PlayerController>().PlayerSmartFox.IsItMe);
         PlayerController[] others = Object.FindObjectsOfType<PlayerController>().Where(p => p.PlayerSmartFox != null && !p.PlayerSmartFox.IsItMe).ToArray();
-        Assert.Equal(new Vector3(10, 0, 0), others.Single(p => p.PlayerSmartFox == last).transform.position);
-        Assert.Equal(new Vector3(20, 0, 0), others.Single(p => p.PlayerSmartFox == first).transform.position);
+        Assert.Equal(table.listPosPlayer[0].position, others.Single(p => p.PlayerSmartFox == last).transform.position);
+        Assert.Equal(table.listPosPlayer[1].position, others.Single(p => p.PlayerSmartFox == first).transform.position);
+        Assert.NotEqual(table.listPosPlayer[0].position, table.listPosPlayer[1].position);
         Assert.Equal(room.Id, SmartFoxServer.Extensions("ready").Single().Room.Id);
     }
 
@@ -147,12 +143,11 @@ public class RemainingFilesTests : GameTest
     [InlineData("Untagged", true)]
     public void ClickDetector_TapOnBannerClosesIt(string tag, bool stillShowing)
     {
-        BannerPannelScript banner = Glue.Spawn<BannerPannelScript>(null, typeof(BannerAnimController));
+        Glue.SignIn();
+        BannerPannelScript banner = Find<BannerPannelScript>();
         banner.isShowing = true;
-        banner.bnImgBtn.tag = tag;
-        ClickDetectorScript detector = Glue.Spawn<ClickDetectorScript>();
-        PointerEventData tap = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = banner.bnImgBtn } };
-        detector.OnPointerDown(tap);
+        GameObject hit = tag == "banner" ? banner.bnImgBtn : banner.bnCloseBtn;
+        banner.GetComponent<ClickDetectorScript>().OnPointerDown(new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = hit } });
         Assert.Equal(stillShowing, banner.isShowing);
         Assert.Equal(stillShowing ? 0 : 2, banner.GetComponent<Animator>().GetInteger("State"));
     }
@@ -166,8 +161,9 @@ public class RemainingFilesTests : GameTest
         Screen.SetResolution(width, height, true);
         try
         {
-            Camera cam = Glue.Spawn<Camera>(null, typeof(ControllingCameraAspectScript));
-            Frames(1);
+            PlayerLoop.Start("AwakeScene");
+            Frames(2);
+            Camera cam = Camera.main;
             Assert.Equal(x, cam.rect.x, 4);
             Assert.Equal(y, cam.rect.y, 4);
             Assert.Equal(w, cam.rect.width, 4);

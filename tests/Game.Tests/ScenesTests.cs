@@ -13,7 +13,7 @@ public class ScenesTests : GameTest
     {
         { "AwakeScene", null }, { "LoginScene", null }, { "LobbyScene", null }, { "HiloLobbyScene", null }, { "LoadingScene", null },
         { "deckShanKoeMee", LobbyManager.GAME_SHANKOEMEE }, { "deck9k", LobbyManager.GAME_9K },
-        { "deck9k2", LobbyManager.GAME_9K2 }, { "deckBaucua", LobbyManager.GAME_BAUCUA },
+        { "deck9k2", LobbyManager.GAME_9K2 }, { "deckBaucua", LobbyManager.GAME_BAUCUA }, { "deckHilo", LobbyManager.GAME_HILO },
     };
 
     [Fact]
@@ -35,7 +35,7 @@ public class ScenesTests : GameTest
         {
             if (scene.Value != null)
                 SmartFoxServer.JoinRoom(SmartFoxServer.CreateRoom(++roomId, "t" + roomId, scene.Value, true, 5,
-                    new SFSRoomVariable("moneyReq", 100), new SFSRoomVariable("money", 100), new SFSRoomVariable("listBetMoney", bets)));
+                    new SFSRoomVariable("moneyReq", 100), new SFSRoomVariable("money", 100), new SFSRoomVariable("listBetMoney", bets), new SFSRoomVariable("gameState", "")));
             int before = PlayerLoop.Exceptions.Count;
             Load(scene.Key);
             Frames(30);

@@ -36,6 +36,7 @@ public class SignInTests : GameTest
         data.PutUtfString("userConfig", "{\"auto_level\":3,\"vipUrl\":\"v\"}");
         SmartFoxServer.LoginData = data;
         LoginController login = OpenLogin();
+        Assert.False(Loading(login));
 
         login.OnClickPlayNow();
         Assert.True(Loading(login));
