@@ -12,7 +12,7 @@ public static class SceneTable
 {
     public static void Register()
     {
-        PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper)));
+        PlayerLoop.AddScene("AwakeScene", () => Add(typeof(PreloadDataScript), typeof(PopupHelper), typeof(LogServerManager), typeof(OneSignalController), typeof(AppsflyerController), typeof(LoadAssetBundle)));
         PlayerLoop.AddScene("LoginScene", () => Add(typeof(LoginController)));
         PlayerLoop.AddScene("LobbyScene", () =>
         {

@@ -182,10 +182,10 @@ public class GameLobbyController : MonoBehaviour
         sfs.AddEventListener(SFSEvent.ROOM_JOIN, HandleResponseEvent);
         sfs.AddEventListener(SFSEvent.USER_COUNT_CHANGE, HandleResponseEvent);
 
-        // The invitation listener is added only when this setting is 1. Choosing "Refuse All"
+        // The invitation listener is added only when this setting is 1 (unset: on). Choosing "Refuse All"
         // writes 0, which stops popups from the next time listeners are registered, for example
         // when this scene is opened again.
-        int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable");
+        int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1);
         if (_bo == 1)
         {
             sfs.AddEventListener(SFSEvent.INVITATION, HandleResponseEvent);

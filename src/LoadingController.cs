@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Loading overlay (this panel's object). The timeout callback runs once when the overlay has
-/// stayed up longer than timeout seconds.
+/// stayed up longer than timeout seconds; with no callback set, the no-internet GUI event is raised.
 /// </summary>
 public class LoadingController : MonoBehaviour
 {
@@ -21,6 +21,10 @@ public class LoadingController : MonoBehaviour
             if (onLoadingTimeout != null)
             {
                 onLoadingTimeout();
+            }
+            else
+            {
+                GUIManager.Instance.NotifyGUIEvent(GUIEvent.GUI_NOTIFY_NO_INTERNET_CONNECTION, null);
             }
         }
     }

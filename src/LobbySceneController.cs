@@ -136,12 +136,6 @@ public class LobbySceneController : MonoBehaviour
             joinRoomChat();
         }
 
-        int needRequestBn = PlayerPrefs.GetInt("TVP.NeedRequestBn");
-        if (needRequestBn == 1)
-        {
-            RequestBanner();
-        }
-
         SetBottomBar();
         globalChatPos = panelGlobalChat.transform.position;
         globalChatText.onValidateInput = (string input, int charIndex, char addedChar) => { return OnValidateInput(input, addedChar); };
@@ -357,6 +351,13 @@ public class LobbySceneController : MonoBehaviour
         });
 
         OnLoadVipIcon(ServerConnection.Instance.GetUserVip(), profileController.imageVipIcon);
+
+        // The banner's address names the user, so it is asked for once the profile is in.
+        int needRequestBn = PlayerPrefs.GetInt("TVP.NeedRequestBn");
+        if (needRequestBn == 1)
+        {
+            RequestBanner();
+        }
 
         profileController.SetOnChangeAvatar(delegate (int idx)
         {
@@ -679,6 +680,33 @@ public class LobbySceneController : MonoBehaviour
         {
             OnGlobalChatHistory(dataObject);
         }
+        else if (cmdName == ConstantData.EXT_BOMMAU_GET_ENABLE_CHANEL)
+        {
+            OnExtBomMauChanel(dataObject);
+        }
+    }
+
+    // Each channel: id, category, display name and the amounts of its items.
+    void OnExtBomMauChanel(SFSObject dataObject)
+    {
+        int error_code = dataObject.GetInt(ConstantData.EXT_ERROR_CODE);
+        if (error_code == 0)
+        {
+            ISFSArray chanels = dataObject.GetSFSObject("data").GetSFSArray("chanels");
+            for (int i = 0; i < chanels.Size(); i++)
+            {
+                ISFSObject chanel = chanels.GetSFSObject(i);
+                int id = chanel.GetInt("id");
+                LobbyManager.Instance.SetBomMauChanelInfo(id, chanel.GetUtfString("cate"), chanel.GetUtfString("name"));
+                foreach (long amount in chanel.GetLongArray("amounts"))
+                {
+                    BomMauItemEntity item = new BomMauItemEntity();
+                    item.amount = amount;
+                    LobbyManager.Instance.AddBomMauChanelInfoData(id, item);
+                }
+            }
+            SetBottomBar();
+        }
     }
 
     void OnExtAutoJoinLastRoom(SFSObject dataObject)
@@ -861,6 +889,13 @@ public class LobbySceneController : MonoBehaviour
             LobbyManager.Instance.UserProfile = userProfile;
 
             StartCoroutine(InitUserProfile());
+
+            // Once a sign-in: the shop channels, the push tags and the login log.
+            sfs.Send(new Sfs2X.Requests.ExtensionRequest(ConstantData.EXT_BOMMAU_GET_ENABLE_CHANEL, new SFSObject()));
+            if (OneSignalController.Intance)
+                OneSignalController.Intance.sendTagOneSignal(userProfile);
+            if (LogServerManager.Instance)
+                LogServerManager.Instance.onSendLogLogin(userProfile.userId.ToString());
 
         }
     }

@@ -64,6 +64,7 @@ public class PlayerBauCuaController : MonoBehaviour
 
         sfs.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserJoinRoom);
         sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
+        sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 
         ServerConnection.Instance.AddConnectionListener();
 
@@ -143,6 +144,15 @@ public class PlayerBauCuaController : MonoBehaviour
 
         }
 
+    }
+
+    // The server answers the exit request with the same command once the reserved quit takes effect.
+    private void OnExtensionResponse(BaseEvent evt)
+    {
+        if ((string)evt.Params["cmd"] == HiloUtils.CMD_DECK_REUQEST_EXIT_ROOM)
+        {
+            userMeExitRoom((SFSObject)evt.Params["params"]);
+        }
     }
 
     /// <summary>

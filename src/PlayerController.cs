@@ -439,7 +439,8 @@ public class PlayerController : MonoBehaviour
         // Tapping another player's seat opens their info panel. Tapping your own seat opens chat.
         if (!playerSmartFox.IsItMe)
         {
-            StartCoroutine(ShanGameState.Instance.SendGetTableInfo());
+            // Only the Shan table refreshes its table info first (the other tables have no ShanGameState).
+            if (ShanGameState.Instance) StartCoroutine(ShanGameState.Instance.SendGetTableInfo());
             Debug.Log("View User Info");
             var userId = (int) playerSmartFox.GetVariable(ConstantData.USER_VARIABLE_USERID).Value;
             string userName = (string) playerSmartFox.GetVariable(ConstantData.USER_VARIABLE_FULLNAME).Value;

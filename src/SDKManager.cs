@@ -168,6 +168,12 @@ public class SDKManager : MonoBehaviour
         PlayerPrefs.SetString("SELRILIA.DeviceId", GetDeviceId());
         PlayerPrefs.SetString("SELRILIA.LoginSession", data.GetUtfString("session") ?? string.Empty);
         PlayerPrefs.SetString("SELRILIA.LoginName", loginName);
+        // The server's switches, under ConstantData's names: the register forms, the promo banner
+        // (saved for the screens that read them), and resuming the last room.
+        foreach (string key in new[] { ConstantData.KEY_ENABLE_REGISTER, ConstantData.KEY_NEED_RQ_BN })
+            if (data.ContainsKey(key))
+                PlayerPrefs.SetInt(key, data.GetInt(key));
+        ServerConnection.Instance.IsLastJoinedRoom = data.ContainsKey(ConstantData.EXT_ROOM_AUTO_JOIN_LAST_ROOM) && data.GetBool(ConstantData.EXT_ROOM_AUTO_JOIN_LAST_ROOM);
 
         ProfileSDK = new UserProfileEntity();
         ProfileSDK.userName = loginName;

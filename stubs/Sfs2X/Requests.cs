@@ -40,6 +40,9 @@ namespace Sfs2X.Requests
 
     public class LogoutRequest : IRequest { }
 
+    /// <summary>The lag monitor's ping (sent by SmartFox itself).</summary>
+    public class PingPongRequest : IRequest { }
+
     public class JoinRoomRequest : IRequest
     {
         /// <param name="id">room id (int), name (string) or the Room</param>

@@ -1,7 +1,8 @@
 // Stand-in for the SmartFox 2X server, in process (no sockets): SmartFoxServer answers what the
 // SmartFox server itself answers (connect, login, join/leave room, public message, logout, buddy
-// list init). Extension requests are recorded and not answered: the game's replies come only from
-// the server's script, i.e. the static members below that tests, runs and the host call.
+// list init, the lag monitor's ping). Extension requests are recorded and not answered: the game's
+// replies come only from the server's script, i.e. the static members below that tests, runs and
+// the host call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -214,6 +215,11 @@ namespace Sfs2X
                 Room room = msg.Room ?? c.LastJoinedRoom;
                 if (room != null && room.ContainsUser(me))
                     ToRoom(room, SFSEvent.PUBLIC_MESSAGE, null, "sender", me, "message", msg.Message, "data", msg.Params, "room", room);
+            }
+            else if (r is PingPongRequest)
+            {
+                // The pong; the client's lag monitor raises it as PING_PONG with the lag (none in process).
+                c.Enqueue(Event(SFSEvent.PING_PONG, "lagValue", 0));
             }
             else if (r is InitBuddyListRequest)
             {

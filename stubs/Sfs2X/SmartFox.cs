@@ -1,7 +1,7 @@
 // Stand-in for the SmartFox 2X client API (Sfs2X.SmartFox): the client. There is no socket: it
 // connects to the in-process server stand-in (SmartFoxServer), which answers its requests. Events
 // are queued and delivered only by ProcessEvents, on the caller's thread, as the real client does in
-// its thread-safe mode.
+// its thread-safe mode. The lag monitor pings the server every interval of engine time while connected.
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Core;
@@ -17,6 +17,7 @@ namespace Sfs2X
         private readonly Dictionary<string, EventListenerDelegate> listeners = new Dictionary<string, EventListenerDelegate>();
         private readonly Queue<BaseEvent> queue = new Queue<BaseEvent>();
         internal readonly List<Room> joinedRooms = new List<Room>();
+        private float lagInterval, nextPing;
 
         public SmartFox() { RoomManager = new SFSRoomManager(this); }
         public SmartFox(bool debug) : this() { Debug = debug; }
@@ -55,7 +56,11 @@ namespace Sfs2X
 
         public void Send(IRequest request) { SmartFoxServer.Receive(this, request); }
 
-        public void EnableLagMonitor(bool enabled, int interval = 4, int queueSize = 10) { }
+        public void EnableLagMonitor(bool enabled, int interval = 4, int queueSize = 10)
+        {
+            lagInterval = enabled ? interval : 0;
+            nextPing = UnityEngine.Time.realtimeSinceStartup + interval;
+        }
 
         public Room GetRoomById(int id) => RoomManager.GetRoomById(id);
         public Room GetRoomByName(string name) => RoomManager.GetRoomByName(name);
@@ -77,6 +82,11 @@ namespace Sfs2X
         /// <summary>Delivers the events queued before this call to their listeners.</summary>
         public void ProcessEvents()
         {
+            if (lagInterval > 0 && IsConnected && UnityEngine.Time.realtimeSinceStartup >= nextPing)
+            {
+                nextPing += lagInterval;
+                Send(new PingPongRequest());
+            }
             for (int n = queue.Count; n > 0 && queue.Count > 0; n--) Dispatch(queue.Dequeue());
         }
 

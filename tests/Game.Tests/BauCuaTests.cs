@@ -15,7 +15,7 @@ public class BauCuaTests : GameTest
     private static UserVariable[] Vars(string name, double money)
     {
         return new UserVariable[] { new SFSUserVariable("fullName", name), new SFSUserVariable("money", money),
-            new SFSUserVariable("avatar", ""), new SFSUserVariable("avatarType", 0), new SFSUserVariable("vip", 1) };
+            new SFSUserVariable("avatar", ""), new SFSUserVariable("avatarType", 0), new SFSUserVariable("vip", 1), new SFSUserVariable("userId", 1) };
     }
 
     private static SFSUser Other(int i) { return SmartFoxServer.CreateUser("P" + i, i, Vars("P" + i, 100 * i)); }
@@ -92,7 +92,7 @@ public class BauCuaTests : GameTest
         SFSObject data = new SFSObject();
         data.PutInt("lobby", lobby);
         answer.PutSFSObject("data", data);
-        table.userMeExitRoom(answer);
+        SmartFoxServer.SendExtension(HiloUtils.CMD_DECK_REUQEST_EXIT_ROOM, answer, room);
         Frames(3);
         Assert.Equal(scene, ActiveScene);
     }
@@ -113,6 +113,14 @@ public class BauCuaTests : GameTest
         menu.OnQuitClick();
         Assert.Equal("Lobby", menu.textButtonQuit.text);
         Assert.Single(SmartFoxServer.Extensions(HiloUtils.CMD_DECK_REUQEST_EXIT_ROOM));
+    }
+
+    [Fact]
+    public void TappingAnotherSeat_OpensTheirInfo()
+    {
+        PlayerBauCuaController table = OpenTable(1);
+        Seat(table, room.PlayerList.First(u => !u.IsItMe).Id).ViewUserInfo();
+        Assert.Equal("P1", UserInfo.Instance.txName.text);
     }
 
     [Fact]

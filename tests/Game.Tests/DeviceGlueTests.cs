@@ -216,7 +216,7 @@ public class DeviceGlueTests : GameTest
     }
 
     [Fact]
-    public void PushAndAttribution_StartUp_AndPushTagsComeFromProfile()
+    public void PushAndAttribution_StartUp_AndTheProfileSendsPushTagsAndLoginLog()
     {
         using (LocalServer server = new LocalServer())
         {
@@ -225,10 +225,6 @@ public class DeviceGlueTests : GameTest
             try
             {
                 Glue.SignIn();
-                Glue.Spawn<LogServerManager>();
-                OneSignalController push = Glue.Spawn<OneSignalController>();
-                Glue.Spawn<AppsflyerController>();
-                Frames(3);
 
                 Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
                 Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
@@ -239,14 +235,14 @@ public class DeviceGlueTests : GameTest
                 Assert.Equal("installation", AppsFlyer.Events.Single().Key);
                 Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
 
-                push.sendTagOneSignal(LobbyManager.Instance.UserProfile);
                 Assert.Equal("123", OneSignal.LastTags["userid"]);
                 Assert.Equal("5000", OneSignal.LastTags["chip"]);
                 Assert.Equal("2", OneSignal.LastTags["vip"]);
                 Assert.Equal(Application.version, OneSignal.LastTags["version"]);
-                LocalServer.RunUntil(() => server.Requests.Count > 0);
+                LocalServer.RunUntil(() => server.Requests.Count > 1);
             }
             finally { LoginConfig.LOG_SERVER_URL = saved; }
+            Assert.Contains(server.Requests, u => u.AbsolutePath == "/llg" && u.Query.Contains("&userID=123&"));
         }
     }
 

@@ -245,7 +245,6 @@ public class GameLobbyTests : GameTest
     [InlineData(PopupCommonScript.EventType.NEGATIVE_ALL, 0)]
     public void Invitation_OnePopupAcceptJoinsRefuseClosesRefuseAllSaves(PopupCommonScript.EventType button, int enabledAfter)
     {
-        PlayerPrefs.SetInt("TVP.PopupInvitationEnable", 1);
         SignInToGameLobby();
         Invite(10);
         Invite(11);
@@ -256,7 +255,7 @@ public class GameLobbyTests : GameTest
         Assert.Null(popup.transform.parent);
         Assert.Equal(button == PopupCommonScript.EventType.POSITIVE ? 10 : 0,
             SmartFoxServer.LastExtension(ConstantData.EXT_ROOM_JOIN)?.GetInt(ConstantData.ROOM_ID) ?? 0);
-        Assert.Equal(enabledAfter, PlayerPrefs.GetInt("TVP.PopupInvitationEnable"));
+        Assert.Equal(enabledAfter, PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1));
         Invite(12);
         Assert.NotNull(Popup<PopupCommonScript>());
     }

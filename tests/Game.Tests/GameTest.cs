@@ -22,8 +22,10 @@ public abstract class GameTest : IDisposable
         PlayerLoop.Reset();
         Sfs2X.SmartFoxServer.Reset();
         Facebook.Unity.FB.Reset();
+        LoginConfig.LOG_SERVER_URL = "http://127.0.0.1:9"; // AwakeScene's log server: a closed port here
         SetStatic(typeof(LobbyManager), "m_sInstance", null);
         SetStatic(typeof(SmartFoxConnection), "sfs", null);
+        SetStatic(typeof(ShanGameState), "Instance", null);
         SceneTable.Register();
     }
 

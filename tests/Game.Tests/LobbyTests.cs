@@ -56,6 +56,7 @@ public class LobbyTests : GameTest
             else if (v is long l) o.PutLong(k, l);
             else if (v is bool b) o.PutBool(k, b);
             else if (v is SFSArray a) o.PutSFSArray(k, a);
+            else if (v is long[] la) o.PutLongArray(k, la);
             else o.PutUtfString(k, (string)v);
         }
         return o;
@@ -193,7 +194,7 @@ public class LobbyTests : GameTest
     [Fact]
     public void ResumeLastRoom_SendsAutoJlrAndTheRoomJoinLoadsTheGame()
     {
-        ServerConnection.Instance.IsLastJoinedRoom = true;
+        login.PutBool("autoJLR", true);
         SignIn();
         Assert.NotNull(SmartFoxServer.LastExtension("autoJLR"));
         Assert.True(lobby.panelLoading.activeSelf);
@@ -206,7 +207,7 @@ public class LobbyTests : GameTest
     public void ResumeLastRoom_ErrorHidesLoadingAndJoinsTheChat()
     {
         SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
-        ServerConnection.Instance.IsLastJoinedRoom = true;
+        login.PutBool("autoJLR", true);
         SignIn();
         Assert.Null(SmartFoxServer.Client.LastJoinedRoom);
         Reply("autoJLR", 3);
@@ -284,8 +285,11 @@ public class LobbyTests : GameTest
     [InlineData(true, "changeLinkAccountIngamePassword")]
     public void Profile_RegisterAndChangePasswordSendTheFormAndShowTheReply(bool changePwd, string cmd)
     {
-        SignIn();
+        login.PutInt("TVP.KeyEnableRegister", 1);
+        SignIn(("avatarType", 0));
         PanelProfileScript profile = Profile();
+        profile.basePanelTransition.TogglePanel();
+        Assert.True(profile.buttonProtected.activeSelf);
         bool succeeded = false;
         (changePwd ? profile.changePwdSuccess : profile.registerSuccess).AddListener(() => succeeded = true);
         if (changePwd)
@@ -508,10 +512,9 @@ public class LobbyTests : GameTest
     [InlineData(true, false, "MM", false)]
     public void ShopAndSocialBar_FollowIsMauAndCountry(bool shopChannel, bool isMau, string country, bool shop)
     {
-        if (shopChannel) LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
         SignIn(("isMau", isMau), ("countryCode", country));
-        Load("LobbyScene"); // back in the lobby with the profile known
-        lobby = Find<LobbySceneController>();
+        if (shopChannel) Reply("getListBomMauChannelV2", data: Obj(("chanels", Arr(Obj(("id", 0), ("cate", "card"), ("name", "Card"), ("amounts", new[] { 6600L }))))));
+        if (shopChannel) Assert.Equal(Application.identifier + ".2", LobbyManager.Instance.BomMauChanelInfos[0].BomMauItems.Single().itemidAndroid);
         Assert.Equal(shop, lobby.bottomBar.activeSelf);
         Assert.Equal(!shop, lobby.bottomBarNoShop.activeSelf);
         foreach (GameObject social in new[] { lobby.btn_Fanpage, lobby.btn_Group, lobby.btn_Messenger }) Assert.Equal(shop, social.activeSelf);
@@ -581,10 +584,11 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void ServerPush_NoInternetPopupGoesBackToLogin()
+    public void UnansweredLoading_NoInternetPopupGoesBackToLogin()
     {
         SignIn();
-        GUIManager.Instance.NotifyGUIEvent(GUIEvent.GUI_NOTIFY_NO_INTERNET_CONNECTION, null);
+        lobby.OnClickSubcribeRoomGroup("9k");
+        Run(lobby.panelLoading.GetComponent<LoadingController>().timeout + 1);
         PopupErrorScript popup = Popup<PopupErrorScript>();
         Assert.Equal("There is no Internet connection", popup.textMessage.text);
         Frames();
@@ -621,10 +625,8 @@ public class LobbyTests : GameTest
         }
         LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
         login.PutUtfString("userConfig", "{\"popUpInGame\":\"" + root + "bn?uid=%uid%&app=%app%&v=%version%&chip=%chip%\"}");
+        login.PutInt("TVP.NeedRequestBn", 1);
         SignIn();
-        PlayerPrefs.SetInt("TVP.NeedRequestBn", 1);
-        Load("LobbyScene"); // back in the lobby with the profile known
-        lobby = Find<LobbySceneController>();
         BannerPannelScript banner = BannerPannelScript.Instance;
         for (int i = 0; i < 200 && !banner.isShowing; i++) { Frames(); System.Threading.Thread.Sleep(10); }
 

@@ -346,6 +346,16 @@ public class NineKTests : GameTest
         Assert.Equal("Zed", InviteController.Instance.listTxUserSuggest[0].text);
     }
 
+    [Theory]
+    [InlineData("9k")]
+    [InlineData("9k2")]
+    public void TappingAnotherSeat_OpensTheirInfo(string game)
+    {
+        Open(5, 1, game, Other("Ann", 2));
+        view.MapUserOther[2].GetComponent<PlayerController>().ViewUserInfo();
+        Assert.Equal("Ann", UserInfo.Instance.txName.text);
+    }
+
     [Fact]
     public void NineK2_TwoDealsPerHand()
     {

@@ -169,10 +169,13 @@ public class ServerEventsTests : GameTest
     }
 
     [Fact]
-    public void NoPingFor30Seconds_DropsTheClientAndReturnsToLogin()
+    public void LagMonitorPings_KeepTheSession_NoPongFor30SecondsDropsTheClientAndReturnsToLogin()
     {
         SignIn();
-        SmartFoxServer.Raise(SFSEvent.PING_PONG, "lagValue", 20);
+        Run(40);
+        Assert.Equal(10, SmartFoxServer.Requests.OfType<PingPongRequest>().Count());
+        Assert.Equal("LobbyScene", ActiveScene);
+        SmartFoxServer.Client.EnableLagMonitor(false);
         Run(29);
         Assert.Equal("LobbyScene", ActiveScene);
         Run(2);
