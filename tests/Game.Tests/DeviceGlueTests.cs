@@ -202,23 +202,34 @@ public class DeviceGlueTests : GameTest
     }
 
     [Fact]
-    public void PushAndAttribution_StartUp_AndPushTagsComeFromProfile()
+    public void PushAndAttribution_StartUp_AndTheProfileSendsPushTagsAndLoginLog()
     {
-        Glue.SignIn();
-        Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
-        Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
-        Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
-        Assert.True(AppsFlyer.IsInitialized);
-        Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
-        Assert.Equal(Application.identifier, AppsFlyer.AppId);
-        Assert.Equal("installation", AppsFlyer.Events.Single().Key);
-        Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
+        using (LocalServer server = new LocalServer())
+        {
+            string saved = LoginConfig.LOG_SERVER_URL;
+            LoginConfig.LOG_SERVER_URL = server.Url;
+            try
+            {
+                Glue.SignIn();
 
-        OneSignalController.Intance.sendTagOneSignal(LobbyManager.Instance.UserProfile);
-        Assert.Equal("123", OneSignal.LastTags["userid"]);
-        Assert.Equal("5000", OneSignal.LastTags["chip"]);
-        Assert.Equal("2", OneSignal.LastTags["vip"]);
-        Assert.Equal(Application.version, OneSignal.LastTags["version"]);
+                Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.Initialized.appID);
+                Assert.NotNull(OneSignal.Initialized.notificationOpenedDelegate);
+                Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
+                Assert.True(AppsFlyer.IsInitialized);
+                Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+                Assert.Equal(Application.identifier, AppsFlyer.AppId);
+                Assert.Equal("installation", AppsFlyer.Events.Single().Key);
+                Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty));
+
+                Assert.Equal("123", OneSignal.LastTags["userid"]);
+                Assert.Equal("5000", OneSignal.LastTags["chip"]);
+                Assert.Equal("2", OneSignal.LastTags["vip"]);
+                Assert.Equal(Application.version, OneSignal.LastTags["version"]);
+                LocalServer.RunUntil(() => server.Requests.Count > 1);
+            }
+            finally { LoginConfig.LOG_SERVER_URL = saved; }
+            Assert.Contains(server.Requests, u => u.AbsolutePath == "/llg" && u.Query.Contains("&userID=123&"));
+        }
     }
 
     [Theory]

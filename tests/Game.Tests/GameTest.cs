@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
         LoginConfig.LOG_SERVER_URL = "http://127.0.0.1:1"; // AwakeScene's open-app log: nothing listens there
         SetStatic(typeof(LobbyManager), "m_sInstance", null);
         SetStatic(typeof(SmartFoxConnection), "sfs", null);
+        SetStatic(typeof(ShanGameState), "Instance", null);
         SceneTable.Register();
     }
 
