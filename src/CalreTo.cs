@@ -230,10 +230,15 @@ public class CalreTo : MonoBehaviour
     }
 
     /// <summary>
-    /// Main9K has already removed the seat view; the seat's cards and bet go with it.
+    /// Main9K has already removed the seat view; the seat's cards and bet go with it. A user with
+    /// no PlayerId (a spectator) had no seat.
     /// </summary>
     public void UserExitRoom(int playerId)
     {
+        if (playerId <= 0)
+        {
+            return;
+        }
         distributeCard.ClearSeat(getSeatIndexByPlayerId(playerId));
         if (mapChipBet.ContainsKey(playerId))
         {
@@ -347,12 +352,14 @@ public class CalreTo : MonoBehaviour
 
     #region Hand
     /// <summary>
-    /// New hand: clears the last one, takes the stake from every player into the pot and deals,
-    /// starting after the seat of d; then my cards and hand type show.
+    /// New hand: clears the last one, takes the stake (the room's moneyReq, the bet in force) from
+    /// every player into the pot and deals, starting after the seat of d; then my cards and hand
+    /// type show.
     /// </summary>
     public void startGame(int d, List<int> myCards, List<User> players, string typeCard)
     {
         resetGame();
+        betMoneyRoom = SmartFoxConnection.Connection.LastJoinedRoom.GetVariable("moneyReq").GetIntValue();
         IsMePlay = MyPlayerId > 0 && myCards.Count > 0;
         foreach (User user in players)
         {

@@ -174,7 +174,8 @@ public class SDKManager : MonoBehaviour
         ProfileSDK.source = loginSource;
 
         LobbyManager.Instance.UserConfig = FromJson<UserConfigEntity>(data, "userConfig");
-        LobbyManager.Instance.GameHighlightConfig = FromJson<GameHighlightConfigEntity>(data, "gameHighlightConfig");
+        // Without one it stays null: every game is highlighted (LobbyManager.IsGameHighlight).
+        LobbyManager.Instance.GameHighlightConfig = data.ContainsKey("gameHighlightConfig") ? FromJson<GameHighlightConfigEntity>(data, "gameHighlightConfig") : null;
         LobbyManager.Instance.GameAutoJrConfig = FromJson<GameAutoJRConfigEntity>(data, "gameAutoJrConfig");
 
         client.EnableLagMonitor(true);

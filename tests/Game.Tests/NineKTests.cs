@@ -347,17 +347,20 @@ public class NineKTests : GameTest
     }
 
     [Fact]
-    public void NineK2_TwoDealsPerHand()
+    public void NineK2_TwoDealsPerHand_PotAtTheBetInForce_LeavingSpectatorTakesNoCards()
     {
-        Open(9, 1, "9k2", Other("Ann", 2));
+        SFSUser zed = Other("Zed", -1);
+        Open(9, 1, "9k2", Other("Ann", 2), zed);
         Assert.Equal("deck9k2", ActiveScene);
+        SmartFoxServer.SetRoomVariables(room, new SFSRoomVariable("moneyReq", 1000));
         Deal(2, 5, 17);
         Assert.Equal(2, Cards(1).Count);
+        SmartFoxServer.RemoveUser(room, zed, true);
         Deal(2, 5, 17, 30);
         Assert.Equal(3, Cards(0).Count);
         Assert.Equal(3, Cards(1).Count);
         Assert.Equal("faces30", Face(Cards(0)[2]));
-        Assert.Equal("$200", view.TextTotalMoney.text);
+        Assert.Equal("$2,000", view.TextTotalMoney.text);
         Assert.Empty(PlayerLoop.Exceptions);
     }
 

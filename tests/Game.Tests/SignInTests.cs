@@ -50,7 +50,7 @@ public class SignInTests : GameTest
         Assert.Equal(3, LobbyManager.Instance.UserConfig.auto_level);
         Assert.Equal("v", LobbyManager.Instance.UserConfig.vipUrl);
         Assert.Equal("", LobbyManager.Instance.UserConfig.fp_url);
-        Assert.False(LobbyManager.Instance.GameHighlightConfig.game_9k);
+        Assert.True(LobbyManager.Instance.IsGameHighlight(LobbyManager.GAME_9K));
         Assert.Contains(SmartFoxServer.Requests, r => r is InitBuddyListRequest);
     }
 
