@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// The cards on the table: one card stack per player (PokdengStackCardNewController with a
 /// CardModel per card, faces from listSpriteCard by card value), the point label per player, and
 /// the round's result marks (win, lose, xN, money won or lost) placed at the seat positions given.
-/// This client's cards are face up, the others' closed until they are shown.
+/// Cards are dealt closed. This client turns its own over (CardFlipper) with a tap on its stack
+/// while the hint (handSelectCard) shows, else when the draw time ends; the others' open when shown.
 /// </summary>
 public class ShanDistributeCard : MonoBehaviour
 {
@@ -19,6 +20,8 @@ public class ShanDistributeCard : MonoBehaviour
     public float TimeAnimaShowCard = 0.5f;
     public float timeDistributeOneCard = 0.1f;
     public float deltaXCard = 0.3f;
+    public float tapRadius = 1f;
+    public AnimationCurve flipCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.5f, 0), new Keyframe(1, 1));
 
     private bool isDistributeDone;
     public bool IsDistributeDone { get { return isDistributeDone; } }
@@ -40,6 +43,19 @@ public class ShanDistributeCard : MonoBehaviour
     }
 
     /// <summary>
+    /// A tap on this client's stack while the hint shows turns its cards over.
+    /// </summary>
+    void Update()
+    {
+        PokdengStackCardNewController stack;
+        if (Input.GetMouseButtonDown(0) && handSelectCard.activeSelf && mapStackCard.TryGetValue(playerIdMe, out stack)
+            && Vector2.Distance(Camera.main.ScreenToWorldPoint(Input.mousePosition), stack.transform.position) < tapRadius)
+        {
+            openCardsMe();
+        }
+    }
+
+    /// <summary>
     /// Deals two cards a player, one card at a time, in the order of mapPlayerAndPosCard.
     /// listCardIndex holds this client's two cards.
     /// </summary>
@@ -58,8 +74,11 @@ public class ShanDistributeCard : MonoBehaviour
             foreach (var pair in mapPlayerAndPosCard)
             {
                 var stack = getStackCard(pair.Key, pair.Value);
-                bool isMe = pair.Key == playerIdMe;
-                addCard(stack, isMe ? listCardIndex[i] : 0, isMe);
+                // A hand shown during the deal (a shan) already holds its cards.
+                if (stack.transform.childCount < 2)
+                {
+                    addCard(stack, pair.Key == playerIdMe ? listCardIndex[i] : 0);
+                }
                 yield return new WaitForSeconds(timeDistributeOneCard);
             }
         }
@@ -67,6 +86,7 @@ public class ShanDistributeCard : MonoBehaviour
         {
             mapStackCard[playerId].onShow2Card();
         }
+        handSelectCard.SetActive(mapPlayerAndPosCard.ContainsKey(playerIdMe));
         isDistributeDone = true;
     }
 
@@ -104,7 +124,7 @@ public class ShanDistributeCard : MonoBehaviour
     }
 
     /// <summary>
-    /// When the draw phase's time is up this client's hand is open with its point.
+    /// When the draw phase's time is up this client's hand opens.
     /// </summary>
     public void onShowLastCardMeWithTime(float time, int playerId)
     {
@@ -115,16 +135,41 @@ public class ShanDistributeCard : MonoBehaviour
     IEnumerator showLastCardMe(float time)
     {
         yield return new WaitForSeconds(time);
-        PokdengStackCardNewController stack;
-        if (mapStackCard.TryGetValue(playerIdMe, out stack))
-        {
-            openCards(stack, null);
-        }
-        onShowPointMeNow(playerIdMe);
+        openCardsMe();
     }
 
     /// <summary>
-    /// This client's third card, face up, and its new point.
+    /// Turns this client's closed cards over; the table shows the point once they are open, of
+    /// three cards after a draw.
+    /// </summary>
+    void openCardsMe()
+    {
+        PokdengStackCardNewController stack;
+        if (mapStackCard.TryGetValue(playerIdMe, out stack))
+        {
+            for (int i = 0; i < stack.transform.childCount; i++)
+            {
+                CardModel card = stack.transform.GetChild(i).GetComponent<CardModel>();
+                if (!card.isFaceUp)
+                {
+                    card.isFaceUp = true;
+                    card.GetComponent<CardFlipper>().FlipCard(spriteCardBack, card.faces[card.cardIndex], card.cardIndex);
+                    stack.eventFlipCard();
+                }
+            }
+            if (stack.transform.childCount > 2)
+            {
+                ShanGameState.Instance.onUpdatePointCard3Up();
+            }
+            else
+            {
+                ShanGameState.Instance.onShowPointOneCardUp();
+            }
+        }
+    }
+
+    /// <summary>
+    /// This client's third card, closed until opened: a two-card point still waiting is dropped.
     /// </summary>
     public void animationOneMoreCardMeNew(List<int> listCardIndex, int pointCard, int playerId)
     {
@@ -133,10 +178,10 @@ public class ShanDistributeCard : MonoBehaviour
         stack.onXoeBai3OneMoreCard();
         while (stack.transform.childCount < listCardIndex.Count)
         {
-            addCard(stack, 0, true);
+            addCard(stack, listCardIndex[stack.transform.childCount]);
         }
-        openCards(stack, listCardIndex);
-        updatePointCard(playerId, pointCard);
+        ShanGameState.Instance.StopShowPointOneCardUp();
+        handSelectCard.SetActive(true);
     }
 
     /// <summary>
@@ -146,18 +191,22 @@ public class ShanDistributeCard : MonoBehaviour
     {
         var stack = getStackCard(playerId, Vector3.zero);
         stack.onXoeBai3OneMoreCard();
-        addCard(stack, 0, false);
+        addCard(stack, 0);
     }
 
     /// <summary>
-    /// Opens a player's hand. A player with no stack yet gets one at pos.
+    /// Opens a player's hand (mine needs no tap then). A player with no stack yet gets one at pos.
     /// </summary>
     public void animationShowCardNew(int playerId, List<int> listCardIndex, Vector3 pos, bool isMe)
     {
+        if (isMe)
+        {
+            handSelectCard.SetActive(false);
+        }
         var stack = getStackCard(playerId, pos);
         while (stack.transform.childCount < listCardIndex.Count)
         {
-            addCard(stack, 0, false);
+            addCard(stack, 0);
         }
         openCards(stack, listCardIndex);
     }
@@ -171,7 +220,8 @@ public class ShanDistributeCard : MonoBehaviour
         }
         var point = getPointCard(playerId);
         point.transform.position = pos;
-        point.gameObject.SetActive(true);
+        // My point waits while my cards wait to be opened.
+        point.gameObject.SetActive(!isMe || !handSelectCard.activeSelf);
         point.viewPointCard(pointCard);
     }
 
@@ -286,7 +336,7 @@ public class ShanDistributeCard : MonoBehaviour
         return stack;
     }
 
-    void addCard(PokdengStackCardNewController stack, int cardIndex, bool isFaceUp)
+    void addCard(PokdengStackCardNewController stack, int cardIndex)
     {
         GameObject cardObj = new GameObject("card");
         cardObj.AddComponent<SpriteRenderer>();
@@ -294,7 +344,7 @@ public class ShanDistributeCard : MonoBehaviour
         card.faces = listSpriteCard.ToArray();
         card.cardBack = spriteCardBack;
         card.cardIndex = cardIndex;
-        card.isFaceUp = isFaceUp;
+        cardObj.AddComponent<CardFlipper>().animationCurve = flipCurve;
         int order = stack.transform.childCount;
         cardObj.transform.SetParent(stack.transform);
         cardObj.transform.localPosition = new Vector3(order * deltaXCard, 0, 0);

@@ -134,6 +134,7 @@ public class ShanTests : GameTest
     private static string Point(int playerId) { return Object.FindObjectsOfType<PokdengPointCardController>().Single(p => p.name == "point_card_" + playerId).txViewPoint.text; }
     private static string[] Texts(string name) { return Object.FindObjectsOfType<Text>().Where(t => t.name == name).Select(t => t.text).ToArray(); }
     private static string Notice() { return Object.FindObjectsOfType<PanelNotice>().Last().txNotice.text; }
+    private static void Tap(int playerId) { Input.SetMousePosition(Stack(playerId).position); Input.SetMouseButtonDown(0, true); Frames(); Input.SetMouseButtonDown(0, false); }
     private static string Sent(string cmd) { ISFSObject p = SmartFoxServer.LastExtension(cmd); return p == null ? null : p.ToJson(); }
 
     [Fact]
@@ -246,11 +247,18 @@ public class ShanTests : GameTest
         Assert.True(Exists("stack_card_3"));
         Assert.False(Exists("stack_card_1"));
         Run(2);
-        Assert.Equal("5,10", Hand(1));
+        Assert.Equal("#,#", Hand(1));
         Assert.Equal("#,#", Hand(3));
         Assert.Equal("#,#", Hand(2));
-        Assert.Equal("4 Point", Point(1));
+        Assert.Empty(Texts("point_card_1"));
         Assert.True(Buttons.btGetMoreCard.gameObject.activeSelf);
+        GameObject hint = Find<ShanDistributeCard>().handSelectCard;
+        Assert.True(hint.activeSelf);
+        Tap(1);
+        Assert.Equal("5,10", Hand(1));
+        Assert.False(hint.activeSelf);
+        Run(1);
+        Assert.Equal("4 Point", Point(1));
 
         State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 8);
         Buttons.btGetMoreCard.onClick.Invoke();
@@ -258,9 +266,13 @@ public class ShanTests : GameTest
         Assert.False(Buttons.btGetMoreCard.gameObject.activeSelf);
         SmartFoxServer.SetUserVariables(Me, new SFSUserVariable("totalCardsValue", 7), new SFSUserVariable("cards", Ints(5, 10, 2)));
         Send(ShanUtils.CMD_DECK_NEXTCARD, Data("listPlayerDrawMoreCard", Ints(1, 3)));
-        Assert.Equal("5,10,2", Hand(1));
-        Assert.Equal("7 Point", Point(1));
+        Assert.Equal("5,10,#", Hand(1));
+        Assert.Equal("4 Point", Point(1));
         Assert.Equal("#,#,#", Hand(3));
+        Tap(1);
+        Assert.Equal("5,10,2", Hand(1));
+        Run(1);
+        Assert.Equal("7 Point", Point(1));
 
         State(ShanUtils.STATE_MSG_DEALER_CHOSE_PLAYER_SHOWDOWN, 8);
         Assert.False(Buttons.btGetMoreCard.gameObject.activeSelf);
@@ -300,12 +312,15 @@ public class ShanTests : GameTest
     [InlineData(4, true)]
     [InlineData(8, false)]
     [InlineData(9, false)]
-    public void Deal_DrawButtonUnlessEightOrNine(int total, bool drawShown)
+    public void Deal_DrawButtonUnlessEightOrNine_DrawTimeOpensMyCards(int total, bool drawShown)
     {
         OpenTable();
         TableInfo(2, 101, 102, 103);
         Deal(3, 4, total);
         Assert.Equal(drawShown, Buttons.btGetMoreCard.gameObject.activeSelf);
+        State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 1);
+        Run(1.6f); // the draw time is up: my cards open themselves
+        Assert.Equal("3,4", Hand(1));
         Assert.Equal(total + " Point", Point(1));
     }
 
@@ -326,14 +341,15 @@ public class ShanTests : GameTest
     }
 
     [Fact]
-    public void ShowShan_OpensAnotherPlayersHandWithPoint()
+    public void ShowShan_DuringTheDeal_OpensThatHandWithPoint_NoMoreCardsForIt()
     {
         OpenTable();
         TableInfo(2, 101, 102, 103);
-        Deal(3, 4, 7);
+        Send(ShanUtils.CMD_DECK_DEALING, Data("cards", Cards(3, 4), "total", 7));
         Send(ShanUtils.CMD_DECK_SHOW_SHAN, Data("playerId", 3, "total", 9, "cards", Cards(40, 5)));
         Assert.Equal("40,5", Hand(3));
-        Run(1.2f);
+        Run(2);
+        Assert.Equal("40,5", Hand(3));
         Assert.Equal("9 Point", Point(3));
     }
 
