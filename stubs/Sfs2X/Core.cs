@@ -61,19 +61,9 @@ namespace Sfs2X.Core
 
 namespace Sfs2X.Util
 {
-    public class ConfigData
-    {
-        public string Host = "127.0.0.1";
-        public int Port = 9933;
-        public string Zone;
-        public bool Debug;
-    }
-
     public static class ClientDisconnectionReason
     {
-        public const string IDLE = "idle";
         public const string KICK = "kick";
-        public const string BAN = "ban";
         public const string MANUAL = "manual";
         public const string UNKNOWN = "unknown";
     }
@@ -81,5 +71,6 @@ namespace Sfs2X.Util
 
 namespace Sfs2X.Logging
 {
+    /// <summary>Nothing reads it; it keeps the namespace that ChangeBet's using names.</summary>
     public enum LogLevel { DEBUG = 100, INFO = 200, WARN = 300, ERROR = 400 }
 }

@@ -50,39 +50,23 @@ namespace Sfs2X.Entities.Data
         bool ContainsKey(string key);
         bool IsNull(string key);
         int Size();
-        string[] GetKeys();
         void RemoveElement(string key);
         SFSDataWrapper GetData(string key);
         string ToJson();
-        void PutNull(string key);
         void PutBool(string key, bool val);
-        void PutByte(string key, byte val);
         void PutShort(string key, short val);
         void PutInt(string key, int val);
         void PutLong(string key, long val);
-        void PutFloat(string key, float val);
         void PutDouble(string key, double val);
         void PutUtfString(string key, string val);
-        void PutBoolArray(string key, bool[] val);
-        void PutIntArray(string key, int[] val);
-        void PutLongArray(string key, long[] val);
-        void PutDoubleArray(string key, double[] val);
-        void PutUtfStringArray(string key, string[] val);
         void PutSFSArray(string key, ISFSArray val);
         void PutSFSObject(string key, ISFSObject val);
         bool GetBool(string key);
-        byte GetByte(string key);
         short GetShort(string key);
         int GetInt(string key);
         long GetLong(string key);
-        float GetFloat(string key);
         double GetDouble(string key);
         string GetUtfString(string key);
-        bool[] GetBoolArray(string key);
-        int[] GetIntArray(string key);
-        long[] GetLongArray(string key);
-        double[] GetDoubleArray(string key);
-        string[] GetUtfStringArray(string key);
         ISFSArray GetSFSArray(string key);
         ISFSObject GetSFSObject(string key);
     }
@@ -100,42 +84,26 @@ namespace Sfs2X.Entities.Data
         public bool ContainsKey(string key) => data.ContainsKey(key);
         public bool IsNull(string key) => Get(key) == null;
         public int Size() => data.Count;
-        public string[] GetKeys() => data.Keys.ToArray();
         public void RemoveElement(string key) { data.Remove(key); }
         public SFSDataWrapper GetData(string key) => data.TryGetValue(key, out SFSDataWrapper w) ? w : null;
         public string ToJson() => SFSData.Json(this);
         public override string ToString() => ToJson();
 
-        public void PutNull(string key) => Put(key, SFSDataType.NULL, null);
         public void PutBool(string key, bool val) => Put(key, SFSDataType.BOOL, val);
-        public void PutByte(string key, byte val) => Put(key, SFSDataType.BYTE, val);
         public void PutShort(string key, short val) => Put(key, SFSDataType.SHORT, val);
         public void PutInt(string key, int val) => Put(key, SFSDataType.INT, val);
         public void PutLong(string key, long val) => Put(key, SFSDataType.LONG, val);
-        public void PutFloat(string key, float val) => Put(key, SFSDataType.FLOAT, val);
         public void PutDouble(string key, double val) => Put(key, SFSDataType.DOUBLE, val);
         public void PutUtfString(string key, string val) => Put(key, SFSDataType.UTF_STRING, val);
-        public void PutBoolArray(string key, bool[] val) => Put(key, SFSDataType.BOOL_ARRAY, val);
-        public void PutIntArray(string key, int[] val) => Put(key, SFSDataType.INT_ARRAY, val);
-        public void PutLongArray(string key, long[] val) => Put(key, SFSDataType.LONG_ARRAY, val);
-        public void PutDoubleArray(string key, double[] val) => Put(key, SFSDataType.DOUBLE_ARRAY, val);
-        public void PutUtfStringArray(string key, string[] val) => Put(key, SFSDataType.UTF_STRING_ARRAY, val);
         public void PutSFSArray(string key, ISFSArray val) => Put(key, SFSDataType.SFS_ARRAY, val);
         public void PutSFSObject(string key, ISFSObject val) => Put(key, SFSDataType.SFS_OBJECT, val);
 
         public bool GetBool(string key) => SFSData.As<bool>(Get(key));
-        public byte GetByte(string key) => SFSData.As<byte>(Get(key));
         public short GetShort(string key) => SFSData.As<short>(Get(key));
         public int GetInt(string key) => SFSData.As<int>(Get(key));
         public long GetLong(string key) => SFSData.As<long>(Get(key));
-        public float GetFloat(string key) => SFSData.As<float>(Get(key));
         public double GetDouble(string key) => SFSData.As<double>(Get(key));
         public string GetUtfString(string key) => (string)Get(key);
-        public bool[] GetBoolArray(string key) => (bool[])Get(key);
-        public int[] GetIntArray(string key) => (int[])Get(key);
-        public long[] GetLongArray(string key) => (long[])Get(key);
-        public double[] GetDoubleArray(string key) => (double[])Get(key);
-        public string[] GetUtfStringArray(string key) => (string[])Get(key);
         public ISFSArray GetSFSArray(string key) => (ISFSArray)Get(key);
         public ISFSObject GetSFSObject(string key) => (ISFSObject)Get(key);
     }
@@ -147,17 +115,10 @@ namespace Sfs2X.Entities.Data
         bool Contains(object obj);
         object GetElementAt(int index);
         SFSDataWrapper GetWrappedElementAt(int index);
-        void RemoveElementAt(int index);
         string ToJson();
-        void AddNull();
-        void AddBool(bool val);
-        void AddShort(short val);
         void AddInt(int val);
         void AddLong(long val);
-        void AddDouble(double val);
         void AddUtfString(string val);
-        void AddIntArray(int[] val);
-        void AddSFSArray(ISFSArray val);
         void AddSFSObject(ISFSObject val);
         bool GetBool(int index);
         short GetShort(int index);
@@ -165,7 +126,6 @@ namespace Sfs2X.Entities.Data
         long GetLong(int index);
         double GetDouble(int index);
         string GetUtfString(int index);
-        int[] GetIntArray(int index);
         ISFSArray GetSFSArray(int index);
         ISFSObject GetSFSObject(int index);
     }
@@ -183,19 +143,12 @@ namespace Sfs2X.Entities.Data
         public bool Contains(object obj) => data.Any(w => Equals(w.Data, obj));
         public object GetElementAt(int index) => data[index].Data;
         public SFSDataWrapper GetWrappedElementAt(int index) => data[index];
-        public void RemoveElementAt(int index) { data.RemoveAt(index); }
         public string ToJson() => SFSData.Json(this);
         public override string ToString() => ToJson();
 
-        public void AddNull() => Add(SFSDataType.NULL, null);
-        public void AddBool(bool val) => Add(SFSDataType.BOOL, val);
-        public void AddShort(short val) => Add(SFSDataType.SHORT, val);
         public void AddInt(int val) => Add(SFSDataType.INT, val);
         public void AddLong(long val) => Add(SFSDataType.LONG, val);
-        public void AddDouble(double val) => Add(SFSDataType.DOUBLE, val);
         public void AddUtfString(string val) => Add(SFSDataType.UTF_STRING, val);
-        public void AddIntArray(int[] val) => Add(SFSDataType.INT_ARRAY, val);
-        public void AddSFSArray(ISFSArray val) => Add(SFSDataType.SFS_ARRAY, val);
         public void AddSFSObject(ISFSObject val) => Add(SFSDataType.SFS_OBJECT, val);
 
         public bool GetBool(int index) => SFSData.As<bool>(data[index].Data);
@@ -204,7 +157,6 @@ namespace Sfs2X.Entities.Data
         public long GetLong(int index) => SFSData.As<long>(data[index].Data);
         public double GetDouble(int index) => SFSData.As<double>(data[index].Data);
         public string GetUtfString(int index) => (string)data[index].Data;
-        public int[] GetIntArray(int index) => (int[])data[index].Data;
         public ISFSArray GetSFSArray(int index) => (ISFSArray)data[index].Data;
         public ISFSObject GetSFSObject(int index) => (ISFSObject)data[index].Data;
     }

@@ -15,7 +15,6 @@ namespace Sfs2X.Entities
         int PlayerId { get; }
         bool IsItMe { get; }
         bool IsPlayer { get; }
-        bool IsSpectator { get; }
         UserVariable GetVariable(string name);
         bool ContainsVariable(string name);
         List<UserVariable> GetVariables();
@@ -39,7 +38,6 @@ namespace Sfs2X.Entities
         /// <summary>Player id in the game room (1..MaxUsers); 0 outside a game, -1 as a spectator.</summary>
         public int PlayerId { get; set; }
         public bool IsPlayer => PlayerId > 0;
-        public bool IsSpectator => PlayerId < 0;
 
         public UserVariable GetVariable(string name) => variables.TryGetValue(name, out UserVariable v) ? v : null;
         public bool ContainsVariable(string name) => variables.ContainsKey(name);
@@ -75,7 +73,6 @@ namespace Sfs2X.Entities
         bool ContainsVariable(string name);
         List<RoomVariable> GetVariables();
         bool ContainsUser(User user);
-        User GetUserById(int id);
     }
 
     public class SFSRoom : Room
@@ -104,7 +101,6 @@ namespace Sfs2X.Entities
         public bool ContainsVariable(string name) => variables.ContainsKey(name);
         public List<RoomVariable> GetVariables() => variables.Values.ToList();
         public bool ContainsUser(User user) => users.Contains(user);
-        public User GetUserById(int id) => users.FirstOrDefault(u => u.Id == id);
 
         public void AddUser(User user)
         {
@@ -138,7 +134,6 @@ namespace Sfs2X.Entities
         int Id { get; }
         string Name { get; }
         bool IsBlocked { get; }
-        bool IsOnline { get; }
         BuddyVariable GetVariable(string name);
         bool ContainsVariable(string name);
         List<BuddyVariable> GetVariables();
@@ -158,7 +153,6 @@ namespace Sfs2X.Entities
         public int Id { get; }
         public string Name { get; }
         public bool IsBlocked { get; set; }
-        public bool IsOnline { get; set; } = true;
 
         public BuddyVariable GetVariable(string name) => variables.TryGetValue(name, out BuddyVariable v) ? v : null;
         public bool ContainsVariable(string name) => variables.ContainsKey(name);
@@ -174,10 +168,7 @@ namespace Sfs2X.Entities.Managers
         bool ContainsRoom(object idOrName);
         Room GetRoomById(int id);
         Room GetRoomByName(string name);
-        List<Room> GetRoomList();
         List<Room> GetRoomListFromGroup(string groupId);
-        List<Room> GetJoinedRooms();
-        int GetRoomCount();
     }
 
     /// <summary>The client's view of the rooms: every room of the server stand-in.</summary>
@@ -190,16 +181,12 @@ namespace Sfs2X.Entities.Managers
         public bool ContainsRoom(object idOrName) => idOrName is int id ? GetRoomById(id) != null : GetRoomByName(idOrName as string) != null;
         public Room GetRoomById(int id) => SmartFoxServer.GetRoom(id);
         public Room GetRoomByName(string name) => SmartFoxServer.GetRoom(name);
-        public List<Room> GetRoomList() => SmartFoxServer.Rooms.Cast<Room>().ToList();
         public List<Room> GetRoomListFromGroup(string groupId) => SmartFoxServer.Rooms.Where(r => r.GroupId == groupId).Cast<Room>().ToList();
-        public List<Room> GetJoinedRooms() => sfs.JoinedRooms;
-        public int GetRoomCount() => SmartFoxServer.Rooms.Count;
     }
 }
 
 namespace Sfs2X.Entities.Invitation
 {
-    public enum InvitationReply { ACCEPT, REFUSE, EXPIRED }
 
     public interface Invitation
     {

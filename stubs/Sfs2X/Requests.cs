@@ -28,13 +28,11 @@ namespace Sfs2X.Requests
         {
             UserName = userName;
             Password = password;
-            ZoneName = zoneName;
             Params = parameters;
         }
 
         public string UserName { get; }
         public string Password { get; }
-        public string ZoneName { get; }
         public ISFSObject Params { get; }
     }
 
@@ -86,17 +84,6 @@ namespace Sfs2X.Requests.Buddylist
 
 namespace Sfs2X.Requests.Game
 {
-    public class InvitationReplyRequest : IRequest
-    {
-        public InvitationReplyRequest(Entities.Invitation.Invitation invitation, Entities.Invitation.InvitationReply reply, ISFSObject parameters = null)
-        {
-            Invitation = invitation;
-            Reply = reply;
-            Params = parameters;
-        }
-
-        public Entities.Invitation.Invitation Invitation { get; }
-        public Entities.Invitation.InvitationReply Reply { get; }
-        public ISFSObject Params { get; }
-    }
+    /// <summary>Nothing sends it; it keeps the namespace that Main9K's using names.</summary>
+    public class InvitationReplyRequest : IRequest { }
 }

@@ -34,7 +34,6 @@ namespace Sfs2X
         /// <summary>Raised after each request a client sends has been recorded and answered.</summary>
         public static event Action<SmartFox, IRequest> RequestReceived;
 
-        public static IReadOnlyList<SmartFox> Clients => clients;
         /// <summary>The connected client (the last one that connected).</summary>
         public static SmartFox Client => clients.LastOrDefault();
         public static IReadOnlyList<SFSRoom> Rooms => rooms;

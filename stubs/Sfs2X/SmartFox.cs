@@ -19,34 +19,18 @@ namespace Sfs2X
         internal readonly List<Room> joinedRooms = new List<Room>();
 
         public SmartFox() { RoomManager = new SFSRoomManager(this); }
-        public SmartFox(bool debug) : this() { Debug = debug; }
 
-        public bool Debug { get; set; }
-        public bool ThreadSafeMode { get; set; } = true;
         public bool IsConnected { get; internal set; }
-        public string CurrentIp { get; private set; }
-        public int CurrentPort { get; private set; }
-        public ConfigData Config { get; private set; }
         public User MySelf { get; internal set; }
         public Room LastJoinedRoom { get; internal set; }
         public List<Room> JoinedRooms => joinedRooms.ToList();
         public IRoomManager RoomManager { get; }
 
-        public void Connect(ConfigData cfg)
-        {
-            Config = cfg;
-            Connect(cfg.Host, cfg.Port);
-        }
-
         public void Connect(string host, int port)
         {
             if (IsConnected) return;
-            CurrentIp = host;
-            CurrentPort = port;
             SmartFoxServer.Connect(this);
         }
-
-        public void Connect() { Connect(Config != null ? Config.Host : "127.0.0.1", Config != null ? Config.Port : 9933); }
 
         public void Disconnect() { SmartFoxServer.Drop(this, ClientDisconnectionReason.MANUAL); }
 
@@ -80,11 +64,7 @@ namespace Sfs2X
             for (int n = queue.Count; n > 0 && queue.Count > 0; n--) Dispatch(queue.Dequeue());
         }
 
-        internal void Enqueue(BaseEvent evt)
-        {
-            if (ThreadSafeMode) queue.Enqueue(evt);
-            else Dispatch(evt);
-        }
+        internal void Enqueue(BaseEvent evt) { queue.Enqueue(evt); }
 
         private void Dispatch(BaseEvent evt)
         {

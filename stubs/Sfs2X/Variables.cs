@@ -18,8 +18,6 @@ namespace Sfs2X.Entities.Variables
         int GetIntValue();
         double GetDoubleValue();
         string GetStringValue();
-        ISFSObject GetSFSObjectValue();
-        ISFSArray GetSFSArrayValue();
         bool IsNull();
     }
 
@@ -47,8 +45,6 @@ namespace Sfs2X.Entities.Variables
         public int GetIntValue() => Value == null ? 0 : Convert.ToInt32(Value, CultureInfo.InvariantCulture);
         public double GetDoubleValue() => Value == null ? 0 : Convert.ToDouble(Value, CultureInfo.InvariantCulture);
         public string GetStringValue() => Value as string ?? (Value == null ? null : Convert.ToString(Value, CultureInfo.InvariantCulture));
-        public ISFSObject GetSFSObjectValue() => Value as ISFSObject;
-        public ISFSArray GetSFSArrayValue() => Value as ISFSArray;
         public bool IsNull() => Value == null;
         public override string ToString() => "[" + GetType().Name + ": " + Name + ", " + Type + ", " + Value + "]";
     }

@@ -26,7 +26,6 @@ namespace UnityEngine
         private static string pendingScene;
         private static readonly List<AsyncOperation> pendingSceneOps = new List<AsyncOperation>();
         internal static Scene activeScene;
-        internal static float levelLoadTime;
         internal static readonly List<Exception> Exceptions = new List<Exception>();
         private static readonly Assembly stubs = typeof(Engine).Assembly;
         private const int PlaceholderDepth = 4;
@@ -230,8 +229,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = b, method = method, due = Time.time + time, rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour b, string method) { invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour b, string method) { return invokes.Any(i => i.owner == b && (method == null || i.method == method)); }
 
         private static void RunInvokes()
         {
@@ -318,7 +315,6 @@ namespace UnityEngine
         {
             foreach (GameObject root in Roots()) if (!root.kept) DestroyNow(root);
             activeScene = new Scene(name, sceneOrder.IndexOf(name));
-            levelLoadTime = Time.time;
             Console.WriteLine("[engine] scene loaded: " + name);
             Begin();
             loadingScene = true;
@@ -453,7 +449,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var dst = new GameObject(src.name) { activeSelfFlag = src.activeSelfFlag, placeholder = src.placeholder, tag = src.tag, layer = src.layer };
+            var dst = new GameObject(src.name) { activeSelfFlag = src.activeSelfFlag, placeholder = src.placeholder, tag = src.tag };
             map[src] = dst;
             map[src.transform] = dst.transform;
             dst.transform.localPosition = src.transform.localPosition;
@@ -461,7 +457,7 @@ namespace UnityEngine
             dst.transform.localRotation = src.transform.localRotation;
             if (src.transform is RectTransform sr && dst.transform is RectTransform dr)
             {
-                dr.sizeDelta = sr.sizeDelta; dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot;
+                dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot;
             }
             foreach (Component c in src.components.Where(c => !(c is Transform) && !c.destroyed).ToList())
             {
@@ -545,7 +541,7 @@ namespace UnityEngine
             batchDepth = 0; loadingScene = false;
             pendingScene = null; pendingSceneOps.Clear();
             activeScene = default(Scene);
-            Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; levelLoadTime = 0;
+            Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f;
             SceneManager.ClearHandlers();
             Application.QuitRequested = false;
             Input.Reset();

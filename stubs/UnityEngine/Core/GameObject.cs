@@ -17,7 +17,6 @@ namespace UnityEngine
         private Transform ownTransform;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
@@ -49,7 +48,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.ActivityChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
@@ -61,8 +59,6 @@ namespace UnityEngine
             if (c == null && placeholder && Engine.CanAdd(type)) c = AddComponent(type);
             return c;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>() { return components.Where(x => !IsNull(x) && x is T).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -84,13 +80,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-                Engine.Message(b, methodName, value == null ? new object[0] : new[] { value });
         }
 
         /// <summary>The active object with that name (or path), else a blank placeholder named so.</summary>
@@ -115,7 +104,5 @@ namespace UnityEngine
             made.tag = tag;
             return made;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -73,7 +73,7 @@ namespace UnityEngine.EventSystems
         private static void Send<T>(GameObject target, Action<T> call) where T : class
         {
             if (target == null) return;
-            foreach (Component c in target.GetComponents<Component>())
+            foreach (Component c in target.components.FindAll(x => x))
             {
                 T h = c as T;
                 if (h != null && (!(c is Behaviour b) || b.isActiveAndEnabled)) call(h);
