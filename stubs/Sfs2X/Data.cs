@@ -59,6 +59,7 @@ namespace Sfs2X.Entities.Data
         void PutLong(string key, long val);
         void PutDouble(string key, double val);
         void PutUtfString(string key, string val);
+        void PutLongArray(string key, long[] val);
         void PutSFSArray(string key, ISFSArray val);
         void PutSFSObject(string key, ISFSObject val);
         bool GetBool(string key);
@@ -67,6 +68,7 @@ namespace Sfs2X.Entities.Data
         long GetLong(string key);
         double GetDouble(string key);
         string GetUtfString(string key);
+        long[] GetLongArray(string key);
         ISFSArray GetSFSArray(string key);
         ISFSObject GetSFSObject(string key);
     }
@@ -95,6 +97,7 @@ namespace Sfs2X.Entities.Data
         public void PutLong(string key, long val) => Put(key, SFSDataType.LONG, val);
         public void PutDouble(string key, double val) => Put(key, SFSDataType.DOUBLE, val);
         public void PutUtfString(string key, string val) => Put(key, SFSDataType.UTF_STRING, val);
+        public void PutLongArray(string key, long[] val) => Put(key, SFSDataType.LONG_ARRAY, val);
         public void PutSFSArray(string key, ISFSArray val) => Put(key, SFSDataType.SFS_ARRAY, val);
         public void PutSFSObject(string key, ISFSObject val) => Put(key, SFSDataType.SFS_OBJECT, val);
 
@@ -104,6 +107,7 @@ namespace Sfs2X.Entities.Data
         public long GetLong(string key) => SFSData.As<long>(Get(key));
         public double GetDouble(string key) => SFSData.As<double>(Get(key));
         public string GetUtfString(string key) => (string)Get(key);
+        public long[] GetLongArray(string key) => (long[])Get(key);
         public ISFSArray GetSFSArray(string key) => (ISFSArray)Get(key);
         public ISFSObject GetSFSObject(string key) => (ISFSObject)Get(key);
     }
