@@ -6,10 +6,6 @@ public static class AppsFlyer
 {
     public static string DevKey { get; private set; }
     public static string AppId { get; private set; }
-    /// <summary>Name of the GameObject given to init for the tracker callbacks.</summary>
-    public static string CallbackObjectName { get; private set; }
-    /// <summary>Name of the GameObject given to loadConversionData.</summary>
-    public static string ConversionDataObjectName { get; private set; }
     public static bool IsInitialized { get; private set; }
     /// <summary>Every trackRichEvent call in order: event name and a copy of its values.</summary>
     public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Events =
@@ -28,13 +24,11 @@ public static class AppsFlyer
     public static void init(string devKey, string callbackObject)
     {
         DevKey = devKey;
-        CallbackObjectName = callbackObject;
         IsInitialized = true;
     }
 
     public static void loadConversionData(string callbackObject)
     {
-        ConversionDataObjectName = callbackObject;
     }
 
     public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
@@ -48,8 +42,6 @@ public static class AppsFlyer
     {
         DevKey = null;
         AppId = null;
-        CallbackObjectName = null;
-        ConversionDataObjectName = null;
         IsInitialized = false;
         Events.Clear();
     }

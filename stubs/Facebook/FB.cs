@@ -25,19 +25,15 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
+        public AccessToken(string tokenString, string userId)
         {
             TokenString = tokenString;
             UserId = userId;
-            ExpirationTime = expirationTime;
-            Permissions = permissions;
         }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
         public string TokenString { get; }
         public string UserId { get; }
-        public DateTime ExpirationTime { get; }
-        public IEnumerable<string> Permissions { get; }
     }
 
     internal class LoginResult : ILoginResult
@@ -63,8 +59,6 @@ namespace Facebook.Unity
             if (onInitComplete != null) onInitComplete();
         }
 
-        public static void ActivateApp() { }
-
         /// <summary>Answers at once: cancelled with no token, or signed in with the token a test handed it.</summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
@@ -77,8 +71,7 @@ namespace Facebook.Unity
             }
             else
             {
-                var token = new AccessToken(nextToken, nextUserId, DateTime.UtcNow.AddDays(60),
-                    new List<string>(permissions ?? new string[0]));
+                var token = new AccessToken(nextToken, nextUserId);
                 nextToken = null;
                 nextUserId = null;
                 AccessToken.CurrentAccessToken = token;
@@ -87,11 +80,6 @@ namespace Facebook.Unity
                     { { "access_token", token.TokenString }, { "user_id", token.UserId } });
             }
             if (callback != null) callback(result);
-        }
-
-        public static void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
         }
 
         /// <summary>Test hook: the next LogInWithReadPermissions signs in with this token.</summary>

@@ -15,7 +15,6 @@ public class OneSignal
     public class UnityBuilder
     {
         public string appID;
-        public string googleProjectNumber;
         public NotificationOpened notificationOpenedDelegate;
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
@@ -40,7 +39,7 @@ public class OneSignal
 
     public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
     {
-        return new UnityBuilder { appID = appID, googleProjectNumber = googleProjectNumber };
+        return new UnityBuilder { appID = appID };
     }
 
     public static void SendTags(Dictionary<string, string> tags)

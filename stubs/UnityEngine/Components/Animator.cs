@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator: keeps its parameters and the last state played; no clip plays.
+// Stand-in for UnityEngine.Animator: keeps its parameters; no clip plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,9 +8,6 @@ namespace UnityEngine
         public float speed = 1f;
         // A list, not a dictionary, so that Instantiate gives each copy its own parameters.
         private List<(string name, object value)> parameters = new List<(string, object)>();
-
-        /// <summary>Stand-in only: the state name last given to Play.</summary>
-        public string PlayedState { get; private set; }
 
         private T Get<T>(string name) { int i = parameters.FindIndex(p => p.name == name); return i < 0 ? default(T) : (T)parameters[i].value; }
 
@@ -24,10 +21,6 @@ namespace UnityEngine
         public int GetInteger(string name) { return Get<int>(name); }
         public void SetBool(string name, bool value) { Set(name, value); }
         public bool GetBool(string name) { return Get<bool>(name); }
-        public void SetFloat(string name, float value) { Set(name, value); }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public void SetTrigger(string name) { Set(name, true); }
-        public void ResetTrigger(string name) { Set(name, false); }
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { PlayedState = stateName; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource: keeps clip, loop, volume and the playing state; no sound.
+// Stand-in for UnityEngine.AudioSource: keeps clip, loop and the playing state; no sound.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         /// <summary>Stand-in only: every clip given to PlayOneShot, in order.</summary>

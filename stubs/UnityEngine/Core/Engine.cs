@@ -314,7 +314,7 @@ namespace UnityEngine
         internal static void LoadNow(string name)
         {
             foreach (GameObject root in Roots()) if (!root.kept) DestroyNow(root);
-            activeScene = new Scene(name, sceneOrder.IndexOf(name));
+            activeScene = new Scene(name);
             Console.WriteLine("[engine] scene loaded: " + name);
             Begin();
             loadingScene = true;

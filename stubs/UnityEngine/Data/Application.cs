@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static bool QuitRequested;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
         public static bool runInBackground { get; set; }
 
         public static string identifier { get { return Setting("GAME_APP_IDENTIFIER", "com.example.cardgame"); } }

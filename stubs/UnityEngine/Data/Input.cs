@@ -1,5 +1,5 @@
 // Stand-in for the engine's (Unity's) UnityEngine.Input, Touch and TouchPhase: no touches or clicks
-// unless a test sets them (SetMouseButtonDown/Up, SetMousePosition, SetTouches; Reset clears all).
+// unless a test sets them (SetMouseButtonDown, SetMousePosition; Reset clears all).
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -22,7 +22,7 @@ namespace UnityEngine
     {
         static readonly bool[] down = new bool[3];
         static readonly bool[] up = new bool[3];
-        static Touch[] current = new Touch[0];
+        static readonly Touch[] current = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount { get { return current.Length; } }
@@ -32,15 +32,12 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return up[button]; }
 
         public static void SetMouseButtonDown(int button, bool value) { down[button] = value; }
-        public static void SetMouseButtonUp(int button, bool value) { up[button] = value; }
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-        public static void SetTouches(params Touch[] touches) { current = touches ?? new Touch[0]; }
 
         public static void Reset()
         {
             for (int i = 0; i < down.Length; i++) { down[i] = false; up[i] = false; }
             mousePosition = Vector3.zero;
-            current = new Touch[0];
         }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -42,7 +41,6 @@ namespace UnityEngine
         static void Remove(Store s, string key)
         {
             s.ints.Remove(key);
-            s.floats.Remove(key);
             s.strings.Remove(key);
         }
 
@@ -54,23 +52,17 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Store s = Current; Remove(s, key); s.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Store s = Current; Remove(s, key); s.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Store s = Current; Remove(s, key); s.strings[key] = value; Save(); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return Current.ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { float v; return Current.floats.TryGetValue(key, out v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Current.strings.TryGetValue(key, out v) ? v : defaultValue; }
 
         public static bool HasKey(string key)
         {
             Store s = Current;
-            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+            return s.ints.ContainsKey(key) || s.strings.ContainsKey(key);
         }
-
-        public static void DeleteKey(string key) { Remove(Current, key); Save(); }
-        public static void DeleteAll() { store = new Store(); loadedPath = FilePath; Save(); }
     }
 }
