@@ -47,15 +47,6 @@ public class CreateTableController : MonoBehaviour
         }
     }
 
-    public void OnButtonPrevClicked()
-    {
-        if (pivotIndex > 0)
-        {
-            pivotIndex--;
-            ShowChipValue();
-        }
-    }
-
     /// <summary>
     /// 0 or less leaves the size to the server.
     /// </summary>

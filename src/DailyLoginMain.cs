@@ -58,12 +58,6 @@ public class DailyLoginMain : MonoBehaviour
         notice.transform.SetParent(transform.parent, false);
     }
 
-    public void open()
-    {
-        gameObject.SetActive(true);
-        SmartFoxConnection.Connection.Send(new ExtensionRequest(ConstantData.CMD_DAILY_LOGIN_INFO, new SFSObject()));
-    }
-
     public void close()
     {
         gameObject.SetActive(false);

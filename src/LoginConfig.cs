@@ -10,7 +10,7 @@ public static class LoginConfig
     public static string SERVER_ZONE = Setting("GAME_SERVER_ZONE", "CardGame");
     public static string LOGOUT_URL = Setting("GAME_LOGOUT_URL", "http://sdk.server.example/logout");
     public static string REGISTER_URL = Setting("GAME_REGISTER_URL", "http://sdk.server.example/register");
-    public static string KEY_HASH = Setting("GAME_KEY_HASH", string.Empty);
+    private static string KEY_HASH = Setting("GAME_KEY_HASH", string.Empty);
     public static string LOG_SERVER_URL = Setting("GAME_LOG_SERVER_URL", "http://api.logserver.example");
 
     public static string GetLogoutUrl()

@@ -175,10 +175,6 @@ public class SDKManager : MonoBehaviour
                 PlayerPrefs.SetInt(key, data.GetInt(key));
         ServerConnection.Instance.IsLastJoinedRoom = data.ContainsKey(ConstantData.EXT_ROOM_AUTO_JOIN_LAST_ROOM) && data.GetBool(ConstantData.EXT_ROOM_AUTO_JOIN_LAST_ROOM);
 
-        ProfileSDK = new UserProfileEntity();
-        ProfileSDK.userName = loginName;
-        ProfileSDK.source = loginSource;
-
         LobbyManager.Instance.UserConfig = FromJson<UserConfigEntity>(data, "userConfig");
         // Without one it stays null: every game is highlighted (LobbyManager.IsGameHighlight).
         LobbyManager.Instance.GameHighlightConfig = data.ContainsKey("gameHighlightConfig") ? FromJson<GameHighlightConfigEntity>(data, "gameHighlightConfig") : null;

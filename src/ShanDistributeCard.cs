@@ -14,7 +14,6 @@ public class ShanDistributeCard : MonoBehaviour
 {
     public List<Sprite> listSpriteCard;
     public Sprite spriteCardBack;
-    public Transform tranformDeck;
     public GameObject handSelectCard;
 
     public float TimeAnimaShowCard = 0.5f;

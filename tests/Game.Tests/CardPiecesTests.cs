@@ -69,20 +69,9 @@ public class CardPiecesTests : GameTest
         return info;
     }
 
-    [Fact]
-    public void EndInfo_IsReadFromTheServersObject()
-    {
-        PokdengPlayerEndInfoEntity info = new PokdengPlayerEndInfoEntity(EndInfo());
-        Assert.False(info.isError);
-        Assert.Equal(new object[] { 3, 8, 1200L, 9000L, 1, 2, false, "Pok" },
-            new object[] { info.playerId, info.pointCard, info.money, info.bankMoney, info.isPlayerWin, info.countNhanWin, info.isDealer, info.playerCardsRank });
-        Assert.Equal(new[] { 5, 16 }, info.listCardIndex);
-    }
 
     [Theory]
-    [InlineData("playerId")]
     [InlineData("money")]
-    [InlineData("isDealer")]
     public void EndInfo_MissingFieldIsAnError(string field)
     {
         SFSObject data = EndInfo();

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities.Variables;
@@ -62,48 +59,6 @@ internal static class Glue
         PopupErrorScript popup = UnityEngine.Object.FindObjectsOfType<PopupErrorScript>().LastOrDefault();
         return popup == null ? null : popup.textMessage.text;
     }
-}
-
-/// <summary>A local HTTP server on 127.0.0.1: answers every GET with the status and body given, records the paths and queries asked for.</summary>
-internal sealed class LocalServer : IDisposable
-{
-    private readonly HttpListener listener = new HttpListener();
-    public readonly List<Uri> Requests = new List<Uri>();
-    public readonly string Url;
-
-    public LocalServer(int status = 200, byte[] body = null)
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Url = "http://127.0.0.1:" + port;
-        listener.Prefixes.Add(Url + "/");
-        listener.Start();
-        Task.Run(async () =>
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await listener.GetContextAsync(); } catch { return; }
-                lock (Requests) Requests.Add(ctx.Request.Url);
-                ctx.Response.StatusCode = status;
-                byte[] bytes = body ?? new byte[0];
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
-            }
-        });
-    }
-
-    /// <summary>Runs frames until done (at most 5 s of real time), then 0.2 s more for the answer to arrive.</summary>
-    public static void RunUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.Now.AddSeconds(5);
-        while (!done() && DateTime.Now < end) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
-        for (int i = 0; i < 20; i++) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(10); }
-    }
-
-    public void Dispose() { listener.Close(); }
 }
 
 public class DeviceGlueTests : GameTest

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -63,4 +67,48 @@ public abstract class GameTest : IDisposable
     {
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
     }
+}
+
+/// <summary>A local HTTP server on 127.0.0.1: answers every GET with the status and the body given (or made for its URL), records the URLs asked for.</summary>
+internal sealed class LocalServer : IDisposable
+{
+    private readonly HttpListener listener = new HttpListener();
+    public readonly List<Uri> Requests = new List<Uri>();
+    public readonly string Url;
+
+    public LocalServer(int status = 200, byte[] body = null) : this(url => body, status) { }
+
+    public LocalServer(Func<Uri, byte[]> answer, int status = 200)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Url = "http://127.0.0.1:" + port;
+        listener.Prefixes.Add(Url + "/");
+        listener.Start();
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await listener.GetContextAsync(); } catch { return; }
+                lock (Requests) Requests.Add(ctx.Request.Url);
+                ctx.Response.StatusCode = status;
+                byte[] bytes = answer(ctx.Request.Url) ?? new byte[0];
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+    }
+
+    /// <summary>Runs frames until done (at most 5 s of real time), then 0.2 s more for the answer to arrive.</summary>
+    public static void RunUntil(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!done() && DateTime.Now < end) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+        for (int i = 0; i < 20; i++) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(10); }
+    }
+
+    public void Dispose() { listener.Close(); }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
 using Sfs2X;
 using Sfs2X.Entities.Data;
@@ -619,31 +618,18 @@ public class LobbyTests : GameTest
     [InlineData("close")]
     public void Banner_IsFetchedSavedShownAndActsOnClick(string action)
     {
-        int port = new System.Random().Next(20000, 60000);
-        string root = "http://127.0.0.1:" + port + "/";
-        string bannerQuery = null;
-        using HttpListener http = new HttpListener();
-        http.Prefixes.Add(root);
-        http.Start();
-        http.BeginGetContext(Serve, null);
-        void Serve(IAsyncResult ar)
-        {
-            HttpListenerContext ctx;
-            try { ctx = http.EndGetContext(ar); http.BeginGetContext(Serve, null); } catch (Exception) { return; }
-            byte[] body = ctx.Request.Url.AbsolutePath == "/bn" ? Encoding.UTF8.GetBytes("[{\"isShow\":0,\"imgUrl\":\"" + root + "no.png\",\"action\":\"link\"},"
-                + "{\"isShow\":1,\"imgUrl\":\"" + root + "img.png\",\"action\":\"" + action + "\",\"uLink\":\"https://promo.test/?u=%uid%\",\"w\":4,\"h\":2}]") : Png;
-            if (body != Png) bannerQuery = ctx.Request.Url.Query;
-            ctx.Response.OutputStream.Write(body, 0, body.Length);
-            ctx.Response.Close();
-        }
+        string root = null;
+        using LocalServer server = new LocalServer(url => url.AbsolutePath == "/bn" ? Encoding.UTF8.GetBytes("[{\"isShow\":0,\"imgUrl\":\"" + root + "no.png\",\"action\":\"link\"},"
+            + "{\"isShow\":1,\"imgUrl\":\"" + root + "img.png\",\"action\":\"" + action + "\",\"uLink\":\"https://promo.test/?u=%uid%\",\"w\":4,\"h\":2}]") : Png);
+        root = server.Url + "/";
         LobbyManager.Instance.SetBomMauChanelInfo(1, "card", "Card");
         login.PutUtfString("userConfig", "{\"popUpInGame\":\"" + root + "bn?uid=%uid%&app=%app%&v=%version%&chip=%chip%\"}");
         login.PutInt("TVP.NeedRequestBn", 1);
         SignIn();
         BannerPannelScript banner = BannerPannelScript.Instance;
-        for (int i = 0; i < 200 && !banner.isShowing; i++) { Frames(); System.Threading.Thread.Sleep(10); }
+        LocalServer.RunUntil(() => banner.isShowing);
 
-        Assert.Equal("?uid=7&app=" + Application.identifier + "&v=" + Application.version + "&chip=5000", bannerQuery);
+        Assert.Equal("?uid=7&app=" + Application.identifier + "&v=" + Application.version + "&chip=5000", server.Requests.First(u => u.AbsolutePath == "/bn").Query);
         Assert.True(banner.isShowing);
         Assert.Equal(Png, File.ReadAllBytes(LobbyManager.Instance.ListBannerConfig[1].PathLocal()));
         Assert.Equal(4, banner.bnImgBtn.GetComponent<Image>().sprite.texture.width);

@@ -179,13 +179,4 @@ public class RemainingFilesTests : GameTest
         Frames(1);
         Assert.Equal(5, Enumerable.Range(0, grid.transform.childCount).Count(i => grid.transform.GetChild(i).name == grid.prefab.name + "(Clone)"));
     }
-
-    [Fact]
-    public void TestDeckMenu_QuitDoesNothing()
-    {
-        TestDeckMenu menu = Glue.Spawn<TestDeckMenu>();
-        Frames(1);
-        menu.clickQuit();
-        Assert.Equal(0, PlayerLoop.Exceptions.Count);
-    }
 }

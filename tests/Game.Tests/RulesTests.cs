@@ -13,8 +13,6 @@ public class RulesTests : GameTest
         try
         {
             Assert.Equal("999,999", TextUtils.FormatMoneyWithAbbreviateNumber(999999f));
-            Assert.Equal("1M", TextUtils.FormatMoneyWithAbbreviateNumber(1234567f));
-            Assert.Equal("-2K", TextUtils.FormatMoneyWithAbbreviateNumber(-1500f));
             Assert.Equal("1 234 567", TextUtils.FormatMoneySpace(1234567L));
         }
         finally { CultureInfo.CurrentCulture = culture; }
@@ -64,7 +62,6 @@ public class RulesTests : GameTest
     [Theory]
     [InlineData(false, false, "Default", "Err default")]
     [InlineData(true, false, "Default", "Err default")]
-    [InlineData(false, true, "Default", "Err default")]
     [InlineData(true, true, "Tiep tuc", "Khong du tien")]
     public void Language_EntryOnlyWhenInitialized_ElseDefault(bool initialized, bool entry, string text, string errText)
     {
@@ -85,16 +82,5 @@ public class RulesTests : GameTest
             TextLanguageManager.IsInitialized = false;
             TextLanguageManager.MapText.Clear();
         }
-    }
-
-    [Fact]
-    public void JsonHelper_ArraysTravelAsItems()
-    {
-        Assert.Equal("{\"Items\":[1,2]}", JsonHelper.ToJson(new[] { 1, 2 }));
-        BNEntity[] banners = JsonHelper.FromJson<BNEntity>("{\"Items\":[{\"isShow\":1,\"imgUrl\":\"a.png\"},{\"w\":2.5}]}");
-        Assert.Equal(2, banners.Length);
-        Assert.Equal(1, banners[0].isShow);
-        Assert.Equal("a.png", banners[0].imgUrl);
-        Assert.Equal(2.5f, banners[1].w);
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;
@@ -140,18 +139,17 @@ public class ServerEventsTests : GameTest
     [Fact]
     public void Banned_LogsOutClearsSessionAndShowsBannedPopupOnLogin()
     {
-        List<string> got = new List<string>();
-        using (HttpListener http = LocalHttp.Serve("ok", got))
+        using (LocalServer server = new LocalServer())
         {
-            LoginConfig.LOGOUT_URL = LocalHttp.Url(http) + "logout";
+            LoginConfig.LOGOUT_URL = server.Url + "/logout";
             SignIn();
 
             SmartFoxServer.SendExtension(ConstantData.USER_BANNED, new SFSObject());
-            LocalHttp.RunUntil(() => ActiveScene == "LoginScene");
+            LocalServer.RunUntil(() => ActiveScene == "LoginScene");
             Run(1);
 
             Assert.Contains(SmartFoxServer.Requests, r => r is LogoutRequest);
-            Assert.Matches(@"^/logout\?session=S1&timecurrent=\d+&sig=[0-9a-f]{32}$", got.Single());
+            Assert.Matches(@"^/logout\?session=S1&timecurrent=\d+&sig=[0-9a-f]{32}$", server.Requests.Single().PathAndQuery);
             Assert.Equal("", PlayerPrefs.GetString("SELRILIA.LoginSession"));
             Assert.StartsWith("You have been banned", Find<PopupErrorScript>().textMessage.text);
         }

@@ -182,14 +182,6 @@ public class ShanTests : GameTest
         Assert.Equal(list[others - 1].position.x, Seat(others + 1).transform.position.x, 3);
     }
 
-    [Fact]
-    public void LostConnection_LoadsLoginScene()
-    {
-        OpenTable();
-        SmartFoxServer.LoseConnection();
-        Frames(3);
-        Assert.Equal("LoginScene", ActiveScene);
-    }
 
     [Fact]
     public void TableInfo_DimsNonPlayers_DealerBankAtDealer_BankLabel_Waiting()

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Facebook.Unity;
 using Sfs2X;
 using Sfs2X.Entities.Data;
@@ -93,19 +90,18 @@ public class SignInTests : GameTest
     [Fact]
     public void Register_ShowsServersAnswerInPopup_OkReloadsLogin()
     {
-        List<string> got = new List<string>();
-        using (HttpListener http = LocalHttp.Serve("Registered!", got))
+        using (LocalServer server = new LocalServer(body: Encoding.UTF8.GetBytes("Registered!")))
         {
-            LoginConfig.REGISTER_URL = LocalHttp.Url(http) + "register";
+            LoginConfig.REGISTER_URL = server.Url + "/register";
             LoginController login = OpenLogin();
             login.inputEmailRegisterForm.text = "new@b.com";
             login.inputPasswordRegisterForm.text = "pw";
 
             login.OnClickRegister();
-            LocalHttp.RunUntil(() => Find<PopupErrorScript>() != null);
+            LocalServer.RunUntil(() => Find<PopupErrorScript>() != null);
             Frames(1);
 
-            Assert.Contains("email=new%40b.com", got.Single());
+            Assert.Contains("email=new%40b.com", server.Requests.Single().Query);
             PopupErrorScript popup = Find<PopupErrorScript>();
             Assert.Equal("Register", popup.textTitle.text);
             Assert.Equal("Registered!", popup.textMessage.text);
@@ -164,48 +160,5 @@ public class SignInTests : GameTest
         Assert.Equal("LoginScene", ActiveScene);
         Assert.Equal("", PlayerPrefs.GetString("SELRILIA.LoginSession"));
         Assert.Null(ServerConnection.Instance.sfs);
-    }
-}
-
-/// <summary>A local HTTP server on 127.0.0.1 that answers every GET with one text and records the URLs.</summary>
-internal static class LocalHttp
-{
-    public static HttpListener Serve(string answer, List<string> got)
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        HttpListener http = new HttpListener();
-        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        http.Start();
-        new Thread(() =>
-        {
-            try
-            {
-                while (http.IsListening)
-                {
-                    HttpListenerContext ctx = http.GetContext();
-                    lock (got) got.Add(ctx.Request.RawUrl);
-                    byte[] body = Encoding.UTF8.GetBytes(answer);
-                    ctx.Response.OutputStream.Write(body, 0, body.Length);
-                    ctx.Response.Close();
-                }
-            }
-            catch (Exception) { }
-        }) { IsBackground = true }.Start();
-        return http;
-    }
-
-    public static string Url(HttpListener http) { return http.Prefixes.First(); }
-
-    /// <summary>Runs frames (real time passes for the download) until the condition holds, at most 5 s.</summary>
-    public static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            PlayerLoop.RunFrame();
-            Thread.Sleep(5);
-        }
     }
 }
