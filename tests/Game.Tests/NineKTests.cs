@@ -418,10 +418,19 @@ public class NineKTests : GameTest
     {
         PlayerPrefs.SetInt("SELRILIA.Music", ConstantData.SWITCH_ON);
         Open(9, 1, game);
-        Assert.True(Find<CalreToSound>().AudioSourceBg.isPlaying);
+        CalreToSound sound = Find<CalreToSound>();
+        Assert.True(sound.AudioSourceBg.isPlaying);
+        sound.startSoundMoveChip();
+        sound.stopSoundAction();
+        Assert.False(sound.AudioSourceAction.isPlaying || sound.AudioSourceAction.loop);
+        sound.startSoundFlip();
+        Assert.Equal(sound.Flip, sound.AudioSourceAction.clip);
+
         Find<ToggleSoundController>().Switching();
         Run(1);
-        Assert.False(Find<CalreToSound>().AudioSourceBg.isPlaying);
+        Assert.False(sound.AudioSourceBg.isPlaying || sound.AudioSourceAction.isPlaying);
+        sound.startSoundClick();
+        Assert.Equal(sound.Flip, sound.AudioSourceAction.clip);
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
@@ -82,5 +83,22 @@ public class RulesTests : GameTest
             TextLanguageManager.IsInitialized = false;
             TextLanguageManager.MapText.Clear();
         }
+    }
+
+    [Fact]
+    public void EndInfo_MissingFieldIsAnError()
+    {
+        SFSObject info = new SFSObject();
+        info.PutInt("playerId", 3);
+        info.PutInt("total", 8);
+        info.PutSFSArray("playerCards", new SFSArray());
+        info.PutLong("bankMoney", 9000);
+        info.PutInt("isPlayerWin", 1);
+        info.PutInt("multipleWinTimes", 2);
+        info.PutBool("isDealer", false);
+        info.PutUtfString("playerCardsRank", "Pok");
+        Assert.True(new PokdengPlayerEndInfoEntity(info).isError);
+        info.PutLong("money", 1200);
+        Assert.False(new PokdengPlayerEndInfoEntity(info).isError);
     }
 }

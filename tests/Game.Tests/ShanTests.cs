@@ -131,6 +131,8 @@ public class ShanTests : GameTest
         return string.Join(",", Enumerable.Range(0, Stack(playerId).childCount).Select(i => Stack(playerId).GetChild(i).GetComponent<CardModel>())
             .Select(c => c.isFaceUp ? c.cardIndex.ToString() : "#"));
     }
+    private static int StackState(int playerId) { return Stack(playerId).GetComponent<PokdengStackCardNewController>().animator.GetInteger("state"); }
+    private static Sprite Sprite(int playerId, int card) { return Stack(playerId).GetChild(card).GetComponent<SpriteRenderer>().sprite; }
     private static string Point(int playerId) { return Object.FindObjectsOfType<PokdengPointCardController>().Single(p => p.name == "point_card_" + playerId).txViewPoint.text; }
     private static string[] Texts(string name) { return Object.FindObjectsOfType<Text>().Where(t => t.name == name).Select(t => t.text).ToArray(); }
     private static string Notice() { return Object.FindObjectsOfType<PanelNotice>().Last().txNotice.text; }
@@ -242,6 +244,7 @@ public class ShanTests : GameTest
         Assert.Equal("#,#", Hand(1));
         Assert.Equal("#,#", Hand(3));
         Assert.Equal("#,#", Hand(2));
+        Assert.Equal(1, StackState(3));
         Assert.Empty(Texts("point_card_1"));
         Assert.True(Buttons.btGetMoreCard.gameObject.activeSelf);
         GameObject hint = Find<ShanDistributeCard>().handSelectCard;
@@ -249,7 +252,9 @@ public class ShanTests : GameTest
         Tap(1);
         Assert.Equal("5,10", Hand(1));
         Assert.False(hint.activeSelf);
+        Assert.Equal(Find<ShanDistributeCard>().spriteCardBack, Sprite(1, 0)); // the flip shows the face from half-way
         Run(1);
+        Assert.Equal(Find<ShanDistributeCard>().listSpriteCard[5], Sprite(1, 0));
         Assert.Equal("4 Point", Point(1));
 
         State(ShanUtils.STATE_MSG_PLAYER_DRAW_ONE_MORE_CARD, 8);
@@ -261,6 +266,7 @@ public class ShanTests : GameTest
         Assert.Equal("5,10,#", Hand(1));
         Assert.Equal("4 Point", Point(1));
         Assert.Equal("#,#,#", Hand(3));
+        Assert.Equal(4, StackState(3));
         Tap(1);
         Assert.Equal("5,10,2", Hand(1));
         Run(1);
@@ -279,6 +285,8 @@ public class ShanTests : GameTest
         Assert.Equal("5 Point", Point(2));
         Run(1);
         Assert.Equal("3,20,30", Hand(3));
+        Assert.Equal(6, StackState(3));
+        Assert.Equal(Find<ShanDistributeCard>().listSpriteCard[20], Sprite(3, 1));
         Assert.Equal("3 Point", Point(3));
         Assert.Equal(new[] { "x1", "x2" }, Texts("x_count_chip").OrderBy(t => t).ToArray());
         // Losers first: player 3's stake goes to the bank, then I get my stake and winnings back.

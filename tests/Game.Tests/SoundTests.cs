@@ -61,37 +61,14 @@ public class SoundTests : GameTest
         PlayerPrefs.SetInt(MusicKey, saved);
         BauCuaTests.OpenTable(0);
         AudioHiloManager audio = Find<AudioHiloManager>();
-        CalreToSound sound9k = GameObject.Find("CalreToSound").GetComponent<CalreToSound>();
         Frames();
         Assert.Equal(on, AudioAllManager.Instance.IsAudioOn);
-        Assert.Equal(on, sound9k.AudioSourceBg.isPlaying);
 
         audio.startSoundBetChip();
         Assert.Equal(on ? 1 : 0, audio.source_action.PlayedOneShots.Count);
         audio.playSoundClockTick();
         Assert.Equal(on, audio.source_clock.isPlaying);
-        sound9k.startSoundMoveChip();
-        Assert.Equal(on, sound9k.AudioSourceAction.isPlaying && sound9k.AudioSourceAction.loop);
         AudioAllManager.Instance.playSoundOneShot(audio.soundBetChip);
         Assert.Equal(on ? 1 : 0, AudioAllManager.Instance.audioSource.PlayedOneShots.Count);
-    }
-
-    [Fact]
-    public void CalreToSound_FollowsTheSavedSwitchAndStopsItsEffects()
-    {
-        PlayerPrefs.SetInt(MusicKey, ConstantData.SWITCH_ON);
-        CalreToSound sound = GameObject.Find("CalreToSound").GetComponent<CalreToSound>();
-        Frames();
-        sound.startSoundMoveChip();
-        sound.stopSoundAction();
-        Assert.False(sound.AudioSourceAction.isPlaying || sound.AudioSourceAction.loop);
-        sound.startSoundFlip();
-        Assert.Equal(sound.Flip, sound.AudioSourceAction.clip);
-
-        PlayerPrefs.SetInt(MusicKey, ConstantData.SWITCH_OFF);
-        sound.onChangeOnOffSound();
-        Assert.False(sound.AudioSourceBg.isPlaying || sound.AudioSourceAction.isPlaying);
-        sound.startSoundClick();
-        Assert.Equal(sound.Flip, sound.AudioSourceAction.clip);
     }
 }
