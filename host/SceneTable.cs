@@ -86,7 +86,7 @@ public static class SceneTable
             Add(typeof(DealerIDManager), typeof(UserInfo),
                 typeof(ShanAnimationController), typeof(ShanAudioManager), typeof(CountDownDealer), typeof(InviteController));
             // The header's table bet label is the one ChangeBet finds by name.
-            Add<TableInfoController>().txTableAmount = GameObject.Find("tx_table_amount").GetComponent<Text>();
+            Add<TableInfoController>().txTableAmount = Find<Text>("tx_table_amount");
             // The rules page is a web view on the rules object.
             RuleGameManager rules = Add<RuleGameManager>();
             rules.gameObject.AddComponent<WebViewObject>();

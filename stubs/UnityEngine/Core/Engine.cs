@@ -229,7 +229,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = b, method = method, due = Time.time + time, rate = rate });
         }
 
-
         private static void RunInvokes()
         {
             foreach (Invocation i in invokes.ToList())
