@@ -57,8 +57,9 @@ public class ChangeBet : MonoBehaviour {
     // Use this for initialization
     void Start () {
         
+        if (sfs == null) return;
         // The start position is recorded before any move, so ClosePanelChangeBet can return here.
-        panelChangeBetOriginPos = transform.position;
+        panelChangeBetOriginPos = transform.parent.position;
 
         panelListMucCuoc = transform.Find("PanelListButton").gameObject;
 
@@ -118,11 +119,11 @@ public class ChangeBet : MonoBehaviour {
 
         SFSObject dataObject = (SFSObject)evt.Params["params"];
 
-        // The panel closes on any extension response, before the command is checked.
-        ClosePanelChangeBet();
-
         if (cmd.Equals(ConstantData.CHANGE_TABLE_BET))
         {
+            // The panel closes on the bet change's answer, before its result is shown.
+            ClosePanelChangeBet();
+
             // err_code 0 means success; the new bet is read back from the room variable moneyReq.
             int errCode = dataObject.GetInt("err_code");
 
@@ -197,7 +198,12 @@ public class ChangeBet : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        sfs.ProcessEvents();
+        if (sfs != null) sfs.ProcessEvents();
+    }
+
+    private void OnDestroy()
+    {
+        if (sfs != null) sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
     }
 
     public void OnChangeBet()

@@ -116,8 +116,7 @@ public class ChatController : MonoBehaviour {
                 {
                     if (value >= 0 && value < listEmojiPrefab.Count)
                     {
-                        // Senders with no registered seat are ignored for emojis, unlike the chat
-                        // branches, which index the map directly.
+                        // Senders with no registered seat are ignored, here and in the chat branches.
                         if (mapUserPosition.ContainsKey((int)(sender.Id)))
                         {
                             GameObject emojiGameobject = Instantiate<GameObject>(listEmojiPrefab[value]);
@@ -131,7 +130,7 @@ public class ChatController : MonoBehaviour {
                     int index = value;
                     // The index is checked against this client's phrase list, so every client
                     // needs the same list in the same order.
-                    if (index >= 0 && index < ChatConstantData.listContentChat.Count)
+                    if (index >= 0 && index < ChatConstantData.listContentChat.Count && mapUserPosition.ContainsKey(sender.Id))
                     {
                         GameObject prefabPlayer = mapUserPosition[sender.Id];
                         PlayerController playercontroller = prefabPlayer.GetComponent<PlayerController>();
@@ -166,7 +165,7 @@ public class ChatController : MonoBehaviour {
                 {
                     // Free text is always sent with value -1; other values under type 3 are
                     // ignored.
-                    if(value == -1)
+                    if(value == -1 && mapUserPosition.ContainsKey(sender.Id))
                     {
                         GameObject prefabPlayer = mapUserPosition[sender.Id];
                         PlayerController playercontroller = prefabPlayer.GetComponent<PlayerController>();
@@ -178,6 +177,14 @@ public class ChatController : MonoBehaviour {
     }
     private void OnExtensionResponse(BaseEvent evt)
     {
+    }
+    private void OnDestroy()
+    {
+        if (sfs != null)
+        {
+            sfs.RemoveEventListener(SFSEvent.PUBLIC_MESSAGE, onPublicMessage);
+            sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
     }
     public void onClickShowChat()
     {

@@ -40,12 +40,9 @@ public class EmojiMoveController : MonoBehaviour {
     {
         this.isMove = true;
         float speedMove = 35;
-        float t = 0;
-        // Flight is capped at about one second; at speed 35 a target farther than about 35 units
-        // is never reached, and the emoji stays frozen and is not destroyed.
-        while (t < 1)
+        // The emoji flies at speed 35 until it reaches the target, however far it is.
+        while (this.isMove)
         {
-            t += Time.deltaTime;
             Vector3 posNext = Vector3.MoveTowards(this.transform.position,posDes, speedMove * Time.deltaTime);
             this.transform.position = posNext;
             if (posDes == this.transform.position)//move finish

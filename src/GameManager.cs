@@ -55,6 +55,7 @@ public class GameManager : MonoBehaviour {
     }
     private void Start()
     {
+        if (sfs == null) return;
         // Sent in Start so the listeners from Awake are already in place for the reply.
         ExtensionRequest request = new ExtensionRequest("ready", new SFSObject(), sfs.LastJoinedRoom);
         sfs.Send(request);

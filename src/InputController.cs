@@ -36,12 +36,14 @@ public class InputController : MonoBehaviour
 
     private void OnSubmitText(string arg0)
     {
+        if (string.IsNullOrEmpty(arg0)) return;
         ChatController.Instance.OnChatSendMessage(arg0);
         txtInput.text = string.Empty;
     }
 
     public void OnSendButtonClicked()
     {
+        if (string.IsNullOrEmpty(txtInput.text)) return;
         ChatController.Instance.OnChatSendMessage(txtInput.text);
         txtInput.text = string.Empty;
     }

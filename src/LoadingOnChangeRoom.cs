@@ -74,6 +74,7 @@ public class LoadingOnChangeRoom : MonoBehaviour
             // of waiting for a join.
             if (errCode != 0)
             {
+                sfs.RemoveAllEventListeners();
                 SceneManager.LoadScene(LobbyManager.SCENE_GAME_LOBBY);
             }
         }

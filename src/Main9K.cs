@@ -117,6 +117,7 @@ public class Main9K : MonoBehaviour
 
     void Start()
     {
+        if (this.sfs == null) return;
         // The new value passed in is ignored; the handler rereads the slider.
         this.SliderMoneyRaise.onValueChanged.AddListener((float _) => SliderMoneyRaiseValueChange());
 
@@ -143,6 +144,11 @@ public class Main9K : MonoBehaviour
     public void OnApplicationQuit()
     {
         if (this.sfs != null) this.sfs.Disconnect();
+    }
+
+    void OnDestroy()
+    {
+        if (this.sfs != null) DisposeSFS();
     }
 
     private void onUserVariablesUpdate(BaseEvent evt)

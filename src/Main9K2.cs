@@ -97,6 +97,7 @@ public class Main9K2 : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		if (sfs == null) return;
 		SliderMoneyRaise.onValueChanged.AddListener((float a)=>{this.SliderMoneyRaiseValueChange();});
 
 		Room room = sfs.LastJoinedRoom;
@@ -132,6 +133,11 @@ public class Main9K2 : MonoBehaviour {
 	public void OnApplicationQuit() {
 		if(sfs != null) {
 			sfs.Disconnect();
+		}
+	}
+	void OnDestroy() {
+		if(sfs != null) {
+			DisposeSFS();
 		}
 	}
 	private void onUserVariablesUpdate(BaseEvent evt) {

@@ -24,8 +24,7 @@ public class PlayerBauCuaController : MonoBehaviour
     /// </summary>
     private Vector3 posUserOutDeck = new Vector3(-30, -8, 0);
     /// <summary>
-    /// Ids of players added while more than eight others were present; getPosUserById reports
-    /// transPosUserGroup for them.
+    /// Ids of players seated beyond seat 8; getPosUserById reports transPosUserGroup for them.
     /// </summary>
     private List<int> listUserOutDeck = new List<int>();
 
@@ -75,6 +74,7 @@ public class PlayerBauCuaController : MonoBehaviour
 
     void Start()
     {
+        if (sfs == null) return;
         chatController.addUserToDeck(sfs.MySelf.Id, player);
     }
 
@@ -287,13 +287,13 @@ public class PlayerBauCuaController : MonoBehaviour
             chatController.addUserToDeck(userOther.Id, playerOther);
 
 
-            // The counter shows others beyond eight: the ninth other sets it to 1, and that id is
-            // tracked as outside the deck.
+            // The counter shows others beyond eight: the ninth other sets it to 1. An id seated
+            // beyond seat 8 is tracked as outside the deck.
             if (mapUserOther.Count > 8)
             {
                 int totalUserOutDeck = mapUserOther.Count - 8;
                 tx_totalUserHide.text = totalUserOutDeck + "";
-                listUserOutDeck.Add(userOther.Id);
+                if (indexSeat > 8) listUserOutDeck.Add(userOther.Id);
             }
             else
             {

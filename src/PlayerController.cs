@@ -21,6 +21,7 @@ public class PlayerController : MonoBehaviour
 
     private IEnumerator coroutineCountDown;
     private IEnumerator coroutineTimeHideChat;
+    private Coroutine coroutineMoney;
     private bool isLoadedInfo;
     public bool isMoneyInDeck;
 
@@ -172,14 +173,18 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator loadAvatar(string url)
     {
-        WWW www = new WWW(url);
-        yield return www;
+        using (WWW www = new WWW(url))
+        {
+            yield return www;
+            // A failed download keeps the avatar shown before it.
+            if (!string.IsNullOrEmpty(www.error)) yield break;
 
-        Image imgUserAvatar = transform.GetChild(0).GetChild(0).Find("panel_avatar").Find("img_player_avatar")
-            .GetComponent<Image>();
-        // The sprite covers the whole downloaded texture, with its pivot at the bottom-left.
-        imgUserAvatar.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
-            new Vector2(0, 0));
+            Image imgUserAvatar = transform.GetChild(0).GetChild(0).Find("panel_avatar").Find("img_player_avatar")
+                .GetComponent<Image>();
+            // The sprite covers the whole downloaded texture, with its pivot at the bottom-left.
+            imgUserAvatar.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
+                new Vector2(0, 0));
+        }
     }
 
     /// <summary>
@@ -199,13 +204,14 @@ public class PlayerController : MonoBehaviour
         long oldMoney = moneyCurrent;
         // Set before the animation starts, so a later call animates from this target.
         moneyCurrent = newMoney;
+        if (coroutineMoney != null) StopCoroutine(coroutineMoney);
         if (newMoney > oldMoney)
         {
-            StartCoroutine(updateMoneyAnimationUp(textUserMoney, newMoney, oldMoney));
+            coroutineMoney = StartCoroutine(updateMoneyAnimationUp(textUserMoney, newMoney, oldMoney));
         }
         else if (newMoney < oldMoney)
         {
-            StartCoroutine(updateMoneyAnimationDown(textUserMoney, newMoney, oldMoney));
+            coroutineMoney = StartCoroutine(updateMoneyAnimationDown(textUserMoney, newMoney, oldMoney));
         }
     }
 
@@ -302,6 +308,7 @@ public class PlayerController : MonoBehaviour
         var strMoney = string.Format("{0:n0}", newMoney);
         Text textUserMoney = transform.GetChild(0).Find("panel_player_money").Find("tx_player_money").GetComponent<Text>();
         moneyCurrent = newMoney;
+        if (coroutineMoney != null) StopCoroutine(coroutineMoney);
         textUserMoney.text = "$ " + strMoney;
     }
 

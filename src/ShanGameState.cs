@@ -83,6 +83,7 @@ public class ShanGameState : MonoBehaviour {
 
     // Use this for initialization
     private void Start() {
+        if (sfs == null) return;
         shanChipManager.ChipDealer = new GameObject();
         Vector3 chipDealer = shanPlayerManager.getPosMainChip();
         shanChipManager.ChipDealer.transform.position = chipDealer;
@@ -401,7 +402,8 @@ public class ShanGameState : MonoBehaviour {
             var playerEndInfo = (SFSObject) endGameArrInfo.GetElementAt(i);
             var playerEntity = new PlayerEndInfoEntity(playerEndInfo);
             // Entries flagged as errors or with playerId 0 are ignored. The dealer entry is kept
-            // apart from the players. If there is no dealer entry, playerDealer stays null.
+            // apart from the players. If there is no dealer entry, playerDealer stays null and the
+            // dealer's steps are skipped.
             if (!playerEntity.isError && playerEntity.playerId != 0) {
                 if (playerEntity.isDealer) {
                     playerDealer = playerEntity;
@@ -418,10 +420,10 @@ public class ShanGameState : MonoBehaviour {
     private IEnumerator payBackAllUser(List<PlayerEndInfoEntity> listEndInfo, PlayerEndInfoEntity playerDealer,
         long moneyBackDealer) {
         //user dealer hien truoc
-        Vector3 posPlayer = shanPlayerManager.getPosPlayerByPlayerId(playerDealer.playerId);
+        Vector3 posPlayer = playerDealer == null ? Vector3.zero : shanPlayerManager.getPosPlayerByPlayerId(playerDealer.playerId);
         // If this client's hand was already revealed by a 3-card showdown this round, the dealer's
         // cards are not animated again here.
-        if (!shown3Card) {
+        if (!shown3Card && playerDealer != null) {
             StartCoroutine(showCardUser(playerDealer, posPlayer));
         }
 
@@ -474,7 +476,7 @@ public class ShanGameState : MonoBehaviour {
         }
 
         // trả tiền chip thừa cho dealer
-        if (moneyBackDealer > 0) {
+        if (moneyBackDealer > 0 && playerDealer != null) {
             yield return new WaitForSeconds(1);
             var posDes = shanPlayerManager.getPosPlayerByPlayerId(playerDealer.playerId);
             if (posDes != Vector3.zero) {

@@ -219,6 +219,7 @@ public class ShanPlayerManager : MonoBehaviour
     /// </summary>
     void Start()
     {
+        if (sfs == null) return;
         OnOffKickBtn();
         chatController.addUserToDeck(sfs.MySelf.Id, player);
     }

@@ -74,6 +74,7 @@ public class BauCuaTests : GameTest
         SmartFoxServer.AddUser(room, late, true);
         Frames();
         Assert.Equal(3, Seat(table, late.Id).IndexSeat);
+        Assert.Equal(Seat(table, late.Id).transform.position, table.getPosUserById(late.Id));
         Assert.Equal("P20", Seat(table, late.Id).transform.GetChild(0).Find("panel_player_info").Find("tx_player_name").GetComponent<Text>().text);
         Assert.Empty(PlayerLoop.Exceptions);
     }

@@ -248,6 +248,30 @@ public class ChatTests : GameTest
         Assert.Single(Object.FindObjectsOfType<EmojiMoveController>());
     }
 
+    [Fact]
+    public void Receiving_PhraseOrTextFromAUserWithNoSeat_ShowsNothing()
+    {
+        SitAtShanTable();
+        User watcher = SmartFoxServer.CreateUser("eve", -1, Info("eve", 702));
+        Receive(watcher, 1, 5);
+        Receive(watcher, 3, -1, "hi");
+        Assert.Empty(PlayerLoop.Exceptions.Where(e => e.StackTrace.Contains("ChatController")));
+    }
+
+    [Fact]
+    public void Receiving_AThrowAtAFarSeat_FliesAllTheWayThenGoes()
+    {
+        SitAtShanTable();
+        Seat(Me).GetComponent<PlayerController>().img_avatar.transform.position = new Vector3(100, 0, 0);
+        Receive(other, 2, 0, "emojimove", Me);
+        EmojiMoveController flying = Object.FindObjectsOfType<EmojiMoveController>().Single();
+        Run(4);
+        Assert.Equal(Avatar(Seat(Me)), flying.transform.position);
+        Assert.False(flying.IsMove);
+        Run(5);
+        Assert.Empty(Object.FindObjectsOfType<EmojiMoveController>());
+    }
+
     [Theory]
     [InlineData(1, 99)]
     [InlineData(1, -1)]

@@ -386,6 +386,23 @@ public class ShanTests : GameTest
         Assert.NotNull(Sent(ShanUtils.SEND_DECK_SHOWHAND_ALL));
     }
 
+    [Fact]
+    public void ShowAll_WithNoDealerEntry_StillSettlesThePlayers()
+    {
+        OpenTable();
+        TableInfo(2, 101, 102, 103);
+        Deal(5, 10, 4);
+        ISFSArray end = new SFSArray();
+        end.AddSFSObject(Data("playerId", 1, "total", 4, "playerCards", Cards(5, 10), "money", 400L, "bankMoney", 7700L, "isPlayerWin", true, "multipleWinTimes", 1, "isDealer", false));
+        end.AddSFSObject(Data("playerId", 3, "total", 3, "playerCards", Cards(3, 20), "money", 100L, "bankMoney", 8100L, "isPlayerWin", false, "multipleWinTimes", 1, "isDealer", false));
+        Send(ShanUtils.CMD_DECK_SHOW_ALL, Data("endGameArrInfo", end, "dealerWithdrawMoney", 7700L));
+        Run(6);
+        Assert.Equal("3,20", Hand(3));
+        Assert.Equal(new[] { "+400", "-100" }, Texts("money_result").OrderBy(t => t, System.StringComparer.Ordinal).ToArray());
+        Assert.Equal("Bank: 7.7K", Buttons.txMoneyBank.text);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
     /// <summary>The mend of GAPS E: the dealer known only from the table info has its hand shown at the 3-card showdown.</summary>
     [Fact]
     public void ThreeCardShowdown_MyHandPointResult_DealersHandFromTableInfo()
@@ -585,6 +602,8 @@ public class ShanTests : GameTest
         OpenTable(meDealer: true);
         TableInfo(1, 101, 102, 103);
         DeckMenu.Instance.OnChangeBetClick();
+        Run(1.2f);
+        State(ShanUtils.STATE_MSG_STARTGAME, 5);
         Run(1.2f);
         Assert.Equal(Vector3.zero, Named("PanelChangeBet").transform.position);
         Transform list = Named("PanelListButton").transform;
