@@ -53,6 +53,14 @@ public class GameManager : MonoBehaviour {
 	void Update ()
     {
     }
+    private void OnDestroy()
+    {
+        if (sfs == null) return;
+        sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        sfs.RemoveEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, OnRoomVariablesUpdate);
+        sfs.RemoveEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
+        sfs.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
+    }
     private void Start()
     {
         if (sfs == null) return;

@@ -88,6 +88,14 @@ public class PlayerBauCuaController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (sfs == null) return;
+        sfs.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserJoinRoom);
+        sfs.RemoveEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
+        sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+    }
+
     private void OnUserExitRoom(BaseEvent evt)
     {
         Sfs2X.Entities.User user = (Sfs2X.Entities.User)evt.Params["user"];

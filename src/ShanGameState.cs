@@ -99,6 +99,10 @@ public class ShanGameState : MonoBehaviour {
         }
     }
 
+    private void OnDestroy() {
+        if (sfs != null) sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+    }
+
     /*
      * Process response from server
      */

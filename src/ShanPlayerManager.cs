@@ -224,6 +224,13 @@ public class ShanPlayerManager : MonoBehaviour
         chatController.addUserToDeck(sfs.MySelf.Id, player);
     }
     
+    void OnDestroy()
+    {
+        if (sfs == null) return;
+        sfs.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserJoinRoom);
+        sfs.RemoveEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
+    }
+
     // Update is called once per frame
     void Update()
     {
