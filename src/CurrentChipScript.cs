@@ -10,7 +10,7 @@ public class CurrentChipScript : MonoBehaviour {
 
 	private bool isFirstShow = true;
 	// Use this for initialization
-	public void Start () {
+	public void OnEnable () {
 		GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_USER_VARIABLE_UPDATE_MONEY, OnUpdateMoney);
 	}
 
@@ -41,6 +41,7 @@ public class CurrentChipScript : MonoBehaviour {
 		while (countChange > 0) {
 			tmpCurChip += tmpChip;
 			textChip.text = TextUtils.FormatChips(tmpCurChip);
+			currentChip = tmpCurChip;
 			countChange--;
 			yield return new WaitForEndOfFrame();
 		}
@@ -50,6 +51,7 @@ public class CurrentChipScript : MonoBehaviour {
 
 	public void UpdateChip(double lastChip, double targetChip) {
 		if (textCurrentChip != null) {
+			StopAllCoroutines();
 			StartCoroutine(UpdateTextChip(lastChip, targetChip, textCurrentChip));
 		}
 	}

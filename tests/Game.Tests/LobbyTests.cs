@@ -109,6 +109,18 @@ public class LobbyTests : GameTest
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
+    [Fact]
+    public void ChipLabel_HiddenAndShownAgainStillFollowsTheMoney()
+    {
+        SignIn();
+        CurrentChipScript chips = Find<CurrentChipScript>();
+        chips.gameObject.SetActive(false);
+        chips.gameObject.SetActive(true);
+        SmartFoxServer.SetUserVariables(SmartFoxServer.Client.MySelf, new SFSUserVariable("money", 8000.0));
+        Run(1);
+        Assert.Equal(8000.ToString("n0"), chips.textCurrentChip.text);
+    }
+
     /// <summary>The last popup put on the lobby's canvas.</summary>
     private T Popup<T>() where T : Component
     {
