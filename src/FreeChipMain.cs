@@ -65,7 +65,7 @@ public class FreeChipMain : MonoBehaviour
 				panelShareCode.SetActive(false);
 			}
         }else{
-				panelShareCode.SetActive(true);
+				panelShareCode.SetActive(false);
 			}
 		
 		

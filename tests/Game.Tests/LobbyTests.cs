@@ -425,6 +425,14 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
+    public void FreeChips_ShareCodePanelHiddenWhenShareCodesAreOff()
+    {
+        login.PutUtfString("userConfig", "{\"enable_shareCode\":false,\"fbShareCodeLink\":\"https://fb.test/code\"}");
+        SignIn();
+        Assert.False(FreeChips().panelShareCode.activeSelf);
+    }
+
+    [Fact]
     public void FreeChips_CountdownEndBringsBackTheClaimButton_DailyInfoColoursTheLobbysDailyButton()
     {
         SignIn();
