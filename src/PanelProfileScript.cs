@@ -28,8 +28,7 @@ public class PanelProfileScript : MonoBehaviour
     public GameObject avatarItemPrefab;
     public Transform transformAvatar;
     /// <summary>
-    /// Stays -1 until an avatar item is tapped, so pressing Set before any tap passes -1 to the
-    /// change-avatar callback unless the server avatar type is also -1.
+    /// Stays -1 until an avatar item is tapped; pressing Set before any tap sends nothing.
     /// </summary>
     private int currentIndex = -1;
 
@@ -71,13 +70,13 @@ public class PanelProfileScript : MonoBehaviour
         inputFieldChangeName.placeholder.GetComponent<Text>().text =
             LanguageHelper.GetText(LanguageHelper.ENTER_NAME, "Enter name...");
 
-        // Listeners are added in Start but removed in OnDisable, so after the panel is disabled
-        // and enabled again they are not re-registered until a fresh Start.
+        // Listeners are added in Start and removed in OnDestroy, so they stay while the panel
+        // is disabled and enabled again.
         GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_USER_LINK_ACCOUNT, OnGUINotify);
         GUIManager.Instance.AddGUIEventListener(GUIEvent.GUI_USER_CHANGE_PWD, OnGUINotify);
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_USER_LINK_ACCOUNT, OnGUINotify);
         GUIManager.Instance.RemoveGUIEventListener(GUIEvent.GUI_USER_CHANGE_PWD, OnGUINotify);
@@ -279,9 +278,10 @@ public class PanelProfileScript : MonoBehaviour
     }
     public void OnButtonSetClicked()
     {
-        // Skips the request when the chosen index already equals the server's avatar type.
+        // Skips the request when no avatar was tapped or the chosen index already equals the
+        // server's avatar type.
         // onSetAvatarCallback must be set or this throws.
-        if (ServerConnection.Instance.GetAvatarType() != this.currentIndex)
+        if (this.currentIndex != -1 && ServerConnection.Instance.GetAvatarType() != this.currentIndex)
         {
             this.onSetAvatarCallback(this.currentIndex);
         }

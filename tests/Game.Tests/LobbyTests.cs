@@ -322,6 +322,21 @@ public class LobbyTests : GameTest
         Assert.True(succeeded);
     }
 
+    [Fact]
+    public void Profile_HiddenAndShownAgainStillShowsTheRegisterReply()
+    {
+        login.PutInt("TVP.KeyEnableRegister", 1);
+        SignIn();
+        PanelProfileScript profile = Profile();
+        profile.gameObject.SetActive(false);
+        profile.gameObject.SetActive(true);
+        profile.registerEmail.text = "me@mail.test";
+        profile.registerPassword.text = profile.registerRetypePassword.text = "secret";
+        profile.OnButtonRegisterClicked();
+        Reply("linkAccountIngame", msg: "Done");
+        Assert.Equal("Done", Last(profile.transform).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
     [Theory]
     [InlineData(true, InputField.ContentType.Standard)]
     [InlineData(false, InputField.ContentType.Password)]
