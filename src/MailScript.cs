@@ -121,8 +121,7 @@ public class MailScript : MonoBehaviour
         mailDetailsUnread.SetActive(true);
         textUnreadDetailFromUser.text = TextUtils.FormatName(ent.fromUser, 38);
         textUnreadDetailDate.text = ent.time;
-        // Both detail views write to this one field, so receive always acts on the mail opened
-        // most recently, whether unread or read.
+        // Only the unread details write this field, so receive acts on the unread mail shown.
         currentMailSelected = ent.safeId;
         if (ent.money > 0)
         {
@@ -132,6 +131,7 @@ public class MailScript : MonoBehaviour
         }
         else
         {
+            textUnreadDetailChip.text = string.Empty;
             buttonReceive.interactable = false;
         }
         textUnreadDetailMsg.text = ent.note;
@@ -143,10 +143,13 @@ public class MailScript : MonoBehaviour
         mailDetailsRead.SetActive(true);
         textReadDetailFromUser.text = TextUtils.FormatName(ent.fromUser, 38);
         textReadDetailDate.text = ent.time;
-        currentMailSelected = ent.safeId;
         if (ent.money > 0)
         {
             textReadDetailChip.text = TextUtils.FormatChips(ent.money);
+        }
+        else
+        {
+            textReadDetailChip.text = string.Empty;
         }
         textReadDetailMsg.text = ent.note;
     }

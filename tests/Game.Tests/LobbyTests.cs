@@ -391,6 +391,20 @@ public class LobbyTests : GameTest
         Assert.Equal(2, SmartFoxServer.Extensions("getSafeFromFriend").Count);
     }
 
+    [Fact]
+    public void Inbox_ReceiveAfterOpeningAReadMailTakesTheUnreadMailShown()
+    {
+        SignIn();
+        MailScript inbox = lobby.paneInbox.GetComponent<MailScript>();
+        Reply("getSafeFromFriend", data: Obj(("listSafe", Arr(Mail(9, 500, "Ann"))), ("listReadedInbox", Arr(Mail(3, 0, "Bob")))));
+        inbox.transformUnread.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        inbox.OnReadIsOn(true);
+        inbox.transformRead.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        inbox.OnUnreadIsOn(true);
+        inbox.OnButtonReceiveClicked();
+        Assert.Equal(9, SmartFoxServer.LastExtension("receiveSafe").GetInt("safeId"));
+    }
+
     [Theory]
     [InlineData(true, 500, true)]
     [InlineData(true, 0, false)]
