@@ -455,6 +455,10 @@ public class LobbySceneController : MonoBehaviour
 
     public void OnSubmitText(string arg0)
     {
+        if (string.IsNullOrEmpty(arg0) || sfs.LastJoinedRoom == null)
+        {
+            return;
+        }
         sfs.Send(new Sfs2X.Requests.PublicMessageRequest(arg0, new SFSObject(), sfs.LastJoinedRoom));
         globalChatText.text = string.Empty;
         Debug.Log(globalChatText.text);
@@ -1625,6 +1629,7 @@ public class LobbySceneController : MonoBehaviour
                 }
             }
         }
+        www.Dispose();
     }
 
     IEnumerator DownLoadRequestBanner(BNEntity banner)

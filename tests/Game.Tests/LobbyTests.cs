@@ -566,6 +566,16 @@ public class LobbyTests : GameTest
         Assert.Equal(new Vector2(0, 0), Bubble(2).gameObjMessage.GetComponent<RectTransform>().pivot);
     }
 
+    [Fact]
+    public void GlobalChat_LeavingTheFieldEmptySendsNothing()
+    {
+        SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
+        SignIn();
+        lobby.globalChatText.onEndEdit.Invoke("");
+        Frames(2);
+        Assert.Equal(0, lobby.globalChatMessageContent.childCount);
+    }
+
     [Theory]
     [InlineData(false, true, "MM", false)]
     [InlineData(true, true, "MM", true)]
