@@ -37,6 +37,12 @@ public class ShareFBScript : MonoBehaviour {
 		sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 	}
 
+	void OnDestroy() {
+		if (sfs != null) {
+			sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+		}
+	}
+
 	void OnExtensionResponse(BaseEvent evt) {
 		string cmd = (string)evt.Params["cmd"];
 		SFSObject dataObj = (SFSObject)evt.Params["params"];
@@ -59,7 +65,9 @@ public class ShareFBScript : MonoBehaviour {
 	void Update() {
 		// SmartFox queues events until ProcessEvents runs. Polling each frame delivers the replies
 		// on the main thread.
-		sfs.ProcessEvents();
+		if (sfs != null) {
+			sfs.ProcessEvents();
+		}
 	}
 
 	public void OnShareFBClick() {

@@ -114,6 +114,27 @@ public class DeviceGlueTests : GameTest
     }
 
     [Fact]
+    public void ShareScreenshot_ReplyAfterTheLobbyIsLeftNoLongerReachesIt()
+    {
+        Glue.SignIn("{\"enable_shareScreenshot\":true}");
+        Find<ShareFBScript>().btnShareObj.GetComponent<Button>().onClick.Invoke();
+        Find<NativeHandleManager>().ShareImageFacebookCallBack("1");
+        LobbySceneController lobby = Find<LobbySceneController>();
+        lobby.OnClickSubcribeRoomGroup("9k");
+        Run(lobby.panelLoading.GetComponent<LoadingController>().timeout + 1);
+        Find<PopupErrorScript>().buttonOk.onClick.Invoke();
+        Frames(2);
+        Assert.Equal("LoginScene", ActiveScene);
+        SFSObject data = new SFSObject();
+        data.PutLong("money", 500);
+        SFSObject reply = new SFSObject();
+        reply.PutSFSObject("data", data);
+        SmartFoxServer.SendExtension("receiveChipByShareFB", reply);
+        Frames(2);
+        Assert.Null(Glue.PopupMessage());
+    }
+
+    [Fact]
     public void Messenger_CheckShowsChatButton_OpensAdminChat_SharesGiftCodeLink_FailedShareShowsPopup()
     {
         Glue.SignIn("{\"adminFbId\":\"777\",\"fbShareCodeLink\":\"https://fb.example/code\",\"fbShareCodeHashtag\":\"#gift_\",\"userIdPre\":\"9\"}");
