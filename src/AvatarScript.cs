@@ -17,8 +17,11 @@ public class AvatarScript : MonoBehaviour
 	private IEnumerator DownloadAvatar(string url, Image image){
 		WWW www = new WWW(url);
 		yield return www;
-		// The pivot (0,0) places the sprite origin at its bottom-left corner.
-		image.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f));
+		if (string.IsNullOrEmpty(www.error)) {
+			// The pivot (0,0) places the sprite origin at its bottom-left corner.
+			image.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f));
+		}
+		www.Dispose();
 	}
 
 	/// <summary>

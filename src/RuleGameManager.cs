@@ -121,8 +121,8 @@ public class RuleGameManager : MonoBehaviour
 
     /// <summary>
     /// http(s) URLs load directly. Anything else is treated as a local page: its .jpg and .js
-    /// siblings are copied from StreamingAssets to persistent data first, and .html comes last so
-    /// the page loads only after its assets are there.
+    /// siblings, where present, are copied from StreamingAssets to persistent data first, and
+    /// .html comes last so the page loads only after its assets are there.
     /// </summary>
     IEnumerator LoadUrl(string Url)
     {
@@ -146,6 +146,9 @@ public class RuleGameManager : MonoBehaviour
                     result = www.bytes;
                 }
                 else {
+                    if (ext != ".html" && !System.IO.File.Exists (src)) {
+                        continue;
+                    }
                     result = System.IO.File.ReadAllBytes (src);
                 }
                 System.IO.File.WriteAllBytes (dst, result);

@@ -24,11 +24,11 @@ public class SearchTableScript : MonoBehaviour
     }
     public void OnButtonFindClicked()
     {
-        // Empty text does nothing.
+        // Empty text, or text that is not a whole number, does nothing.
         if (inputFieldTableId != null && !string.IsNullOrEmpty(inputFieldTableId.text))
         {
-            int tableId = int.Parse(inputFieldTableId.text);
-            if (_callback != null)
+            int tableId;
+            if (int.TryParse(inputFieldTableId.text, out tableId) && _callback != null)
             {
                 // Input is cleared only when a callback exists. Without one, the typed id stays.
                 inputFieldTableId.text = string.Empty;
