@@ -1638,6 +1638,10 @@ public class LobbySceneController : MonoBehaviour
         {
             WWW www = new WWW(banner.imgUrl);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                yield break;
+            }
 
             try
             {

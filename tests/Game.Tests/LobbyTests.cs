@@ -698,4 +698,16 @@ public class LobbyTests : GameTest
         if (action == "link") Assert.Equal("https://promo.test/?u=7", Application.OpenedUrls.Last());
         if (action == "payment") Assert.Equal("LobbyScene", LobbyManager.Instance.GetPreviousScene());
     }
+
+    [Fact]
+    public void Banner_ImageThatFailsToDownloadIsNeitherSavedNorShown()
+    {
+        using LocalServer server = new LocalServer(url => Encoding.UTF8.GetBytes("[{\"isShow\":1,\"imgUrl\":\"http://127.0.0.1:1/img.png\",\"action\":\"close\"}]"));
+        login.PutUtfString("userConfig", "{\"popUpInGame\":\"" + server.Url + "/bn\"}");
+        login.PutInt("TVP.NeedRequestBn", 1);
+        SignIn();
+        LocalServer.RunUntil(() => LobbyManager.Instance.ListBannerConfig != null);
+        Assert.False(BannerPannelScript.Instance.isShowing);
+        Assert.False(File.Exists(LobbyManager.Instance.ListBannerConfig[0].PathLocal()));
+    }
 }
