@@ -109,6 +109,18 @@ public class LobbyTests : GameTest
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
+    [Fact]
+    public void ChipLabel_HiddenAndShownAgainStillFollowsTheMoney()
+    {
+        SignIn();
+        CurrentChipScript chips = Find<CurrentChipScript>();
+        chips.gameObject.SetActive(false);
+        chips.gameObject.SetActive(true);
+        SmartFoxServer.SetUserVariables(SmartFoxServer.Client.MySelf, new SFSUserVariable("money", 8000.0));
+        Run(1);
+        Assert.Equal(8000.ToString("n0"), chips.textCurrentChip.text);
+    }
+
     /// <summary>The last popup put on the lobby's canvas.</summary>
     private T Popup<T>() where T : Component
     {
@@ -310,6 +322,21 @@ public class LobbyTests : GameTest
         Assert.True(succeeded);
     }
 
+    [Fact]
+    public void Profile_HiddenAndShownAgainStillShowsTheRegisterReply()
+    {
+        login.PutInt("TVP.KeyEnableRegister", 1);
+        SignIn();
+        PanelProfileScript profile = Profile();
+        profile.gameObject.SetActive(false);
+        profile.gameObject.SetActive(true);
+        profile.registerEmail.text = "me@mail.test";
+        profile.registerPassword.text = profile.registerRetypePassword.text = "secret";
+        profile.OnButtonRegisterClicked();
+        Reply("linkAccountIngame", msg: "Done");
+        Assert.Equal("Done", Last(profile.transform).GetComponent<PopupErrorScript>().textMessage.text);
+    }
+
     [Theory]
     [InlineData(true, InputField.ContentType.Standard)]
     [InlineData(false, InputField.ContentType.Password)]
@@ -364,6 +391,20 @@ public class LobbyTests : GameTest
         Assert.Equal(2, SmartFoxServer.Extensions("getSafeFromFriend").Count);
     }
 
+    [Fact]
+    public void Inbox_ReceiveAfterOpeningAReadMailTakesTheUnreadMailShown()
+    {
+        SignIn();
+        MailScript inbox = lobby.paneInbox.GetComponent<MailScript>();
+        Reply("getSafeFromFriend", data: Obj(("listSafe", Arr(Mail(9, 500, "Ann"))), ("listReadedInbox", Arr(Mail(3, 0, "Bob")))));
+        inbox.transformUnread.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        inbox.OnReadIsOn(true);
+        inbox.transformRead.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        inbox.OnUnreadIsOn(true);
+        inbox.OnButtonReceiveClicked();
+        Assert.Equal(9, SmartFoxServer.LastExtension("receiveSafe").GetInt("safeId"));
+    }
+
     [Theory]
     [InlineData(true, 500, true)]
     [InlineData(true, 0, false)]
@@ -410,6 +451,14 @@ public class LobbyTests : GameTest
         Assert.Equal(canClaim, free.buttonGetFreeChip.gameObject.activeSelf);
         Assert.Equal(!canClaim, free.textCountDown.gameObject.activeSelf);
         if (!canClaim) Assert.Equal("01:02:04", free.textCountDown.text);
+    }
+
+    [Fact]
+    public void FreeChips_ShareCodePanelHiddenWhenShareCodesAreOff()
+    {
+        login.PutUtfString("userConfig", "{\"enable_shareCode\":false,\"fbShareCodeLink\":\"https://fb.test/code\"}");
+        SignIn();
+        Assert.False(FreeChips().panelShareCode.activeSelf);
     }
 
     [Fact]
@@ -515,6 +564,16 @@ public class LobbyTests : GameTest
         Reply("getPublicChatHistory", data: Obj(("chat_history", Arr(Obj(("userId", 8), ("message", "old"), ("fullName", "Yan"))))));
         Assert.EndsWith(">Yan</color>:\r\nold", Bubble(2).textMessage.text);
         Assert.Equal(new Vector2(0, 0), Bubble(2).gameObjMessage.GetComponent<RectTransform>().pivot);
+    }
+
+    [Fact]
+    public void GlobalChat_LeavingTheFieldEmptySendsNothing()
+    {
+        SmartFoxServer.CreateRoom(1, "chat_default", "chat", false, 0);
+        SignIn();
+        lobby.globalChatText.onEndEdit.Invoke("");
+        Frames(2);
+        Assert.Equal(0, lobby.globalChatMessageContent.childCount);
     }
 
     [Theory]
@@ -638,5 +697,17 @@ public class LobbyTests : GameTest
         Assert.False(banner.isShowing);
         if (action == "link") Assert.Equal("https://promo.test/?u=7", Application.OpenedUrls.Last());
         if (action == "payment") Assert.Equal("LobbyScene", LobbyManager.Instance.GetPreviousScene());
+    }
+
+    [Fact]
+    public void Banner_ImageThatFailsToDownloadIsNeitherSavedNorShown()
+    {
+        using LocalServer server = new LocalServer(url => Encoding.UTF8.GetBytes("[{\"isShow\":1,\"imgUrl\":\"http://127.0.0.1:1/img.png\",\"action\":\"close\"}]"));
+        login.PutUtfString("userConfig", "{\"popUpInGame\":\"" + server.Url + "/bn\"}");
+        login.PutInt("TVP.NeedRequestBn", 1);
+        SignIn();
+        LocalServer.RunUntil(() => LobbyManager.Instance.ListBannerConfig != null);
+        Assert.False(BannerPannelScript.Instance.isShowing);
+        Assert.False(File.Exists(LobbyManager.Instance.ListBannerConfig[0].PathLocal()));
     }
 }
