@@ -42,15 +42,13 @@ public class NativeHandleManager : MonoBehaviour
 
 	public void ShareImageFacebook ()
 	{
-		// The coroutine writes the file only after a frame ends, so the native share below runs
-		// before that write.
+		// The coroutine writes the file only after a frame ends, and hands it to the native share
+		// once it is written.
 		StartCoroutine (TakeScreenShot ());
-		string path = Path.Combine (Application.persistentDataPath, screenShotName);
 		// Server config replaces the default hashtag only when it is non-empty.
 		if (!(LobbyManager.Instance.UserConfig.fbShareHashTag.Equals (string.Empty))) {
 			fbShareHashTag = LobbyManager.Instance.UserConfig.fbShareHashTag;
 		}
-		ShareImageFacebookNative (path, fbShareHashTag);
 
 	}
 
@@ -144,6 +142,7 @@ public class NativeHandleManager : MonoBehaviour
 		byte[] dataToSave = screenTexture.EncodeToPNG ();
 		var destination = Path.Combine (Application.persistentDataPath, screenShotName);
 		File.WriteAllBytes (destination, dataToSave);
+		ShareImageFacebookNative (destination, fbShareHashTag);
 		yield return new WaitForEndOfFrame ();
 		if (ShowAniWatingEvent != null) {
 			ShowAniWatingEvent.Invoke(0);

@@ -86,6 +86,7 @@ public class DeviceGlueTests : GameTest
         Assert.True(share.btnShareObj.activeSelf);
 
         share.btnShareObj.GetComponent<Button>().onClick.Invoke();
+        Frames(1);
         var call = LastCall("shareImageFacebook");
         Assert.Equal(Activity, call.cls);
         Assert.EndsWith("crownskm.png", (string)call.args[0]);
@@ -100,6 +101,18 @@ public class DeviceGlueTests : GameTest
         SmartFoxServer.SendExtension("receiveChipByShareFB", reply);
         Frames(2);
         Assert.Contains("500", Glue.PopupMessage());
+    }
+
+    [Fact]
+    public void ShareScreenshot_BridgeGetsTheScreenshotOnlyOnceItIsWritten()
+    {
+        Glue.SignIn("{\"enable_shareScreenshot\":true}");
+        string path = System.IO.Path.Combine(Application.persistentDataPath, "crownskm.png");
+
+        Find<ShareFBScript>().btnShareObj.GetComponent<Button>().onClick.Invoke();
+        for (int i = 0; i < 3 && !AndroidJavaObject.Calls.Any(c => c.method == "shareImageFacebook"); i++) Frames(1);
+        Assert.Equal(path, LastCall("shareImageFacebook").args[0]);
+        Assert.True(System.IO.File.Exists(path));
     }
 
     [Theory]
