@@ -14,12 +14,15 @@ public class LogServerManager : MonoBehaviour {
 	}
 
 	void Start () {
-		Application.RequestAdvertisingIdentifierAsync(
+		// Where the platform does not support it no answer comes, so the id is taken as empty.
+		if (!Application.RequestAdvertisingIdentifierAsync(
 			(string advertisingId, bool trackingEnabled, string error) =>
 			{
 				delegateAdvertisingIdentifier(advertisingId, trackingEnabled, error);
 			}
-		);
+		)) {
+			advertisingIdGoogle = string.Empty;
+		}
 		onSendLogOpenApp ();
 
 	}
@@ -46,8 +49,8 @@ public class LogServerManager : MonoBehaviour {
 		StartCoroutine (sendLogOpenApp());
 	}
 	IEnumerator sendLogOpenApp(){
-		//wait advertisingIdGoogle != empty
-		yield return new WaitUntil(() => (advertisingIdGoogle != string.Empty));
+		//wait advertisingIdGoogle != null (the answer has come)
+		yield return new WaitUntil(() => (advertisingIdGoogle != null));
 		string game_version = Application.version;
 		string os = Application.version;
 		string device_id = string.Empty;
