@@ -69,7 +69,7 @@ public class LogServerManager : MonoBehaviour {
 		string device_info=string.Empty;
 		string package_name = Application.identifier;
 		string imei = string.Empty;
-		string device = SystemInfo.deviceName;
+		string device = System.Uri.EscapeDataString(SystemInfo.deviceName);
 		string updatetime = CommonUtils.getCurrentTimestamp () + string.Empty;
 		// For example, "com.app" + "1.0" + "1700000000" + privateKey is MD5-hashed and sent as
 		// sig.
@@ -89,6 +89,7 @@ public class LogServerManager : MonoBehaviour {
 			+ "&sig=" + EncodeUtils.MD5Hash(sig);
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
+		www.Dispose();
 	}
 	public void onSendLogLogin(string userId){
 		StartCoroutine (sendLogLogin(userId));
@@ -110,7 +111,7 @@ public class LogServerManager : MonoBehaviour {
 		string device_info=string.Empty;
 		string package_name = Application.identifier;
 		string imei = string.Empty;
-		string device = SystemInfo.deviceName;
+		string device = System.Uri.EscapeDataString(SystemInfo.deviceName);
 		string updatetime = CommonUtils.getCurrentTimestamp () + string.Empty;
 
 		Resolution resolutionObject=Screen.currentResolution;
@@ -133,6 +134,7 @@ public class LogServerManager : MonoBehaviour {
 			+ "&sig=" + EncodeUtils.MD5Hash(sig);
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
+		www.Dispose();
 	}
 
 	#endregion
