@@ -86,6 +86,7 @@ public class LoadAssetBundle : MonoBehaviour {
 			assetBundleLang = www.assetBundle;
 			isDownloadAssetBundleLang = true;
 		}
+		www.Dispose();
 	}
 	#endregion
 }

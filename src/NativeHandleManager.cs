@@ -140,6 +140,7 @@ public class NativeHandleManager : MonoBehaviour
 		screenTexture.Apply ();
 
 		byte[] dataToSave = screenTexture.EncodeToPNG ();
+		Destroy (screenTexture);
 		var destination = Path.Combine (Application.persistentDataPath, screenShotName);
 		File.WriteAllBytes (destination, dataToSave);
 		ShareImageFacebookNative (destination, fbShareHashTag);
