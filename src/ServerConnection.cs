@@ -377,6 +377,7 @@ public class ServerConnection : MonoBehaviour
 			PlayerPrefs.SetString("SELRILIA.LoginName", string.Empty);
 			SceneManager.LoadScene("LoginScene");
 		}
+		www.Dispose();
 	}
 
 	public void OnLogOutAsync(BaseEvent evt)
@@ -397,6 +398,7 @@ public class ServerConnection : MonoBehaviour
 		if (www.isNetworkError || www.isHttpError)
 		{
 			Debug.Log("error:" + www.error);
+			isLoadSceneAsync = false;
 		}
 		else
 		{
@@ -410,6 +412,7 @@ public class ServerConnection : MonoBehaviour
 			yield return new WaitForSeconds(.75f);
 			GUIManager.Instance.NotifyGUIEvent(GUIEvent.GUI_NOTIFY_USER_BANNED, null);
 		}
+		www.Dispose();
 	}
 
 
