@@ -486,6 +486,7 @@ public class ServerConnection : MonoBehaviour
 		if (sfs != null)
 		{
 			sfs.RemoveAllEventListeners();
+			sfs.Disconnect();
 		}
 
 		sfs = null;
