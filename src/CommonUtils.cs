@@ -17,12 +17,12 @@ public class CommonUtils : MonoBehaviour
 
         if (string.IsNullOrEmpty(timestamp))
         {
-            DateTime current = DateTime.Now;
+            DateTime current = DateTime.UtcNow;
             DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-            // Both sides are local times, so the difference approximates milliseconds since the
+            // Both sides are UTC times, so the difference is the milliseconds since the
             // Unix epoch. For example, 1.5 s past the epoch gives "1500".
-            TimeSpan timeSpan = current - epochStart.ToLocalTime();
+            TimeSpan timeSpan = current - epochStart;
             timestamp = ((long)timeSpan.TotalMilliseconds).ToString();
             PlayerPrefs.SetString(ConstantData.KEY_TIMESTAMP, timestamp);
         }
@@ -36,10 +36,10 @@ public class CommonUtils : MonoBehaviour
     public static long getCurrentTimestamp()
     {
         long timestamp = 0;
-        DateTime current = DateTime.Now;
+        DateTime current = DateTime.UtcNow;
         DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, 0); ;
 
-        TimeSpan timeSpan = current - epochStart.ToLocalTime();
+        TimeSpan timeSpan = current - epochStart;
         timestamp = (long)timeSpan.TotalMilliseconds;
         return timestamp;
     }
