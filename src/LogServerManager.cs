@@ -14,12 +14,15 @@ public class LogServerManager : MonoBehaviour {
 	}
 
 	void Start () {
-		Application.RequestAdvertisingIdentifierAsync(
+		// Where the platform does not support it no answer comes, so the id is taken as empty.
+		if (!Application.RequestAdvertisingIdentifierAsync(
 			(string advertisingId, bool trackingEnabled, string error) =>
 			{
 				delegateAdvertisingIdentifier(advertisingId, trackingEnabled, error);
 			}
-		);
+		)) {
+			advertisingIdGoogle = string.Empty;
+		}
 		onSendLogOpenApp ();
 
 	}
@@ -46,8 +49,8 @@ public class LogServerManager : MonoBehaviour {
 		StartCoroutine (sendLogOpenApp());
 	}
 	IEnumerator sendLogOpenApp(){
-		//wait advertisingIdGoogle != empty
-		yield return new WaitUntil(() => (advertisingIdGoogle != string.Empty));
+		//wait advertisingIdGoogle != null (the answer has come)
+		yield return new WaitUntil(() => (advertisingIdGoogle != null));
 		string game_version = Application.version;
 		string os = Application.version;
 		string device_id = string.Empty;
@@ -66,7 +69,7 @@ public class LogServerManager : MonoBehaviour {
 		string device_info=string.Empty;
 		string package_name = Application.identifier;
 		string imei = string.Empty;
-		string device = SystemInfo.deviceName;
+		string device = System.Uri.EscapeDataString(SystemInfo.deviceName);
 		string updatetime = CommonUtils.getCurrentTimestamp () + string.Empty;
 		// For example, "com.app" + "1.0" + "1700000000" + privateKey is MD5-hashed and sent as
 		// sig.
@@ -86,6 +89,7 @@ public class LogServerManager : MonoBehaviour {
 			+ "&sig=" + EncodeUtils.MD5Hash(sig);
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
+		www.Dispose();
 	}
 	public void onSendLogLogin(string userId){
 		StartCoroutine (sendLogLogin(userId));
@@ -107,7 +111,7 @@ public class LogServerManager : MonoBehaviour {
 		string device_info=string.Empty;
 		string package_name = Application.identifier;
 		string imei = string.Empty;
-		string device = SystemInfo.deviceName;
+		string device = System.Uri.EscapeDataString(SystemInfo.deviceName);
 		string updatetime = CommonUtils.getCurrentTimestamp () + string.Empty;
 
 		Resolution resolutionObject=Screen.currentResolution;
@@ -130,6 +134,7 @@ public class LogServerManager : MonoBehaviour {
 			+ "&sig=" + EncodeUtils.MD5Hash(sig);
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
+		www.Dispose();
 	}
 
 	#endregion

@@ -42,15 +42,13 @@ public class NativeHandleManager : MonoBehaviour
 
 	public void ShareImageFacebook ()
 	{
-		// The coroutine writes the file only after a frame ends, so the native share below runs
-		// before that write.
+		// The coroutine writes the file only after a frame ends, and hands it to the native share
+		// once it is written.
 		StartCoroutine (TakeScreenShot ());
-		string path = Path.Combine (Application.persistentDataPath, screenShotName);
 		// Server config replaces the default hashtag only when it is non-empty.
 		if (!(LobbyManager.Instance.UserConfig.fbShareHashTag.Equals (string.Empty))) {
 			fbShareHashTag = LobbyManager.Instance.UserConfig.fbShareHashTag;
 		}
-		ShareImageFacebookNative (path, fbShareHashTag);
 
 	}
 
@@ -142,8 +140,10 @@ public class NativeHandleManager : MonoBehaviour
 		screenTexture.Apply ();
 
 		byte[] dataToSave = screenTexture.EncodeToPNG ();
+		Destroy (screenTexture);
 		var destination = Path.Combine (Application.persistentDataPath, screenShotName);
 		File.WriteAllBytes (destination, dataToSave);
+		ShareImageFacebookNative (destination, fbShareHashTag);
 		yield return new WaitForEndOfFrame ();
 		if (ShowAniWatingEvent != null) {
 			ShowAniWatingEvent.Invoke(0);
