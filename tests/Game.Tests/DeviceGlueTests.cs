@@ -86,33 +86,28 @@ public class DeviceGlueTests : GameTest
         Assert.True(share.btnShareObj.activeSelf);
 
         share.btnShareObj.GetComponent<Button>().onClick.Invoke();
-        Frames(1);
+        for (int i = 0; i < 3 && !AndroidJavaObject.Calls.Any(c => c.method == "shareImageFacebook"); i++) Frames(1);
         var call = LastCall("shareImageFacebook");
         Assert.Equal(Activity, call.cls);
-        Assert.EndsWith("crownskm.png", (string)call.args[0]);
+        Assert.Equal(System.IO.Path.Combine(Application.persistentDataPath, "crownskm.png"), call.args[0]);
+        Assert.True(System.IO.File.Exists((string)call.args[0])); // handed over only once written
         Assert.Equal("#mytable", call.args[1]);
 
         native.ShareImageFacebookCallBack("1");
         Assert.NotNull(SmartFoxServer.LastExtension("receiveChipByShareFB"));
+        ShareReply();
+        Assert.Contains("500", Glue.PopupMessage());
+    }
+
+    /// <summary>The server's answer to a share: 500 chips received.</summary>
+    private static void ShareReply()
+    {
         SFSObject data = new SFSObject();
         data.PutLong("money", 500);
         SFSObject reply = new SFSObject();
         reply.PutSFSObject("data", data);
         SmartFoxServer.SendExtension("receiveChipByShareFB", reply);
         Frames(2);
-        Assert.Contains("500", Glue.PopupMessage());
-    }
-
-    [Fact]
-    public void ShareScreenshot_BridgeGetsTheScreenshotOnlyOnceItIsWritten()
-    {
-        Glue.SignIn("{\"enable_shareScreenshot\":true}");
-        string path = System.IO.Path.Combine(Application.persistentDataPath, "crownskm.png");
-
-        Find<ShareFBScript>().btnShareObj.GetComponent<Button>().onClick.Invoke();
-        for (int i = 0; i < 3 && !AndroidJavaObject.Calls.Any(c => c.method == "shareImageFacebook"); i++) Frames(1);
-        Assert.Equal(path, LastCall("shareImageFacebook").args[0]);
-        Assert.True(System.IO.File.Exists(path));
     }
 
     [Theory]
@@ -138,12 +133,7 @@ public class DeviceGlueTests : GameTest
         Find<PopupErrorScript>().buttonOk.onClick.Invoke();
         Frames(2);
         Assert.Equal("LoginScene", ActiveScene);
-        SFSObject data = new SFSObject();
-        data.PutLong("money", 500);
-        SFSObject reply = new SFSObject();
-        reply.PutSFSObject("data", data);
-        SmartFoxServer.SendExtension("receiveChipByShareFB", reply);
-        Frames(2);
+        ShareReply();
         Assert.Null(Glue.PopupMessage());
     }
 
