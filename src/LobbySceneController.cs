@@ -1397,9 +1397,14 @@ public class LobbySceneController : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
 
-        image.sprite = Sprite.Create(www.texture,
-                new Rect(0, 0, www.texture.width, www.texture.height),
-                new Vector2(0.0f, 0.0f));
+        // A failed download keeps the avatar shown before it.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            image.sprite = Sprite.Create(www.texture,
+                    new Rect(0, 0, www.texture.width, www.texture.height),
+                    new Vector2(0.0f, 0.0f));
+        }
+        www.Dispose();
     }
 
     private IEnumerator UpdateTextChip(double currentChip, double targetChip, Text textChip)

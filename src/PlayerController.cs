@@ -173,18 +173,19 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator loadAvatar(string url)
     {
-        using (WWW www = new WWW(url))
-        {
-            yield return www;
-            // A failed download keeps the avatar shown before it.
-            if (!string.IsNullOrEmpty(www.error)) yield break;
+        WWW www = new WWW(url);
+        yield return www;
 
+        // A failed download keeps the avatar shown before it.
+        if (string.IsNullOrEmpty(www.error))
+        {
             Image imgUserAvatar = transform.GetChild(0).GetChild(0).Find("panel_avatar").Find("img_player_avatar")
                 .GetComponent<Image>();
             // The sprite covers the whole downloaded texture, with its pivot at the bottom-left.
             imgUserAvatar.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
                 new Vector2(0, 0));
         }
+        www.Dispose();
     }
 
     /// <summary>
