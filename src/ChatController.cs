@@ -117,10 +117,10 @@ public class ChatController : MonoBehaviour {
                     if (value >= 0 && value < listEmojiPrefab.Count)
                     {
                         // Senders with no registered seat are ignored, here and in the chat branches.
-                        if (mapUserPosition.ContainsKey((int)(sender.Id)))
+                        if (mapUserPosition.ContainsKey(sender.Id))
                         {
                             GameObject emojiGameobject = Instantiate<GameObject>(listEmojiPrefab[value]);
-                            emojiGameobject.transform.position = mapUserPosition[(int)(sender.Id)].GetComponent<PlayerController>().img_avatar.transform.position;
+                            emojiGameobject.transform.position = mapUserPosition[sender.Id].GetComponent<PlayerController>().img_avatar.transform.position;
                             emojiGameobject.transform.localScale = new Vector3(2, 2, 2);
                         }
                     }
@@ -143,10 +143,10 @@ public class ChatController : MonoBehaviour {
                     int sendTo = dataChat.GetInt("sendto");
                     if (value >= 0 && value < listEmojiMoveOrefab.Count)
                     {
-                        if (mapUserPosition.ContainsKey((int)(sender.Id)) && mapUserPosition.ContainsKey((int)(sendTo)))
+                        if (mapUserPosition.ContainsKey(sender.Id) && mapUserPosition.ContainsKey(sendTo))
                         {
                             GameObject emojiGameobject = Instantiate<GameObject>(listEmojiMoveOrefab[value]);
-                            Vector3 posStart = mapUserPosition[(int)(sender.Id)].GetComponent<PlayerController>().img_avatar.transform.position;
+                            Vector3 posStart = mapUserPosition[sender.Id].GetComponent<PlayerController>().img_avatar.transform.position;
                             // z is set to 0 so the thrown emoji moves in the 2D plane and its
                             // arrival test compares equal positions.
                             posStart.z = 0;
