@@ -218,7 +218,7 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator updateMoneyAnimationUp(Text textUserMoney, long newMoney, long oldMoney)
     {
-        long deltaMoney = (long)(newMoney - oldMoney);
+        long deltaMoney = newMoney - oldMoney;
         // Step is a tenth of the difference, at least 1. Example: 1,000 up gives steps of 100,
         // about 11 frames; a difference of 5 moves 1 per frame. The line after the loop always
         // writes the exact value.
@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator updateMoneyAnimationDown(Text textUserMoney, long newMoney, long oldMoney)
     {
-        long deltaMoney = (long)(oldMoney - newMoney);
+        long deltaMoney = oldMoney - newMoney;
         // Same step rule as the upward count, counting down.
         long scaleMoney = deltaMoney / 10;
         if (scaleMoney < 1)
@@ -261,7 +261,7 @@ public class PlayerController : MonoBehaviour
         // Equal values take the down branch: one step below, then the exact value.
         if (newMoney > oldMoney) // up
         {
-            long deltaMoney = (long)(newMoney - oldMoney);
+            long deltaMoney = newMoney - oldMoney;
             long scaleMoney = deltaMoney / 10;
             if (scaleMoney < 1)
                 scaleMoney = 1;
@@ -275,7 +275,7 @@ public class PlayerController : MonoBehaviour
         }
         else // down
         {
-            long deltaMoney = (long)(oldMoney - newMoney);
+            long deltaMoney = oldMoney - newMoney;
             long scaleMoney = deltaMoney / 10;
             if (scaleMoney < 1)
                 scaleMoney = 1;
