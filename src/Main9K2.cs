@@ -103,7 +103,7 @@ public class Main9K2 : MonoBehaviour {
 		Room room = sfs.LastJoinedRoom;
 
 		// The room variable moneyReq holds the room's bet and is shared with calreTo2.
-		betMoneyRoom = (int) room.GetVariable("moneyReq").GetIntValue();
+		betMoneyRoom = room.GetVariable("moneyReq").GetIntValue();
 
 		List<User> listUsers = room.PlayerList;
 
@@ -170,7 +170,7 @@ public class Main9K2 : MonoBehaviour {
 				}
 				
 				//add playerId vao map
-				int userId = (int)exitUser.GetVariable ("userId").GetIntValue ();
+				int userId = exitUser.GetVariable ("userId").GetIntValue ();
 				// The playerId to userId entry is overwritten or added, never removed, when a
 				// player leaves.
 				if (calreTo2.PlayerIdMapUserId.ContainsKey (exitUser.PlayerId)) {
@@ -196,7 +196,7 @@ public class Main9K2 : MonoBehaviour {
 			calreTo2.cloneViewOtherPlayer (seatIndex, newUser);
 
 			//add playerId vao map
-			int userId = (int)newUser.GetVariable ("userId").GetIntValue ();
+			int userId = newUser.GetVariable ("userId").GetIntValue ();
 			if (calreTo2.PlayerIdMapUserId.ContainsKey (newUser.PlayerId)) {
 				calreTo2.PlayerIdMapUserId [newUser.PlayerId] = userId;
 			} else {
@@ -444,7 +444,7 @@ public class Main9K2 : MonoBehaviour {
 			case PopupCommonScript.EventType.POSITIVE:
 				// The prefs are written before the leave request, so they are already saved when
 				// the exit event switches scenes.
-				int moneyReq = (int)sfs.LastJoinedRoom.GetVariable("moneyReq").GetIntValue();
+				int moneyReq = sfs.LastJoinedRoom.GetVariable("moneyReq").GetIntValue();
 				PlayerPrefs.SetInt("changeRoomMoneyReq",moneyReq);
 				PlayerPrefs.SetString("roomName", sfs.LastJoinedRoom.Name);
 				PlayerPrefs.SetInt("playerChangeRoom9k",1);
@@ -485,7 +485,7 @@ public class Main9K2 : MonoBehaviour {
 		SFSObject data = (SFSObject) dataObject.GetSFSObject("data");
 		if (data != null && data.ContainsKey("content")) {
 			string content = data.GetUtfString ("content");
-			GameObject ingameInfoText = (GameObject)Instantiate (ingameNotifyPrefab);
+			GameObject ingameInfoText = Instantiate (ingameNotifyPrefab);
 			ingameInfoText.GetComponent<IngameNotifyController> ().Show (content, 1);
 			ingameInfoText.transform.SetParent (CanvasPopup.transform, false);
 		}
