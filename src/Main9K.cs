@@ -256,7 +256,7 @@ public class Main9K : MonoBehaviour
     {
         string cmd = (string)evt.Params["cmd"];
         SFSObject dataObject = (SFSObject)evt.Params["params"];
-        ISFSObject dataCommon = (SFSObject)dataObject.GetSFSObject("data");
+        ISFSObject dataCommon = dataObject.GetSFSObject("data");
         int errCode = dataObject.GetInt("err_code");
         string errMess = dataObject.GetUtfString("err_msg");
 
@@ -279,7 +279,7 @@ public class Main9K : MonoBehaviour
                 // The hand and card type are only stored here and are passed to CalreTo when start
                 // arrives. recvcards must come first for this player's hand to be used.
                 this.typeCard = dataCommon.GetUtfString("typecards");
-                ISFSArray receiveCards = (SFSArray)dataCommon.GetSFSArray("cards");
+                ISFSArray receiveCards = dataCommon.GetSFSArray("cards");
 
                 // Cleared first so a new hand replaces the previous one instead of appending.
                 this.myCardIndex.Clear();
@@ -378,8 +378,8 @@ public class Main9K : MonoBehaviour
                 // The key spelling winer is what the server sends.
                 int winer = dataCommon.GetInt("winer");
                 long winMoney = dataCommon.GetLong("winMoney");
-                ISFSArray cardsForUser = (SFSArray)dataCommon.GetSFSArray("cardsForUser");
-                ISFSArray arrRefund = (SFSArray)dataCommon.GetSFSArray("moneyRefund");
+                ISFSArray cardsForUser = dataCommon.GetSFSArray("cardsForUser");
+                ISFSArray arrRefund = dataCommon.GetSFSArray("moneyRefund");
 
                 Room lastJoinRoom = sfs.LastJoinedRoom;
                 // The room can be gone if finish arrives after leaving. The result is then
@@ -618,7 +618,7 @@ public class Main9K : MonoBehaviour
 
     private void OnExtAutoNotifyIngame(ISFSObject dataObject)
     {
-        ISFSObject dataCommon = (SFSObject)dataObject.GetSFSObject("data");
+        ISFSObject dataCommon = dataObject.GetSFSObject("data");
         if (dataCommon != null)
         {
             // A notification is shown only when data contains content.
