@@ -353,10 +353,10 @@ public class CalreTo : MonoBehaviour
     #region Hand
     /// <summary>
     /// New hand: clears the last one, takes the stake (the room's moneyReq, the bet in force) from
-    /// every player into the pot and deals, starting after the seat of d; then my cards and hand
+    /// every player into the pot and deals, starting after the dealer's seat; then my cards and hand
     /// type show.
     /// </summary>
-    public void startGame(int d, List<int> myCards, List<User> players, string typeCard)
+    public void startGame(int dealerPlayerId, List<int> myCards, List<User> players, string typeCard)
     {
         resetGame();
         betMoneyRoom = SmartFoxConnection.Connection.LastJoinedRoom.GetVariable("moneyReq").GetIntValue();
@@ -368,7 +368,7 @@ public class CalreTo : MonoBehaviour
                 listPlayerIdPlaying.Add(user.PlayerId);
             }
         }
-        listPlayerIdPlaying.Sort((a, b) => dealOrder(a, d).CompareTo(dealOrder(b, d)));
+        listPlayerIdPlaying.Sort((a, b) => dealOrder(a, dealerPlayerId).CompareTo(dealOrder(b, dealerPlayerId)));
 
         calreToAnimation.showStart(Vector3.zero);
         foreach (int playerId in listPlayerIdPlaying)
@@ -383,9 +383,9 @@ public class CalreTo : MonoBehaviour
         coroutineDeal = StartCoroutine(dealCards(IsMePlay ? myCards.Count : NumberCardDeal, myCards, typeCard));
     }
 
-    int dealOrder(int playerId, int d)
+    int dealOrder(int playerId, int dealerPlayerId)
     {
-        return (getSeatIndexByPlayerId(playerId) - getSeatIndexByPlayerId(d) - 1 + 2 * TotalSeat) % TotalSeat;
+        return (getSeatIndexByPlayerId(playerId) - getSeatIndexByPlayerId(dealerPlayerId) - 1 + 2 * TotalSeat) % TotalSeat;
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class CalreTo2 : CalreTo
     /// The second deal: more cards to every seat still in the hand (for me, the cards beyond those
     /// I hold, or all of myCards when they are only the new ones), then my hand and its new type.
     /// </summary>
-    public void startGame2(int d, List<int> myCards, List<User> players, string typeCard)
+    public void startGame2(int dealerPlayerId, List<int> myCards, List<User> players, string typeCard)
     {
         int count = NumberCardDeal2;
         if (IsMePlay && !listPlayerIdFold.Contains(MyPlayerId))

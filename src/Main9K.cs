@@ -264,12 +264,12 @@ public class Main9K : MonoBehaviour
         {
             if (cmd == CMD_START)
             {
-                int realMoney = dataCommon.GetInt("d");
+                int dealerPlayerId = dataCommon.GetInt("d");
 
                 Room lastJoinRoom = sfs.LastJoinedRoom;
                 List<User> players = lastJoinRoom.PlayerList;
 
-                calreTo.startGame(realMoney, this.myCardIndex, players, this.typeCard);
+                calreTo.startGame(dealerPlayerId, this.myCardIndex, players, this.typeCard);
                 // Resets the Call label, which an earlier raise may have extended with an amount.
                 ButtonCall.GetComponentInChildren<Text>().text = LanguageHelper.GetText(Language9K.CALL, "Call");
                 isMyTurn = false;
