@@ -298,13 +298,13 @@ public class Main9K2 : MonoBehaviour {
 				calreTo2.endCircle ();
 			}else if (cmd == CMD_FINISH){
 
-				int winMony = datacmd.GetInt ("winer");
+				int winner = datacmd.GetInt ("winer");
 				long winMoneyLong = datacmd.GetLong ("winMoney");
 				SFSArray listCardUser = (SFSArray) datacmd.GetSFSArray ("cardsForUser");
 				SFSArray moneyRefund = (SFSArray) datacmd.GetSFSArray ("moneyRefund");
 				Room room = sfs.LastJoinedRoom;
 				List<User> listUsers = room.PlayerList;
-				calreTo2.finishGame (winMony, winMoneyLong, listCardUser, moneyRefund, listUsers);
+				calreTo2.finishGame (winner, winMoneyLong, listCardUser, moneyRefund, listUsers);
 				round = 0;
 			}else if (cmd == CMD_TIP){
 				int playerId = datacmd.GetInt ("playerId");
