@@ -1000,9 +1000,9 @@ public class ShanGameState : MonoBehaviour {
     /// </summary>
     private int getGameState() {
         var gameState = -1;
-        var roomVariable = sfs.LastJoinedRoom;
-        if (roomVariable.ContainsVariable("gameState")) {
-            gameState = (int) roomVariable.GetVariable("gameState").Value;
+        var room = sfs.LastJoinedRoom;
+        if (room.ContainsVariable("gameState")) {
+            gameState = (int) room.GetVariable("gameState").Value;
         }
 
         if (gameState == -1) {
