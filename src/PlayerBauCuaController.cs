@@ -171,13 +171,13 @@ public class PlayerBauCuaController : MonoBehaviour
     {
         SFSObject sfsObjectValue = (SFSObject)dataObject.GetSFSObject("data");
 
-        int gameName = sfsObjectValue.GetInt("lobby");
+        int lobby = sfsObjectValue.GetInt("lobby");
 
-        if (gameName == HiloUtils.EXIT_ROOM_SCENE_LIST_GAME)
+        if (lobby == HiloUtils.EXIT_ROOM_SCENE_LIST_GAME)
         {
             SceneManager.LoadScene("LobbyScene");
         }
-        else if (gameName == HiloUtils.EXIT_ROOM_SCENE_LIST_ROOM)
+        else if (lobby == HiloUtils.EXIT_ROOM_SCENE_LIST_ROOM)
         {
             SceneManager.LoadScene("HiloLobbyScene");
         }
