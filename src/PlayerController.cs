@@ -119,14 +119,14 @@ public class PlayerController : MonoBehaviour
                 userMoney = sfsUserInGame.GetLong(ConstantData.USER_VARIABLE_PLAYER_INFO_MONEY_INGAME);
             }
 
-            var textTemp = transform.GetChild(0).Find("panel_player_info").Find("tx_player_name").GetComponent<Text>();
+            var textName = transform.GetChild(0).Find("panel_player_info").Find("tx_player_name").GetComponent<Text>();
             Text textMoney = transform.GetChild(0).Find("panel_player_money").Find("tx_player_money").GetComponent<Text>();
             Text textVip = transform.GetChild(0).Find("panel_player_info").Find("img_vip").Find("tx_vip")
                 .GetComponent<Text>();
 
             var userNameFormatted = TextUtils.FormatNameInGame(userName, 10);
 
-            textTemp.text = userNameFormatted;
+            textName.text = userNameFormatted;
             // The cast drops any fraction. moneyCurrent is the start value for the next animated
             // update.
             moneyCurrent = (long) userMoney;
@@ -150,9 +150,9 @@ public class PlayerController : MonoBehaviour
             // types whose image is downloading.
             if (userAvatarType >= 0 && userAvatarType < listFaceAvatar.Count)
             {
-                Image temp =
+                Image imgUserAvatar =
                     transform.GetChild(0).GetChild(0).Find("panel_avatar").Find("img_player_avatar").GetComponent<Image>();
-                temp.sprite = listFaceAvatar[userAvatarType];
+                imgUserAvatar.sprite = listFaceAvatar[userAvatarType];
             }
     
             isLoadedInfo = true;
