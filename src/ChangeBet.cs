@@ -65,17 +65,17 @@ public class ChangeBet : MonoBehaviour {
 
         for(int i = 0; i < panelListMucCuoc.transform.childCount; i++ )
         {
-            Transform temp = panelListMucCuoc.transform.GetChild(i);
+            Transform itemMucCuoc = panelListMucCuoc.transform.GetChild(i);
 
             // Buttons start disabled; GetListMucCuoc enables only the ones given a bet value.
-            temp.GetComponent<Button>().interactable = false;
+            itemMucCuoc.GetComponent<Button>().interactable = false;
 
-            // temp is declared inside the loop, so each listener captures its own button.
-            temp.GetComponent<Button>().onClick.AddListener(() =>
+            // itemMucCuoc is declared inside the loop, so each listener captures its own button.
+            itemMucCuoc.GetComponent<Button>().onClick.AddListener(() =>
             {
                 // old_bet is only written to the log.
                 int old_bet = Convert.ToInt32(sfs.LastJoinedRoom.GetVariable("moneyReq").Value);
-                Text txt_bet = temp.Find("TextChip").GetComponent<Text>();
+                Text txt_bet = itemMucCuoc.Find("TextChip").GetComponent<Text>();
                 String bet_chip = TextUtils.DeAbbreviateNumber(txt_bet.text);
 
                 // A chip label that does not parse as a long sends nothing and shows the failure
