@@ -316,8 +316,7 @@ public class PlayerController : MonoBehaviour
 
     public void updateVip(int vip)
     {
-        var t = tx_vip;
-        t.text = "V" + vip;
+        tx_vip.text = "V" + vip;
 
         string userName = (string) playerSmartFox.GetVariable(ConstantData.USER_VARIABLE_FULLNAME).Value;
     }
