@@ -1107,8 +1107,7 @@ public class ShanGameState : MonoBehaviour {
     /// </summary>
     public void onClickBetRaiseButton() {
         if (shanButtonController.isBtRaiseIsBetSummit()) {
-            long moneyRaise = shanButtonController.getMoneyRaiseSelect();
-            sendBetToServer(moneyRaise);
+            sendBetToServer(shanButtonController.getMoneyRaiseSelect());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1116,8 +1115,7 @@ public class ShanGameState : MonoBehaviour {
 
     public void onClickBTDefaultSmallBet() {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long min = shanButtonController.getMoneyBtMin();
-            sendBetToServer(min);
+            sendBetToServer(shanButtonController.getMoneyBtMin());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1126,8 +1124,7 @@ public class ShanGameState : MonoBehaviour {
     public void onClickBTDefaultMediumBet()
     {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long medium = shanButtonController.getMoneyBtMedium();
-            sendBetToServer(medium);
+            sendBetToServer(shanButtonController.getMoneyBtMedium());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1136,8 +1133,7 @@ public class ShanGameState : MonoBehaviour {
     public void onClickBTDefaultBigBet()
     {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long max = shanButtonController.getMoneyBtBig();
-            sendBetToServer(max);
+            sendBetToServer(shanButtonController.getMoneyBtBig());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1147,8 +1143,7 @@ public class ShanGameState : MonoBehaviour {
     {
         if (!shanFunction.isDealer(sfs.MySelf))
         {
-            long max = shanButtonController.getMoneyMax();
-            sendBetToServer(max);
+            sendBetToServer(shanButtonController.getMoneyMax());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
