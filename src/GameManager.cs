@@ -79,12 +79,10 @@ public class GameManager : MonoBehaviour {
 
     private void OnUserExitRoom(BaseEvent evt)
     {
-        Room room = sfs.LastJoinedRoom;
         Debug.Log("user exit room");
     }
     private void OnUserEnterRoom(BaseEvent evt)
     {
-        Room room = sfs.LastJoinedRoom;
         Debug.Log("user join room");
     }
 

@@ -222,8 +222,6 @@ public class PlayerBauCuaController : MonoBehaviour
 
         if (!user.IsItMe)
         {
-            Room lastRoom = sfs.LastJoinedRoom;
-
             int indexSeat = getIndexSeatUser();
 
             cloneViewOtherPlayer(indexSeat, user);

@@ -469,7 +469,6 @@ public class ShanGameState : MonoBehaviour {
                 }
             } else {
                 shanChipManager.onDrawChipBetToBank(playerEndInfo.playerId);
-                long resutSubtracts = playerEndInfo.money * (-1);
                 shanDistributeCard.onShowMoneyResultSub(posPlayer, playerEndInfo.money);
             }
             // The bank display is updated per player, using the bank value after that player's
