@@ -119,14 +119,14 @@ public class PlayerController : MonoBehaviour
                 userMoney = sfsUserInGame.GetLong(ConstantData.USER_VARIABLE_PLAYER_INFO_MONEY_INGAME);
             }
 
-            var textTemp = transform.GetChild(0).Find("panel_player_info").Find("tx_player_name").GetComponent<Text>();
+            var textName = transform.GetChild(0).Find("panel_player_info").Find("tx_player_name").GetComponent<Text>();
             Text textMoney = transform.GetChild(0).Find("panel_player_money").Find("tx_player_money").GetComponent<Text>();
             Text textVip = transform.GetChild(0).Find("panel_player_info").Find("img_vip").Find("tx_vip")
                 .GetComponent<Text>();
 
             var userNameFormatted = TextUtils.FormatNameInGame(userName, 10);
 
-            textTemp.text = userNameFormatted;
+            textName.text = userNameFormatted;
             // The cast drops any fraction. moneyCurrent is the start value for the next animated
             // update.
             moneyCurrent = (long) userMoney;
@@ -150,9 +150,9 @@ public class PlayerController : MonoBehaviour
             // types whose image is downloading.
             if (userAvatarType >= 0 && userAvatarType < listFaceAvatar.Count)
             {
-                Image temp =
+                Image imgUserAvatar =
                     transform.GetChild(0).GetChild(0).Find("panel_avatar").Find("img_player_avatar").GetComponent<Image>();
-                temp.sprite = listFaceAvatar[userAvatarType];
+                imgUserAvatar.sprite = listFaceAvatar[userAvatarType];
             }
     
             isLoadedInfo = true;
@@ -218,7 +218,7 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator updateMoneyAnimationUp(Text textUserMoney, long newMoney, long oldMoney)
     {
-        long deltaMoney = (long)(newMoney - oldMoney);
+        long deltaMoney = newMoney - oldMoney;
         // Step is a tenth of the difference, at least 1. Example: 1,000 up gives steps of 100,
         // about 11 frames; a difference of 5 moves 1 per frame. The line after the loop always
         // writes the exact value.
@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator updateMoneyAnimationDown(Text textUserMoney, long newMoney, long oldMoney)
     {
-        long deltaMoney = (long)(oldMoney - newMoney);
+        long deltaMoney = oldMoney - newMoney;
         // Same step rule as the upward count, counting down.
         long scaleMoney = deltaMoney / 10;
         if (scaleMoney < 1)
@@ -261,7 +261,7 @@ public class PlayerController : MonoBehaviour
         // Equal values take the down branch: one step below, then the exact value.
         if (newMoney > oldMoney) // up
         {
-            long deltaMoney = (long)(newMoney - oldMoney);
+            long deltaMoney = newMoney - oldMoney;
             long scaleMoney = deltaMoney / 10;
             if (scaleMoney < 1)
                 scaleMoney = 1;
@@ -275,7 +275,7 @@ public class PlayerController : MonoBehaviour
         }
         else // down
         {
-            long deltaMoney = (long)(oldMoney - newMoney);
+            long deltaMoney = oldMoney - newMoney;
             long scaleMoney = deltaMoney / 10;
             if (scaleMoney < 1)
                 scaleMoney = 1;
@@ -316,8 +316,7 @@ public class PlayerController : MonoBehaviour
 
     public void updateVip(int vip)
     {
-        var t = tx_vip;
-        t.text = "V" + vip;
+        tx_vip.text = "V" + vip;
 
         string userName = (string) playerSmartFox.GetVariable(ConstantData.USER_VARIABLE_FULLNAME).Value;
     }

@@ -469,7 +469,6 @@ public class ShanGameState : MonoBehaviour {
                 }
             } else {
                 shanChipManager.onDrawChipBetToBank(playerEndInfo.playerId);
-                long resutSubtracts = playerEndInfo.money * (-1);
                 shanDistributeCard.onShowMoneyResultSub(posPlayer, playerEndInfo.money);
             }
             // The bank display is updated per player, using the bank value after that player's
@@ -1000,9 +999,9 @@ public class ShanGameState : MonoBehaviour {
     /// </summary>
     private int getGameState() {
         var gameState = -1;
-        var roomVariable = sfs.LastJoinedRoom;
-        if (roomVariable.ContainsVariable("gameState")) {
-            gameState = (int) roomVariable.GetVariable("gameState").Value;
+        var room = sfs.LastJoinedRoom;
+        if (room.ContainsVariable("gameState")) {
+            gameState = (int) room.GetVariable("gameState").Value;
         }
 
         if (gameState == -1) {
@@ -1107,8 +1106,7 @@ public class ShanGameState : MonoBehaviour {
     /// </summary>
     public void onClickBetRaiseButton() {
         if (shanButtonController.isBtRaiseIsBetSummit()) {
-            long moneyRaise = shanButtonController.getMoneyRaiseSelect();
-            sendBetToServer(moneyRaise);
+            sendBetToServer(shanButtonController.getMoneyRaiseSelect());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1116,8 +1114,7 @@ public class ShanGameState : MonoBehaviour {
 
     public void onClickBTDefaultSmallBet() {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long min = shanButtonController.getMoneyBtMin();
-            sendBetToServer(min);
+            sendBetToServer(shanButtonController.getMoneyBtMin());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1126,8 +1123,7 @@ public class ShanGameState : MonoBehaviour {
     public void onClickBTDefaultMediumBet()
     {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long medium = shanButtonController.getMoneyBtMedium();
-            sendBetToServer(medium);
+            sendBetToServer(shanButtonController.getMoneyBtMedium());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1136,8 +1132,7 @@ public class ShanGameState : MonoBehaviour {
     public void onClickBTDefaultBigBet()
     {
         if (!shanFunction.isDealer(sfs.MySelf)) {
-            long max = shanButtonController.getMoneyBtBig();
-            sendBetToServer(max);
+            sendBetToServer(shanButtonController.getMoneyBtBig());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
@@ -1147,8 +1142,7 @@ public class ShanGameState : MonoBehaviour {
     {
         if (!shanFunction.isDealer(sfs.MySelf))
         {
-            long max = shanButtonController.getMoneyMax();
-            sendBetToServer(max);
+            sendBetToServer(shanButtonController.getMoneyMax());
             shanButtonController.onHideButtonBet();
             ShanAudioManager.Instance.startSoundActionClickBTOneShot();
         }
