@@ -423,7 +423,7 @@ public class GameLobbyController : MonoBehaviour
         string inviterDisplayName = invitation.Params.GetUtfString("username");
         double inviterMoney = invitation.Params.GetDouble("moneyUser");
 
-        string msg = string.Format(LanguageHelper.GetText(LanguageHelper.INVITATION_MSG, @"{0} {1} chips invite you to join in the room bet {2}"), inviterDisplayName, (double)inviterMoney, roomMoney);
+        string msg = string.Format(LanguageHelper.GetText(LanguageHelper.INVITATION_MSG, @"{0} {1} chips invite you to join in the room bet {2}"), inviterDisplayName, inviterMoney, roomMoney);
 
         popupCommon.SetMessage(msg);
         popupCommon.SetTitle(LanguageHelper.GetText(LanguageHelper.INVITATION, "Invitation"));

@@ -566,7 +566,7 @@ public class LobbySceneController : MonoBehaviour
         {
             if (itemRect.sizeDelta.x >= 300)
             {
-                ((HorizontalLayoutGroup)item.GetComponent<HorizontalLayoutGroup>()).childControlWidth = false;
+                item.GetComponent<HorizontalLayoutGroup>().childControlWidth = false;
                 item.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta
                     .Set(300, item.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
             }

@@ -98,7 +98,7 @@ public class PanelProfileScript : MonoBehaviour
             Debug.Log(String.Format("Error {0}, Msg {1}", code, msg));
             GameObject notice = Instantiate(popupNotice);
             notice.GetComponent<PopupErrorScript>()
-                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, (string) "Notice"));
+                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
             notice.GetComponent<PopupErrorScript>().SetMessage(LanguageHelper.GetErrText(code, msg));
             notice.transform.SetAsLastSibling();
             // worldPositionStays is false so the popup keeps its prefab layout under this panel.
@@ -119,7 +119,7 @@ public class PanelProfileScript : MonoBehaviour
             Debug.Log(String.Format("Error {0}, Msg {1}", code, msg));
             GameObject notice = Instantiate(popupNotice);
             notice.GetComponent<PopupErrorScript>()
-                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, (string) "Notice"));
+                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
             notice.GetComponent<PopupErrorScript>().SetMessage(LanguageHelper.GetErrText(code, msg));
             notice.transform.SetAsLastSibling();
             notice.transform.SetParent(gameObject.transform, false);
@@ -188,8 +188,8 @@ public class PanelProfileScript : MonoBehaviour
                 foreach (Transform tf in transformAvatar.transform)
                 {
                     if (tf.GetComponent<AvatarItemScript>().Index ==
-                        ((Variable) ServerConnection.Instance.sfs.MySelf.GetVariable(
-                            UserDef.USER_AVATAR_TYPE_VARIABLE)).GetIntValue())
+                        ServerConnection.Instance.sfs.MySelf.GetVariable(
+                            UserDef.USER_AVATAR_TYPE_VARIABLE).GetIntValue())
                     {
                         tf.GetComponent<AvatarItemScript>().SetCurrentAvatar();
                         break;
@@ -247,7 +247,7 @@ public class PanelProfileScript : MonoBehaviour
             {
                 GameObject notice = Instantiate(popupNotice);
                 notice.GetComponent<PopupErrorScript>()
-                    .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, (string) "Notice"));
+                    .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
                 notice.GetComponent<PopupErrorScript>().SetMessage(LanguageHelper.GetText(
                     LanguageHelper.PLEASE_ENTER_NEW_NAME,
                     TextDefined.TEXT_MSG_ENTER_NAME));
@@ -361,10 +361,10 @@ public class PanelProfileScript : MonoBehaviour
         {
             GameObject notice = Instantiate(popupNotice);
             notice.GetComponent<PopupErrorScript>()
-                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, (string) "Notice"));
+                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
             notice.GetComponent<PopupErrorScript>()
                 .SetMessage(LanguageHelper.GetText(LanguageHelper.password_not_match,
-                    (string) "New password and re-type password does not match"));
+                    "New password and re-type password does not match"));
             notice.transform.SetAsLastSibling();
             notice.transform.SetParent(basePanelTransition.panelBaseTransition.transform, false);
         }
@@ -418,10 +418,10 @@ public class PanelProfileScript : MonoBehaviour
         {
             GameObject notice = Instantiate(popupNotice);
             notice.GetComponent<PopupErrorScript>()
-                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, (string) "Notice"));
+                .SetTitle(LanguageHelper.GetText(LanguageHelper.NOTICE, "Notice"));
             notice.GetComponent<PopupErrorScript>()
                 .SetMessage(LanguageHelper.GetText(LanguageHelper.password_not_match,
-                    (string) "New password and re-type password does not match"));
+                    "New password and re-type password does not match"));
             notice.transform.SetAsLastSibling();
             notice.transform.SetParent(basePanelTransition.panelBaseTransition.transform, false);
         }

@@ -42,7 +42,7 @@ public class RuleGameManager : MonoBehaviour
 
     IEnumerator Init()
     {
-        webViewObject = (WebViewObject) GetComponent<WebViewObject>();
+        webViewObject = GetComponent<WebViewObject>();
         webViewObject.Init((msg) => { },
             transparent: false,
             ua: "",

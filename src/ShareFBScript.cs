@@ -76,7 +76,7 @@ public class ShareFBScript : MonoBehaviour {
 
 	public void ShareImageCallBack(int result) {
 		NativeHandleManager nativeManager = nativeObjectPrefab.GetComponent<NativeHandleManager> ();
-		nativeManager.PrintLogNative ("Unity ShareImageCallBack: " + ((int)result).ToString());
+		nativeManager.PrintLogNative ("Unity ShareImageCallBack: " + result.ToString());
 		// Only result 1 requests the reward; every other code does nothing.
 		switch (result) {
 		case 1:
