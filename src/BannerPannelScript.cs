@@ -91,7 +91,6 @@ public class BannerPannelScript : MonoBehaviour,IPopupManager
 				Texture2D t2d = new Texture2D ((int)w, (int)h);
 				ImageConversion.LoadImage (t2d,fileData);
 				bnImgBtn.GetComponent<Image> ().sprite = Sprite.Create (t2d, new Rect (0f, 0f, t2d.width, t2d.height), new Vector2 (0f, 0f));			
-				float scale=banner.GetImgScale();
 				bnImgBtn.GetComponent<RectTransform> ().localScale = new Vector3 (0.989f, 0.989f, 1f);
 				bannerEntityObj = banner;
 				bannerEntityObj = banner;

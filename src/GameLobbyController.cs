@@ -269,7 +269,6 @@ public class GameLobbyController : MonoBehaviour
         }
         else if (eventType.Equals(SFSEvent.INVITATION))
         {
-            int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable");
             OnInvationResponse(evt);
         }
     }

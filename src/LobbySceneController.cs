@@ -497,10 +497,9 @@ public class LobbySceneController : MonoBehaviour
 
     void OnAddPublicMessage(string fullName, int userId, string message)
     {
-        string userName = fullName;
         GameObject messageItem = Instantiate(globalChatItem);
         messageItem.transform.SetParent(globalChatMessageContent, false);
-        message = string.Format(userMsg, ColorUtility.ToHtmlStringRGBA(nameColor), userName) + ":\r\n"
+        message = string.Format(userMsg, ColorUtility.ToHtmlStringRGBA(nameColor), fullName) + ":\r\n"
             + message;
         messageItem.GetComponent<MessageItemScript>().textMessage.text = message;
 

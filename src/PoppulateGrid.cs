@@ -24,7 +24,7 @@ public class PoppulateGrid : MonoBehaviour {
     {
         for (int i =0; i< numberToCreate; i++)
         {
-            GameObject newObj = Instantiate(prefab, transform);
+            Instantiate(prefab, transform);
         }
     }
 }
