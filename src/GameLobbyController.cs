@@ -185,8 +185,8 @@ public class GameLobbyController : MonoBehaviour
         // The invitation listener is added only when this setting is 1 (unset: on). Choosing "Refuse All"
         // writes 0, which stops popups from the next time listeners are registered, for example
         // when this scene is opened again.
-        int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1);
-        if (_bo == 1)
+        int invitationEnabled = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1);
+        if (invitationEnabled == 1)
         {
             sfs.AddEventListener(SFSEvent.INVITATION, HandleResponseEvent);
         }

@@ -294,13 +294,13 @@ public class LobbyManager
     /// </summary>
     public string GetPreviousScene()
     {
-        string isHasScene = string.Empty;
+        string previousScene = string.Empty;
         if (_sceneStack.Count > 0)
         {
-            isHasScene = _sceneStack.Peek();
+            previousScene = _sceneStack.Peek();
             _sceneStack.Pop();
         }
-        return isHasScene;
+        return previousScene;
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class ShareFBScript : MonoBehaviour {
 	private SmartFox sfs;
-	private GameObject nativeObjectPrefab;
+	private GameObject nativeHandleObject;
 	private NativeHandleManager nativeObjManager;
 	public GameObject btnShareObj;
 
@@ -31,8 +31,8 @@ public class ShareFBScript : MonoBehaviour {
 			SceneManager.LoadScene("AwakeScene");
 			return;
 		}
-		nativeObjectPrefab = GameObject.Find("NativeHandleManager");
-		nativeObjManager = nativeObjectPrefab.GetComponent<NativeHandleManager>();
+		nativeHandleObject = GameObject.Find("NativeHandleManager");
+		nativeObjManager = nativeHandleObject.GetComponent<NativeHandleManager>();
 
 		sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 	}
@@ -75,7 +75,7 @@ public class ShareFBScript : MonoBehaviour {
 	}
 
 	public void ShareImageCallBack(int result) {
-		NativeHandleManager nativeManager = nativeObjectPrefab.GetComponent<NativeHandleManager> ();
+		NativeHandleManager nativeManager = nativeHandleObject.GetComponent<NativeHandleManager> ();
 		nativeManager.PrintLogNative ("Unity ShareImageCallBack: " + result.ToString());
 		// Only result 1 requests the reward; every other code does nothing.
 		switch (result) {
