@@ -185,8 +185,8 @@ public class GameLobbyController : MonoBehaviour
         // The invitation listener is added only when this setting is 1 (unset: on). Choosing "Refuse All"
         // writes 0, which stops popups from the next time listeners are registered, for example
         // when this scene is opened again.
-        int invitationEnabled = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1);
-        if (invitationEnabled == 1)
+        int invitationEnabled = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", ConstantData.SWITCH_ON);
+        if (invitationEnabled == ConstantData.SWITCH_ON)
         {
             sfs.AddEventListener(SFSEvent.INVITATION, HandleResponseEvent);
         }
@@ -440,7 +440,7 @@ public class GameLobbyController : MonoBehaviour
                 case PopupCommonScript.EventType.NEGATIVE:
                     break;
                 case PopupCommonScript.EventType.NEGATIVE_ALL:
-                    PlayerPrefs.SetInt("TVP.PopupInvitationEnable", 0);
+                    PlayerPrefs.SetInt("TVP.PopupInvitationEnable", ConstantData.SWITCH_OFF);
                     break;
             }
             // The popup is detached from the canvas so it leaves the view. The flag is then
