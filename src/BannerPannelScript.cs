@@ -93,7 +93,6 @@ public class BannerPannelScript : MonoBehaviour,IPopupManager
 				bnImgBtn.GetComponent<Image> ().sprite = Sprite.Create (t2d, new Rect (0f, 0f, t2d.width, t2d.height), new Vector2 (0f, 0f));			
 				bnImgBtn.GetComponent<RectTransform> ().localScale = new Vector3 (0.989f, 0.989f, 1f);
 				bannerEntityObj = banner;
-				bannerEntityObj = banner;
 			}catch(System.Exception e){
 				Debug.Log ("error read file:"+e.ToString ());
 			}	

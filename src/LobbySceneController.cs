@@ -1331,10 +1331,6 @@ public class LobbySceneController : MonoBehaviour
 
     }
 
-    static Action nw;
-    static Action nx;
-    static Action ny;
-
     bool IsShowButtonArrow()
     {
         return listGameContentPanel.childCount > 4 ? true : false;
