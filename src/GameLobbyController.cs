@@ -185,8 +185,8 @@ public class GameLobbyController : MonoBehaviour
         // The invitation listener is added only when this setting is 1 (unset: on). Choosing "Refuse All"
         // writes 0, which stops popups from the next time listeners are registered, for example
         // when this scene is opened again.
-        int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", 1);
-        if (_bo == 1)
+        int invitationEnabled = PlayerPrefs.GetInt("TVP.PopupInvitationEnable", ConstantData.SWITCH_ON);
+        if (invitationEnabled == ConstantData.SWITCH_ON)
         {
             sfs.AddEventListener(SFSEvent.INVITATION, HandleResponseEvent);
         }
@@ -269,7 +269,6 @@ public class GameLobbyController : MonoBehaviour
         }
         else if (eventType.Equals(SFSEvent.INVITATION))
         {
-            int _bo = PlayerPrefs.GetInt("TVP.PopupInvitationEnable");
             OnInvationResponse(evt);
         }
     }
@@ -423,7 +422,7 @@ public class GameLobbyController : MonoBehaviour
         string inviterDisplayName = invitation.Params.GetUtfString("username");
         double inviterMoney = invitation.Params.GetDouble("moneyUser");
 
-        string msg = string.Format(LanguageHelper.GetText(LanguageHelper.INVITATION_MSG, @"{0} {1} chips invite you to join in the room bet {2}"), inviterDisplayName, (double)inviterMoney, roomMoney);
+        string msg = string.Format(LanguageHelper.GetText(LanguageHelper.INVITATION_MSG, @"{0} {1} chips invite you to join in the room bet {2}"), inviterDisplayName, inviterMoney, roomMoney);
 
         popupCommon.SetMessage(msg);
         popupCommon.SetTitle(LanguageHelper.GetText(LanguageHelper.INVITATION, "Invitation"));
@@ -441,7 +440,7 @@ public class GameLobbyController : MonoBehaviour
                 case PopupCommonScript.EventType.NEGATIVE:
                     break;
                 case PopupCommonScript.EventType.NEGATIVE_ALL:
-                    PlayerPrefs.SetInt("TVP.PopupInvitationEnable", 0);
+                    PlayerPrefs.SetInt("TVP.PopupInvitationEnable", ConstantData.SWITCH_OFF);
                     break;
             }
             // The popup is detached from the canvas so it leaves the view. The flag is then

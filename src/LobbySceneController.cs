@@ -97,7 +97,7 @@ public class LobbySceneController : MonoBehaviour
             PlayerPrefs.SetInt("SELRILIA.Music", ConstantData.SWITCH_ON);
         }
 
-        if (PlayerPrefs.GetInt("SELRILIA.Music", 1) == ConstantData.SWITCH_ON)
+        if (PlayerPrefs.GetInt("SELRILIA.Music", ConstantData.SWITCH_ON) == ConstantData.SWITCH_ON)
         {
             LobbyManager.Instance.HasSound = true;
         }
@@ -497,10 +497,9 @@ public class LobbySceneController : MonoBehaviour
 
     void OnAddPublicMessage(string fullName, int userId, string message)
     {
-        string userName = fullName;
         GameObject messageItem = Instantiate(globalChatItem);
         messageItem.transform.SetParent(globalChatMessageContent, false);
-        message = string.Format(userMsg, ColorUtility.ToHtmlStringRGBA(nameColor), userName) + ":\r\n"
+        message = string.Format(userMsg, ColorUtility.ToHtmlStringRGBA(nameColor), fullName) + ":\r\n"
             + message;
         messageItem.GetComponent<MessageItemScript>().textMessage.text = message;
 
@@ -566,7 +565,7 @@ public class LobbySceneController : MonoBehaviour
         {
             if (itemRect.sizeDelta.x >= 300)
             {
-                ((HorizontalLayoutGroup)item.GetComponent<HorizontalLayoutGroup>()).childControlWidth = false;
+                item.GetComponent<HorizontalLayoutGroup>().childControlWidth = false;
                 item.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta
                     .Set(300, item.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
             }
@@ -1331,10 +1330,6 @@ public class LobbySceneController : MonoBehaviour
     {
 
     }
-
-    static Action nw;
-    static Action nx;
-    static Action ny;
 
     bool IsShowButtonArrow()
     {
