@@ -5,7 +5,7 @@ public class OneSignalController : MonoBehaviour {
 
 	public static OneSignalController Intance;
 
-	private static OneSignal.NotificationOpened lu;
+	private static OneSignal.NotificationOpened notificationOpenedHandler;
 	// Use this for initialization
 	void Awake () {
 		Intance = this;
@@ -15,13 +15,13 @@ public class OneSignalController : MonoBehaviour {
 
 	void Start () {
 		// One delegate is cached in a static field, so later instances reuse the same handler.
-		OneSignal.UnityBuilder ng = OneSignal.StartInit ("YOUR_ONESIGNAL_APP_ID", null);
+		OneSignal.UnityBuilder builder = OneSignal.StartInit ("YOUR_ONESIGNAL_APP_ID", null);
 
-		if (OneSignalController.lu == null)
+		if (OneSignalController.notificationOpenedHandler == null)
 		{
-			OneSignalController.lu = new OneSignal.NotificationOpened (OneSignalController.HandleNotificationOpened);
+			OneSignalController.notificationOpenedHandler = new OneSignal.NotificationOpened (OneSignalController.HandleNotificationOpened);
 		}
-		ng.HandleNotificationOpened (OneSignalController.lu).EndInit ();
+		builder.HandleNotificationOpened (OneSignalController.notificationOpenedHandler).EndInit ();
 		// Notifications that arrive while the app is in focus still appear as system
 		// notifications.
 		OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
