@@ -25,11 +25,11 @@ public class AppsflyerController : MonoBehaviour {
 		StartCoroutine (getIdGG ());
 		// The stored Firebase ID is read before getIdGG writes it, so the first launch can send an
 		// empty value.
-		Dictionary<string, string> inso = new Dictionary<string, string>();
+		Dictionary<string, string> eventValues = new Dictionary<string, string>();
 		string IID = PlayerPrefs.GetString("SELRILIA.InstanceIDGG", string.Empty);
-		inso.Add("androidiid", IID);
+		eventValues.Add("androidiid", IID);
 
-		AppsFlyer.trackRichEvent("installation", inso);
+		AppsFlyer.trackRichEvent("installation", eventValues);
 	}
 
 	// Update is called once per frame
