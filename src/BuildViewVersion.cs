@@ -7,8 +7,7 @@ public class BuildViewVersion : MonoBehaviour {
 	void Awake () {
 	}
 	  void Start () {
-		string AppsVersion = Application.version;
-		tx_view_build.text = AppsVersion;
+		tx_view_build.text = Application.version;
 	}
 
 	// Update is called once per frame

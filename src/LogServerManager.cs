@@ -158,12 +158,10 @@ public class LogServerManager : MonoBehaviour {
 	/// The loop stops after a public IP appears or after about 10 "seconds" of budget.
 	/// </summary>
 	IEnumerator getUserIPTask(){
-		string keyHash = LoginConfig.getKeyHash();
-		Network.Connect(keyHash);
+		Network.Connect(LoginConfig.getKeyHash());
 		float time = 0;
 		while (true) {
-			NetworkPlayer pl = Network.player;
-			if(pl.externalIP != "UNASSIGNED_SYSTEM_ADDRESS"){
+			if(Network.player.externalIP != "UNASSIGNED_SYSTEM_ADDRESS"){
 				break;
 			}
 			// Each frame adds an extra 0.01, so at 60 fps the budget is used up in about 375

@@ -707,9 +707,8 @@ public class ServerConnection : MonoBehaviour
 	public bool GetIsMau()
 	{
 		bool isMau = false;
-		var listChanel = LobbyManager.Instance.BomMauChanelInfos.Count;
 
-		if (listChanel == 0)
+		if (LobbyManager.Instance.BomMauChanelInfos.Count == 0)
 		{
 			isMau = false;
 		}
