@@ -537,7 +537,7 @@ public class ServerConnection : MonoBehaviour
 		else
 		{
 			// save message, sender id là user send đến
-			int userSender = (int)buddySender.GetVariable("$userId").GetIntValue();
+			int userSender = buddySender.GetVariable("$userId").GetIntValue();
 			BuddyMessageEntiy buddyMessage = new BuddyMessageEntiy();
 			buddyMessage.message = message;
 			buddyMessage.userId = userSender;
