@@ -537,7 +537,7 @@ public class ServerConnection : MonoBehaviour
 		else
 		{
 			// save message, sender id là user send đến
-			int userSender = (int)buddySender.GetVariable("$userId").GetIntValue();
+			int userSender = buddySender.GetVariable("$userId").GetIntValue();
 			BuddyMessageEntiy buddyMessage = new BuddyMessageEntiy();
 			buddyMessage.message = message;
 			buddyMessage.userId = userSender;
@@ -707,9 +707,8 @@ public class ServerConnection : MonoBehaviour
 	public bool GetIsMau()
 	{
 		bool isMau = false;
-		var listChanel = LobbyManager.Instance.BomMauChanelInfos.Count;
 
-		if (listChanel == 0)
+		if (LobbyManager.Instance.BomMauChanelInfos.Count == 0)
 		{
 			isMau = false;
 		}
