@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Helpers of the device-glue and remaining-file tests.</summary>
+/// <summary>Helpers of the device-glue tests and OtherScriptsTests.</summary>
 internal static class Glue
 {
     /// <summary>Boots AwakeScene, signs in as a guest with the server's user config, and lets the lobby ask for the profile.</summary>

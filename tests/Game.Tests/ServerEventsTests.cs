@@ -10,7 +10,7 @@ using Sfs2X.Util;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: the signed-in session's server events (ServerConnection, SmartFoxConnection).</summary>
+/// <summary>The signed-in session's server events (ServerConnection, SmartFoxConnection).</summary>
 public class ServerEventsTests : GameTest
 {
     /// <summary>Boots, plays now with the login data and variables given, and reaches the lobby.</summary>

@@ -403,7 +403,7 @@ public class ShanTests : GameTest
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
-    /// <summary>The mend of GAPS E: the dealer known only from the table info has its hand shown at the 3-card showdown.</summary>
+    /// <summary>The dealer known only from the table info has its hand shown at the 3-card showdown.</summary>
     [Fact]
     public void ThreeCardShowdown_MyHandPointResult_DealersHandFromTableInfo()
     {

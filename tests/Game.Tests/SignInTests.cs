@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 3: the sign-in from the login screen to the lobby.</summary>
+/// <summary>The sign-in from the login screen to the lobby.</summary>
 public class SignInTests : GameTest
 {
     private LoginController OpenLogin()

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class RemainingFilesTests : GameTest
+public class OtherScriptsTests : GameTest
 {
     private static SFSUser Player(string name, int playerId)
     {
