@@ -189,8 +189,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Animates from the last shown balance. An equal value starts no animation and leaves the text
-    /// as it is.
+    /// Animates from the last shown balance. An equal value starts no animation and lets a running
+    /// one finish.
     /// </summary>
     public void updateMoneyWithAnimation(long newMoney)
     {
@@ -205,7 +205,7 @@ public class PlayerController : MonoBehaviour
         long oldMoney = moneyCurrent;
         // Set before the animation starts, so a later call animates from this target.
         moneyCurrent = newMoney;
-        if (coroutineMoney != null) StopCoroutine(coroutineMoney);
+        if (newMoney != oldMoney && coroutineMoney != null) StopCoroutine(coroutineMoney);
         if (newMoney > oldMoney)
         {
             coroutineMoney = StartCoroutine(updateMoneyAnimationUp(textUserMoney, newMoney, oldMoney));

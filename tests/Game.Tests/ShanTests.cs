@@ -226,6 +226,8 @@ public class ShanTests : GameTest
         Assert.False(Buttons.btBetMedium.gameObject.activeSelf);
 
         SmartFoxServer.SetUserVariables(U(3), new SFSUserVariable(ConstantData.USER_VARIABLE_PLAYER_INFO, Info(true, false, 4900)));
+        // Player 3's own bet, then all bets: the second refresh brings the same balance and the count ends on it.
+        Send(ShanUtils.CMD_DECK_PLAYER_BET, Data("playerId", 3, "amount", 100L));
         ISFSArray arrBet = new SFSArray();
         arrBet.AddSFSObject(Data("playerId", 1, "amount", 200L));
         arrBet.AddSFSObject(Data("playerId", 3, "amount", 100L));
